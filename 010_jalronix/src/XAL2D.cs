@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+//----------┲
+//          |
+//  jalronix   | XAL2D.cs
+//          |
+//----------┺
+
+namespace jalronix
+{
+}

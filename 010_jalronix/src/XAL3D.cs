@@ -1,0 +1,10 @@
+using System.Xml.Serialization;
+
+//----------┲
+//          |
+//  jalronix   | XAL3D.cs
+//          |
+//----------┺
+namespace jalronix
+{
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace Jww {
+    /// <summary>
+    /// Holds a line list with a ready flag; the list starts empty rather than null so enumerating
+    /// it before assignment is harmless.
+    /// </summary>
+    internal class CReader : IData {
+        public bool IsDataReady { get; set; }
+        public IEnumerable<(float x0, float y0, float x1, float y1)> Lines {
+            get => this.Lines_;
+            set => this.Lines_ = value;
+        }
+        private IEnumerable<(float x0, float y0, float x1, float y1)> Lines_ = new List<(float x0, float y0, float x1, float y1)>();
+    }
+}

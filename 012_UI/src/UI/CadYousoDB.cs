@@ -1,0 +1,11 @@
+using CadDataTypes;
+using CG;
+using GARROLIN.JDT.JDTFile;
+
+namespace UI
+{
+    /// <summary>
+    /// Callback that returns a string on demand.
+    /// </summary>
+    public delegate string CBGetString();
+}

@@ -1,0 +1,28 @@
+using KIZUKURI.APISpecFigure;
+using KIZUKURI.Figure;
+using GARROLIN.JDT;
+using GARROLIN.YousoUI;
+using KIZUKURI.util;
+using System.Windows;
+using System.Windows.Controls;
+using KIZUKURI.YousoCals;
+using System.Windows.Controls.Primitives;
+
+
+namespace UI
+{
+	/// <summary>
+	/// Property tab for TSUKA elements; it only supplies the grid that edits them.
+	/// </summary>
+	public class UCPropertyTabTSUKA: UCPropertyTabBase<CadYousoTSUKA, SecTSUKA.Item>
+	{
+		public override void CreateSelectedObjec()
+		{
+
+			// Assigned before the base call, which works on myProperty.
+			this.myProperty = new UCPropertyTabPropertyGridTSUKA();
+			base.CreateSelectedObjec();
+
+		}
+	}
+}
