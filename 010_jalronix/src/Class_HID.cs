@@ -380,7 +380,7 @@ namespace jalronix
             List<double> arRad = new List<double>(4);
             XV2D pArea = new XV2D(4);
             V2D[] p = new V2D[2];
-            Box2D box = ap.box;
+            I2D box = ap.box;
             for (int i = 0; i < ap.Num; i++)
             {
                 int j = ap.Next(i, 1);
@@ -489,7 +489,7 @@ namespace jalronix
         public void hidSurfArc(XAR2D ap, double rBai, List<ZTT> xtt)
         {
             xtt.Clear();
-            Box2D box = ap.box;
+            I2D box = ap.box;
 
             //  面の交点配列を求める
             V2D[] p = new V2D[2];

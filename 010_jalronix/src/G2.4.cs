@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CG;
-using static CG.CG;
 
 namespace jalronix {
 	/// <summary>

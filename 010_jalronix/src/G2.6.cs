@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Vec2D_t = global::CG.V2D;
-using IAR_t = global::XAR2D;
-using IAL_t = global::XAL2D;
-using IV_t = global::XV2D;
-using IAR3_t = global::XAR3D;
+using IAR_t = global::jalronix.XAR2D;
+using IAL_t = global::jalronix.XAL2D;
+using IV_t = global::jalronix.XV2D;
+using IAR3_t = global::jalronix.XAR3D;
 using Stopwatch = System.Diagnostics.Stopwatch;
 
 namespace jalronix {
@@ -553,7 +553,7 @@ public static void Lminmax(List<ZPP> xzpp, ref Vec2D_t pmin, ref Vec2D_t pmax) {
 }
 
 public static void LoutArea(ZPP zinp, IV_t ap, List<ZPP> xzpp, int iOpt=1) {
-  ZPP za1 = new ZPP(zinp);
+  ZPP za1 = new ZPP(zinp.p1, zinp.p2);   // callers set only p1 and p2, as for LinArea
   List<ZTT> t2 = new List<ZTT>(4);
   hidAL(ap, (ZPV)za1, t2, iOpt);      // 外部設定で結果になるように
   // ここは線分(tt)の足し算、引き算の処理

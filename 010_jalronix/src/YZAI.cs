@@ -1,5 +1,4 @@
 using jalronix;
-using static CG.CGdef;
 
 
 namespace jalronix

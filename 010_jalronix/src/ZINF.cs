@@ -1,6 +1,5 @@
 using CG;
 
-using static CG.CGdef;
 
 namespace jalronix
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CG;
 
-using static CG.CGdef;
 
 namespace jalronix
 {

@@ -1,6 +1,5 @@
 using System;
 using CG;
-using static CG.CGdef;
 
 
 namespace jalronix

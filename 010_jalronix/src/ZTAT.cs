@@ -1,5 +1,4 @@
 using CG;
-using static CG.CGdef;
 
 
 namespace jalronix
