@@ -6,7 +6,7 @@ namespace GARROLIN.JDT
     using global::System.Linq;
     using global::System.Runtime.CompilerServices;
     using global::System.Text.RegularExpressions;
-    using f = CG.Common;
+    using f = GARROLIN.JDT.Common;
 
     /// <summary>
     /// 座標情報(GRIDオブジェクト)を表すクラス。

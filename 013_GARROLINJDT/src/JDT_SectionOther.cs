@@ -1,4 +1,3 @@
-using CG.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;

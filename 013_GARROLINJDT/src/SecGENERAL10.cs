@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using KIZUKURI.Models;
 
 namespace GARROLIN.JDT
 {

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using System;
 using System.Reflection;
-using static Common;
+using static GARROLIN.JDT.Common;
 
 namespace GARROLIN.JDT;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System;
-using static Common;
+using static GARROLIN.JDT.Common;
 
 namespace GARROLIN.JDT;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
 using System.IO.Compression;
-using System.Glib.XSettings;
 using System.Runtime.CompilerServices;
 using System.Linq;
 
