@@ -249,6 +249,7 @@ namespace CadDrawControl
             {
                 {
                     DeviceLevel_ = value;
+                    ObdaTro.Common.SetDeviceLevel(value);
                 }
             }
         }
@@ -1081,7 +1082,7 @@ namespace CadDrawControl
                     brushBackground = brushBack
                 };
                 foreach (var s in ImidiateSegment.OfType<DrawItemSegment>())
-                    s.DoDraw(drawParam, uiDispMask3, null, false);
+                    s.DoDraw(drawParam, uiDispMask3, null, false, false);
 
                 return false;
             }
@@ -1106,7 +1107,7 @@ namespace CadDrawControl
                     brushSelecting = brushSelecting,
                     brushBackground = brushBack
                 };
-                rootSegment.DoDraw(drawParam, uiDispMaskBackDraw1, new SharpDX.Direct2D1.SolidColorBrush(paramDX.RenderTarget2D, clrBackDraw1), false);
+                rootSegment.DoDraw(drawParam, uiDispMaskBackDraw1, new SharpDX.Direct2D1.SolidColorBrush(paramDX.RenderTarget2D, clrBackDraw1), false, false);
                 paramDX.context.Flush();
             }
             if (uiDispMaskBackDraw2 != 0)
@@ -1120,7 +1121,7 @@ namespace CadDrawControl
                     brushSelecting = brushSelecting,
                     brushBackground = brushBack
                 };
-                rootSegment.DoDraw(drawParam, uiDispMaskBackDraw2, new SharpDX.Direct2D1.SolidColorBrush(paramDX.RenderTarget2D, clrBackDraw2), false);
+                rootSegment.DoDraw(drawParam, uiDispMaskBackDraw2, new SharpDX.Direct2D1.SolidColorBrush(paramDX.RenderTarget2D, clrBackDraw2), false, false);
             }
             {
                 DrawParam drawParam = new DrawParam()
@@ -1133,7 +1134,7 @@ namespace CadDrawControl
                     brushSelecting = brushSelecting,
                     brushBackground = brushBack
                 };
-                rootSegment.DoDraw(drawParam, uiDispMask3, null, false);
+                rootSegment.DoDraw(drawParam, uiDispMask3, null, false, false);
                 paramDX.context.Flush();
 
                 // The tree is drawn twice more, first with text disabled and then with text
@@ -1148,7 +1149,7 @@ namespace CadDrawControl
                     brushBackground = brushBack,
                     IsEnableDrawText = false
                 };
-                rootSegment.DoDraw(drawParam2, uiDispMask3, null, false);
+                rootSegment.DoDraw(drawParam2, uiDispMask3, null, false, false);
 
                 DrawParam drawParam3 = new DrawParam()
                 {
@@ -1160,7 +1161,7 @@ namespace CadDrawControl
                     brushBackground = brushBack,
                     IsEnableDrawText = true
                 };
-                rootSegment.DoDraw(drawParam3, uiDispMask3, null, false);
+                rootSegment.DoDraw(drawParam3, uiDispMask3, null, false, false);
                 paramDX.context.Flush();
             }
             // This always returns false, including on the immediate path, so callers cannot use

@@ -186,7 +186,7 @@ namespace CadDrawControl
 		}
 
 		// 表示されているもので最大最小を求める
-		unsafe public virtual (bool, float minx, float miny, float maxx, float maxy) GetDrawnMinMax( ulong ulDispMask )
+		unsafe public virtual (bool fIsOK, float xMin, float yMin, float xMax, float yMax) GetDrawnMinMax( ulong ulDispMask )
 		{
 			// This returns false with inverted extents, so merging it into a union of bounds
 			// leaves that union unchanged.

@@ -11,7 +11,6 @@ using SharpDX.Direct2D1;
 using SharpDX.Direct3D11;
 using SharpDX.DXGI;
 using SharpDX.Mathematics.Interop;
-using SharpDX.Windows;
 using SharpDX.Direct3D;
 
 using System.Windows;
@@ -27,8 +26,6 @@ using Matrix = SharpDX.Mathematics.Interop.RawMatrix3x2;
 using Point = System.Windows.Point;
 using SolidColorBrush = SharpDX.Direct2D1.SolidColorBrush;
 using DeviceContext = SharpDX.Direct3D11.DeviceContext;
-using CadDrawControlBase;
-using DefaultRenderTarget = CadDrawControlBase.DefaultRenderTarget;
 
 namespace CadDrawControl
 {

@@ -228,7 +228,7 @@ namespace CadDrawControl
             }
         }
 
-        public override double Distance(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) ptHit)
+        public override double Distance(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) ptHit)
         {
             float r = (RType == ESizeType.Pixel) ? R : Owner.SizeViewToWorld(R);
             // Distance to the outline, not to the centre: a point at the centre is r away, a point
@@ -236,7 +236,7 @@ namespace CadDrawControl
             return Math.Abs(Math.Sqrt(Util.SqureDistance( (x, y), ptHit)) - r);
         }
 
-        public override bool IsInside(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) boxP1, (float X, float Y) boxP2, bool fDefault)
+        public override bool IsInside(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) boxP1, (float x, float y) boxP2, bool fDefault)
         {
             float r = (RType == ESizeType.Pixel) ? R : Owner.SizeViewToWorld(R);
             // The whole circle's bounding square must lie within the box, whose first corner is
@@ -248,7 +248,7 @@ namespace CadDrawControl
             return true;
         }
 
-        public override bool IsTouch(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) boxLeftBottom, (float X, float Y) boxRightTop)
+        public override bool IsTouch(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) boxLeftBottom, (float x, float y) boxRightTop)
         {
             float r = (RType == ESizeType.Pixel) ? R : Owner.SizeViewToWorld(R);
             // Bounding-square overlap only; a box near a corner of that square counts as touching

@@ -8,7 +8,6 @@ using SharpDX.Direct2D1;
 using SharpDX.Direct3D11;
 using SharpDX.DXGI;
 using SharpDX.Mathematics.Interop;
-using SharpDX.Windows;
 using SharpDX.Direct3D;
 
 using System.Windows;
@@ -23,8 +22,6 @@ using MapFlags = SharpDX.Direct3D11.MapFlags;
 using Matrix = SharpDX.Mathematics.Interop.RawMatrix3x2;
 using Point = System.Windows.Point;
 using SolidColorBrush = SharpDX.Direct2D1.SolidColorBrush;
-using CadDrawControlBase;
-using DefaultRenderTarget = CadDrawControlBase.DefaultRenderTarget;
 
 namespace CadDrawControl
 {
@@ -263,7 +260,7 @@ namespace CadDrawControl
 
             if (ARGB != 0)
             {
-                if (this.brush == null || fInvalidBrush) DoFixBrush(param);
+                if (this.brush == null || fInvalidBrush) DoFixBrush(param, false);
             }
             // When forceBrush is set the caller's brush wins; otherwise selecting and then
             // selected override the item's own brush, in that order.

@@ -307,7 +307,7 @@ namespace CadDrawControl
             }
         }
 
-        public override double Distance(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) ptHit)
+        public override double Distance(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) ptHit)
         {
             // With both lines hidden this returns double.MaxValue, so the item is never the
             // nearest hit.
@@ -330,7 +330,7 @@ namespace CadDrawControl
             return d;
         }
 
-        public override bool IsInside(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) boxP1, (float X, float Y) boxP2, bool fDefault)
+        public override bool IsInside(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) boxP1, (float x, float y) boxP2, bool fDefault)
         {
             // With both lines shown, both segments must pass; hidden lines are left out of the
             // test.
@@ -352,7 +352,7 @@ namespace CadDrawControl
             return false;
         }
 
-        public override bool IsTouch(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) boxLeftBottom, (float X, float Y) boxRightTop)
+        public override bool IsTouch(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) boxLeftBottom, (float x, float y) boxRightTop)
         {
             // Both visible lines must touch the box, not just one.
             if (VisibleHorizontal && VisibleVertical)

@@ -298,7 +298,7 @@ namespace CadDrawControl
             if (ARGB != 0) {
                 if (this.brush == null || fInvalidBrush)
                 { 
-                    DoFixBrush(param);
+                    DoFixBrush(param, false);
                 }
             }
 
@@ -398,7 +398,7 @@ namespace CadDrawControl
             return false;
         }
 
-        public override (bool rtnSucceeded, float xMin, float yMin, float xMax, float yMax) GetDrawnMinMax(ulong ulDispMask)
+        public override (bool fIsOK, float xMin, float yMin, float xMax, float yMax) GetDrawnMinMax(ulong ulDispMask)
         {
             bool rtnSucceeded = true;
 

@@ -340,7 +340,7 @@ namespace CadDrawControl
             {
                 if (this.brush == null || fInvalidBrush)
                 { 
-                    DoFixBrush(param);
+                    DoFixBrush(param, false);
                 }
             }
 
@@ -405,7 +405,7 @@ namespace CadDrawControl
             return false;
         }
 
-        public override (bool rtnSucceeded, float xMin, float yMin, float xMax, float yMax) GetDrawnMinMax(ulong ulDispMask)
+        public override (bool fIsOK, float xMin, float yMin, float xMax, float yMax) GetDrawnMinMax(ulong ulDispMask)
         {
             bool rtnSucceeded = true;
 

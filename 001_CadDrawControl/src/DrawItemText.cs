@@ -8,7 +8,6 @@ using SharpDX.Direct2D1;
 using SharpDX.Direct3D11;
 using SharpDX.DXGI;
 using SharpDX.Mathematics.Interop;
-using SharpDX.Windows;
 using SharpDX.Direct3D;
 
 using System.Windows;
@@ -24,8 +23,6 @@ using Matrix = SharpDX.Mathematics.Interop.RawMatrix3x2;
 using Point = System.Windows.Point;
 using SolidColorBrush = SharpDX.Direct2D1.SolidColorBrush;
 using SharpDX.DirectWrite;
-using CadDrawControlBase;
-using DefaultRenderTarget = CadDrawControlBase.DefaultRenderTarget;
 
 namespace CadDrawControl
 {
@@ -374,7 +371,7 @@ namespace CadDrawControl
             if (hAlignment == HAlignment.Left) pLeft = 0;
             if (hAlignment == HAlignment.Center) pLeft = -maxWidth * 0.5f;
             if (hAlignment == HAlignment.Right) pLeft = -maxWidth;
-            if (vAlignment == VAlignment.Up) pTop = 0;
+            if (vAlignment == VAlignment.Top) pTop = 0;
             if (vAlignment == VAlignment.Center) pTop = -maxHeight * 0.5f;
             if (vAlignment == VAlignment.Bottom) pTop = -maxHeight;
 
@@ -502,7 +499,7 @@ namespace CadDrawControl
                 float ay = 0;
                 if (hAlignment == HAlignment.Center) ax = (size.Item1 * 0.5f);
                 if (hAlignment == HAlignment.Right) ax = (size.Item1 * 1);
-                if (vAlignment == VAlignment.Up) ay = (size.Item2 * 1);
+                if (vAlignment == VAlignment.Top) ay = (size.Item2 * 1);
                 if (vAlignment == VAlignment.Center) ay = (size.Item2 * 0.5f);
 
                 var pixP = AdjustPoint();
@@ -563,7 +560,7 @@ namespace CadDrawControl
 
                                 if (ARGB != 0)
                                 {
-                                    if (this.brush == null || fInvalidBrush) DoFixBrush(param);
+                                    if (this.brush == null || fInvalidBrush) DoFixBrush(param, false);
                                 }
                                 if (!param.forceBrush)
                                 {

@@ -240,7 +240,7 @@ namespace CadDrawControl
         /// <summary>
         /// Hit distance uses the cached corners and Length, so it reflects the last flush.
         /// </summary>
-        public override double Distance(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) ptHit)
+        public override double Distance(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) ptHit)
         {
             double d = double.MaxValue;
             double d1;
@@ -252,13 +252,13 @@ namespace CadDrawControl
             return d;
         }
 
-        public override bool IsInside(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) boxP1, (float X, float Y) boxP2, bool fDefault)
+        public override bool IsInside(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) boxP1, (float x, float y) boxP2, bool fDefault)
         {
             return GCommon.IsInside(p1.X, p1.Y, p2.X, p2.Y, boxP1, boxP2) &&
                 GCommon.IsInside(p3.X, p3.Y, p4.X, p4.Y, boxP1, boxP2);
         }
 
-        public override bool IsTouch(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) boxLeftBottom, (float X, float Y) boxRightTop)
+        public override bool IsTouch(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) boxLeftBottom, (float x, float y) boxRightTop)
         {
             // Touching either diagonal is enough, whereas IsInside needs both inside.
             return GCommon.IsTouch(p1.X, p1.Y, p2.X, p2.Y, boxLeftBottom, boxRightTop) ||

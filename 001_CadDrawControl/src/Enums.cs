@@ -8,7 +8,6 @@ using SharpDX.Direct2D1;
 using SharpDX.Direct3D11;
 using SharpDX.DXGI;
 using SharpDX.Mathematics.Interop;
-using SharpDX.Windows;
 using SharpDX.Direct3D;
 
 using System.Windows;
@@ -22,8 +21,6 @@ using Factory = SharpDX.DXGI.Factory;
 using MapFlags = SharpDX.Direct3D11.MapFlags;
 using Matrix = SharpDX.Mathematics.Interop.RawMatrix3x2;
 using Point = System.Windows.Point;
-using CadDrawControlBase;
-using DefaultRenderTarget = CadDrawControlBase.DefaultRenderTarget;
 
 namespace CadDrawControl
 {

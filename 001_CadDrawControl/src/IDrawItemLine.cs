@@ -5,14 +5,14 @@ namespace CadDrawControl
 	/// </summary>
 	public interface IDrawItemLine : IDrawItemFigure, IDrawObject
 	{
-		(float X, float Y) P1 { get; set; }
-		(float X, float Y) P2 { get; set; }
+		(float x, float y) P1 { get; set; }
+		(float x, float y) P2 { get; set; }
 		float Thickness { get; set; }
 		ESizeType ThicknessType { get; set; }
 		DashStyle lineDashStyle { get; set; }
-		(float X, float Y) PixelLever { get; set; }
-		(float X, float Y) PixelOffset1 { get; set; }
-		(float X, float Y) PixelOffset2 { get; set; }
+		(float x, float y) PixelLever { get; set; }
+		(float x, float y) PixelOffset1 { get; set; }
+		(float x, float y) PixelOffset2 { get; set; }
 	}
 
 

@@ -5,16 +5,16 @@ namespace CadDrawControl
 	/// </summary>
 	public interface IDrawItemRect: IDrawItemFigure, IDrawObject
 	{
-		(float X, float Y) CenterP { get; set; }
+		(float x, float y) CenterP { get; set; }
 		float Width { get; set; }
 		float Height { get; set; }
 		float Thickness { get; set; }
 		ESizeType ThicknessType { get; set; }
 		DashStyle lineDashStyle { get; set; }
-		(float X, float Y) XDir { get; set; }
-		(float X, float Y) PixelOffsetLeftTop { get; set; }
-		(float X, float Y) PixelOffsetLeftBottom { get; set; }
-		(float X, float Y) PixelOffsetRightTop { get; set; }
-		(float X, float Y) PixelOffsetRightBottom { get; set; }
+		(float x, float y) XDir { get; set; }
+		(float x, float y) PixelOffsetLeftTop { get; set; }
+		(float x, float y) PixelOffsetLeftBottom { get; set; }
+		(float x, float y) PixelOffsetRightTop { get; set; }
+		(float x, float y) PixelOffsetRightBottom { get; set; }
 	}
 }

@@ -21,10 +21,10 @@ namespace CadDrawControl
 		/// <summary>
 		/// Hit distance from ptHit, used for picking and measuring, limited by the two masks.
 		/// </summary>
-		double Distance(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) ptHit);//选取确定算法，和测量使用算法
-		bool IsInside(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) boxP1, (float X, float Y) boxP2, bool fDefault);//选取方框确定算法
-		bool IsTouch(ulong uiSelectMask, ulong uiDrawMask, (float X, float Y) boxLeftBottom, (float X, float Y) boxRightTop);//全接触
-		(bool fIsOK, float xMin, float xMax, float yMin, float yMax) GetDrawnMinMax(ulong ulDispMask);//绘制矩形框
+		double Distance(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) ptHit);//选取确定算法，和测量使用算法
+		bool IsInside(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) boxP1, (float x, float y) boxP2, bool fDefault);//选取方框确定算法
+		bool IsTouch(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) boxLeftBottom, (float x, float y) boxRightTop);//全接触
+		(bool fIsOK, float xMin, float yMin, float xMax, float yMax) GetDrawnMinMax(ulong ulDispMask);//绘制矩形框
 
 	}
 }

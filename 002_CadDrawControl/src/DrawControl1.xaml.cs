@@ -1260,7 +1260,7 @@ namespace CadDrawControl
         #endregion
 
         #region グリッド表示モード
-        public static readonly DependencyProperty GridDisplayModeProperty = DependencyProperty.Register("GridDisplayMode", typeof(EGridDisplayMode), typeof(DrawControl1), new FrameworkPropertyMetadata(EGridDisplayMode.TOP_OF_SEGMENT_BAND));
+        public static readonly DependencyProperty GridDisplayModeProperty = DependencyProperty.Register("GridDisplayMode", typeof(EGridDisplayMode), typeof(DrawControl1), new FrameworkPropertyMetadata(EGridDisplayMode.POINT));
         public EGridDisplayMode GridDisplayMode
         {
             get { return (EGridDisplayMode)GetValue(GridDisplayModeProperty); }

@@ -51,12 +51,12 @@ namespace ObdaTro
       }
    }
 
-   public class Common
+   public partial class Common
    {
       static CompilationResult CompleShader_;                 // シェーダーオブジェクト
 
       public static List<DriverType> driverTypes;
-      public static FeatureLevel[] featureLevels;
+      public static SharpDX.Direct3D.FeatureLevel[] featureLevels;
        
       /// <summary>
       /// Raises ErrorViewEvent on wnd with the stage name and the SharpDX descriptor. The event

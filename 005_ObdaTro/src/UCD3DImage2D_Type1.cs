@@ -302,7 +302,7 @@ namespace ObdaTro
 
                // Aliased drawing keeps thin lines and text pixel-exact.
                RenderTarget2D.AntialiasMode = AntialiasMode.Aliased;
-               RenderTarget2D.TextAntialiasMode = TextAntialiasMode.Aliased;
+               RenderTarget2D.TextAntialiasMode = SharpDX.Direct2D1.TextAntialiasMode.Aliased;
 
                paramCallback.RenderTarget2D = RenderTarget2D;
             }

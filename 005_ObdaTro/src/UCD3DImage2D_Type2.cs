@@ -242,7 +242,7 @@ namespace ObdaTro
                   new RenderTargetProperties(new SharpDX.Direct2D1.PixelFormat(Format.B8G8R8A8_UNorm, SharpDX.Direct2D1.AlphaMode.Ignore)));
 
             RenderTarget2D.AntialiasMode = AntialiasMode.Aliased;
-            RenderTarget2D.TextAntialiasMode = TextAntialiasMode.Aliased;
+            RenderTarget2D.TextAntialiasMode = SharpDX.Direct2D1.TextAntialiasMode.Aliased;
 
             bitmap = new System.Drawing.Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 

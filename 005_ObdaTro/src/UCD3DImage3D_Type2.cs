@@ -299,7 +299,7 @@ namespace ObdaTro
                 // CPU側で見れるように
                 Device.ImmediateContext.CopyResource(renderTargetTexture, renderStagingTexture);
                 // Map waits until the GPU copy has finished, so this call stalls on the rendering.
-                DataBox mapSource = Device.ImmediateContext.MapSubresource(renderStagingTexture, 0, MapMode.Read, MapFlags.None);
+                DataBox mapSource = Device.ImmediateContext.MapSubresource(renderStagingTexture, 0, MapMode.Read, SharpDX.Direct3D11.MapFlags.None);
 
                 // ビットマップ作成
                 var boundsRect = new System.Drawing.Rectangle(0, 0, width, height);

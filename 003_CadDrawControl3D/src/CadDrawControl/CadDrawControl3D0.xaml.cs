@@ -37,6 +37,7 @@ namespace CadDrawControl
             set 
             { 
                 DeviceLevel_ = value; 
+                ObdaTro.Common.SetDeviceLevel(value);
             }
         }
         /// <summary>

@@ -178,7 +178,7 @@ namespace CadDrawControl3D
 		/// This is an iterator, so the matrix check and the transforms run only when the result is
 		/// enumerated, using the property values at that moment.
 		/// </summary>
-		public override IEnumerable<(Vector3 p1,Vector3 p2,Vector3 p3,Vector3 normal)> GetTriangles(Matrix m)
+		public override IEnumerable<(Vector3 v1, Vector3 v2, Vector3 v3, Vector3 nomral)> GetTriangles(Matrix m)
 		{
 			if (isInvalidMatrix)
 			{

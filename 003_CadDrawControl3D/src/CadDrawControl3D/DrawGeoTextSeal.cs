@@ -8,7 +8,7 @@ using CadDrawControl;
 
 namespace CadDrawControl3D
 {
-    interface IDrawGeoTextSeal : IDrawGeometry//シール
+    public interface IDrawGeoTextSeal : IDrawGeometry//シール
     {
         string Text { get; set; }
         System.Windows.Media.Color Color { get; set; }

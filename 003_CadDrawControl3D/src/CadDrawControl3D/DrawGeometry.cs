@@ -1,6 +1,5 @@
 using SharpDX;
 
-using static CadDrawControl.CadDrawControl3D;
 
 namespace CadDrawControl3D
 {

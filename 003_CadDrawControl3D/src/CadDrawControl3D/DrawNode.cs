@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 using System.Linq;
 using System.Windows.Media;
+using Matrix = SharpDX.Matrix;
 
-using static CadDrawControl.CadDrawControl3D;
 
 namespace CadDrawControl3D
 {

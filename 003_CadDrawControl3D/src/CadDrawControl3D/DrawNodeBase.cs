@@ -4,8 +4,9 @@ using System.Collections.Generic;
 
 
 using System.Windows.Media;
+using Matrix = SharpDX.Matrix;
+using Color = System.Windows.Media.Color;
 
-using static CadDrawControl.CadDrawControl3D;
 
 namespace CadDrawControl3D
 {

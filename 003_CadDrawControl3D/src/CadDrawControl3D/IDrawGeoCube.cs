@@ -5,9 +5,9 @@ namespace CadDrawControl3D
     /// </summary>
     public interface IDrawGeoCube : IDrawGeometry
     {
-        (float,float, float) Size { get; set; }
+        (float X, float Y, float Z) Size { get; set; }
 
-        (float, float, float) Position { get; set; }
+        (float X, float Y, float Z) Position { get; set; }
 
         float RotateAxisX { get; set; }
 

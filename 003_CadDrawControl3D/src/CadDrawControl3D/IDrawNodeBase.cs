@@ -28,9 +28,9 @@ namespace CadDrawControl3D
 
         bool IsVisible { get; set; }
 
-        (float, float, float) Scale { get; set; }
+        (float x, float y, float z) Scale { get; set; }
 
-        (float, float, float) Position { get; set; }
+        (float x, float y, float z) Position { get; set; }
 
         float RotateAxisX { get; set; }
 

@@ -1,5 +1,4 @@
 using System.Windows.Media;
-using static CadDrawControl.CadDrawControl3D;
 
 namespace CadDrawControl3D
 {
