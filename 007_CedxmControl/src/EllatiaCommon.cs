@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using CG;
 
 
-using LORLERIO.KIZUKURIDB;
 
 #region Cedxm共通
 

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using CG;
-using GARROLIN;
+using JDT = GARROLIN.JDT;
 using CedxmCommon;
 
 namespace CedxmControl
@@ -686,16 +686,16 @@ namespace CedxmControl
                                         switch (cHashiraInfo2.iLay)
                                         {
                                             case 1:
-                                                cHashiraInfo2.sTreeSpecies = jtdData.ORYOKUDO.Items[jtdData.General12._1階柱土台の材種 - 1].名称;
+                                                cHashiraInfo2.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[jtdData.General12._1階柱土台の材種 - 1]).名称;
                                                 break;
                                             case 2:
-                                                cHashiraInfo2.sTreeSpecies = jtdData.ORYOKUDO.Items[jtdData.General12._2階柱土台の材種 - 1].名称;
+                                                cHashiraInfo2.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[jtdData.General12._2階柱土台の材種 - 1]).名称;
                                                 break;
                                             case 3:
-                                                cHashiraInfo2.sTreeSpecies = jtdData.ORYOKUDO.Items[jtdData.General12._3階柱土台の材種 - 1].名称;
+                                                cHashiraInfo2.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[jtdData.General12._3階柱土台の材種 - 1]).名称;
                                                 break;
                                         }
-                                        cHashiraInfo2.sTreeSpecies = jtdData.ORYOKUDO.Items[0].名称;
+                                        cHashiraInfo2.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[0]).名称;
                                         // These posts have a fixed shape code and a fixed size of
                                         // 105 by 105.
                                         cHashiraInfo2.iShapeCode = 1;
@@ -840,23 +840,23 @@ namespace CedxmControl
                                         // On floors other than 1 to 4, the species stays unset.
                                         if (jtdData.ORYOKUDO.Items.Count - 1 >= HashiraItem.材種 - 1 && HashiraItem.材種 > 0)
                                         {
-                                            cHashiraInfo.sTreeSpecies = jtdData.ORYOKUDO.Items[HashiraItem.材種 - 1].名称;
+                                            cHashiraInfo.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[HashiraItem.材種 - 1]).名称;
                                         }
                                         else
                                         {
                                             switch (cHashiraInfo.iLay)
                                             {
                                                 case 1:
-                                                    cHashiraInfo.sTreeSpecies = jtdData.ORYOKUDO.Items[jtdData.General12._1階柱土台の材種 - 1].名称;
+                                                    cHashiraInfo.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[jtdData.General12._1階柱土台の材種 - 1]).名称;
                                                     break;
                                                 case 2:
-                                                    cHashiraInfo.sTreeSpecies = jtdData.ORYOKUDO.Items[jtdData.General12._2階柱土台の材種 - 1].名称;
+                                                    cHashiraInfo.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[jtdData.General12._2階柱土台の材種 - 1]).名称;
                                                     break;
                                                 case 3:
-                                                    cHashiraInfo.sTreeSpecies = jtdData.ORYOKUDO.Items[jtdData.General12._3階柱土台の材種 - 1].名称;
+                                                    cHashiraInfo.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[jtdData.General12._3階柱土台の材種 - 1]).名称;
                                                     break;
                                                 case 4:
-                                                    cHashiraInfo.sTreeSpecies = jtdData.ORYOKUDO.Items[jtdData.General12._4階柱土台の材種 - 1].名称;
+                                                    cHashiraInfo.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[jtdData.General12._4階柱土台の材種 - 1]).名称;
                                                     break;
                                             }
                                         }
@@ -1046,7 +1046,7 @@ namespace CedxmControl
                                     {
                                         if (jtdData.ORYOKUDO.Items.Count - 1 >= HariItem.材種 - 1 && HariItem.材種 > 0)
                                         {
-                                            cHariInfo.sTreeSpecies = jtdData.ORYOKUDO.Items[HariItem.材種 - 1].名称;
+                                            cHariInfo.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[HariItem.材種 - 1]).名称;
                                         }
                                         else
                                         {
@@ -1057,7 +1057,7 @@ namespace CedxmControl
                                     {
                                         if (HariItem.梁種別 == 256 || HariItem.梁種別 == 272 || HariItem.梁種別 == 288)
                                         {
-                                            cHariInfo.sTreeSpecies = jtdData.ORYOKUDO.Items[HariItem.材種 - 1].名称;
+                                            cHariInfo.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[HariItem.材種 - 1]).名称;
                                         }
                                         else
                                         {
@@ -1066,13 +1066,13 @@ namespace CedxmControl
                                     }
                                     else if (cHariInfo.iTypeCode != 4)//通常梁
                                     {
-                                        cHariInfo.sTreeSpecies = jtdData.ORYOKUDO.Items[0].名称;
+                                        cHariInfo.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[0]).名称;
                                     }
                                     else
                                     {
                                         if (jtdData.ORYOKUDO.Items.Count - 1 >= HariItem.材種 - 1 && HariItem.材種 > 0)
                                         {
-                                            cHariInfo.sTreeSpecies = jtdData.ORYOKUDO.Items[HariItem.材種 - 1].名称;
+                                            cHariInfo.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[HariItem.材種 - 1]).名称;
                                         }
                                         else
                                         {
@@ -1192,7 +1192,7 @@ namespace CedxmControl
                             }
                             else if (cHariInfo.iTypeCode != 4)//胴差し
                             {
-                                cHariInfo.sTreeSpecies = jtdData.ORYOKUDO.Items[0].名称;
+                                cHariInfo.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[0]).名称;
                             }
                             else
                             {
@@ -1252,8 +1252,8 @@ namespace CedxmControl
                                 }
                                 else
                                 {
-                                    ePointX = xXGrid[HariItem.yIdx2].value;
-                                    ePointX = xXGrid[HariItem.yIdx1].value;
+                                    sPointY = xYGrid[HariItem.yIdx2].value;
+                                    ePointY = xYGrid[HariItem.yIdx1].value;
                                 }
                             }
                             else

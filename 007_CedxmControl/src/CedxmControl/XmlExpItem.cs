@@ -3,7 +3,7 @@ namespace CedxmControl
     /// <summary>
     /// One export node: its name, numeric kind, type and process codes, depth and text value.
     /// </summary>
-    class XmlExpItem
+    partial class XmlExpItem
     {
         internal string szName;
         internal int eKind;

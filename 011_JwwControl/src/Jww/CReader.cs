@@ -7,10 +7,10 @@ namespace Jww {
     /// </summary>
     internal class CReader : IData {
         public bool IsDataReady { get; set; }
-        public IEnumerable<(float x0, float y0, float x1, float y1)> Lines {
+        public IEnumerable<(float start_x, float start_y, float end_x, float end_y)> Lines {
             get => this.Lines_;
             set => this.Lines_ = value;
         }
-        private IEnumerable<(float x0, float y0, float x1, float y1)> Lines_ = new List<(float x0, float y0, float x1, float y1)>();
+        private IEnumerable<(float start_x, float start_y, float end_x, float end_y)> Lines_ = new List<(float x0, float y0, float x1, float y1)>();
     }
 }

@@ -47,6 +47,14 @@ namespace JwwControl {
                         }
                         val = tmp;
                     }
+                } else if (val is System.Collections.IList valList) {
+                    // Lists (DataSet's element lists) are rebuilt too, with their elements copied, so
+                    // editing a copy never changes the source (e.g. a stored block definition).
+                    var tmp = (System.Collections.IList)Activator.CreateInstance(tFI.FieldType);
+                    foreach (var aVal in valList) {
+                        tmp.Add(aVal != null && aVal.GetType().IsClass ? BaseCopy(aVal) : aVal);
+                    }
+                    val = tmp;
                 }
                 // Arrays are classes too, but BaseCopy leaves a new array unchanged because its
                 // base type is not generic.

@@ -307,8 +307,8 @@ namespace JwwControl {
             orgx = float.MaxValue;
             orgy = float.MaxValue;
             bool seekOk = true;
-            // Index 0 is skipped, following the same one-based convention as the draw order.
-            for (int i = 1; i < udtJwwData.jwdDrawData.jwdDataSet.jwdDataEnko.Count; i++) {
+            // The circle list is 0-based (unlike the draw order), so index 0 is included.
+            for (int i = 0; i < udtJwwData.jwdDrawData.jwdDataSet.jwdDataEnko.Count; i++) {
                 bool seekEnko;
                 float scale, x, y;
                 scale = (float)(jwRead.JwwadScale(udtJwwData.jwdDrawData.jwdDataSet.jwdDataEnko[i].baseData.m_nGLayer) / 1000d);

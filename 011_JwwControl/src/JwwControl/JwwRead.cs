@@ -1033,31 +1033,31 @@ namespace JwwControl
         {
             var UdtDataSet = udtDataSet1;
             //データ長取得
-            int lngMaxSen1 = udtDataSet1.jwdDataSen.Count - 1;
-            int lngMaxEnko1 = udtDataSet1.jwdDataEnko.Count - 1;
-            int lngMaxTen1 = udtDataSet1.jwdDataTen.Count - 1;
-            int lngMaxMoji1 = udtDataSet1.jwdDataMoji.Count - 1;
-            int lngMaxSolid1 = udtDataSet1.jwdDataSolid.Count - 1;
-            int lngMaxSunpou1 = udtDataSet1.jwdDataSunpou.Count - 1;
-            int lngMaxBlock1 = udtDataSet1.jwdDataBlock.Count - 1;
+            int lngMaxSen1 = udtDataSet1.jwdDataSen.Count;
+            int lngMaxEnko1 = udtDataSet1.jwdDataEnko.Count;
+            int lngMaxTen1 = udtDataSet1.jwdDataTen.Count;
+            int lngMaxMoji1 = udtDataSet1.jwdDataMoji.Count;
+            int lngMaxSolid1 = udtDataSet1.jwdDataSolid.Count;
+            int lngMaxSunpou1 = udtDataSet1.jwdDataSunpou.Count;
+            int lngMaxBlock1 = udtDataSet1.jwdDataBlock.Count;
             int lngMaxDrawOrder1 = udtDataSet1.jwdDrawOrder.Count - 1;
 
             //配列を拡張
             var withBlock = UdtDataSet;
-            withBlock.jwdDataSen.AddRange(new CDataSen[lngMaxSen1 + udtDataSet2.jwdDataSen.Count]);
-            withBlock.jwdDataEnko.AddRange(new CDataEnko[lngMaxSen1 + udtDataSet2.jwdDataEnko.Count]);
-            withBlock.jwdDataTen.AddRange(new CDataTen[lngMaxSen1 + udtDataSet2.jwdDataTen.Count]);
-            withBlock.jwdDataMoji.AddRange(new CDataMoji[lngMaxSen1 + udtDataSet2.jwdDataMoji.Count]);
-            withBlock.jwdDataSolid.AddRange(new CDataSolid[lngMaxSen1 + udtDataSet2.jwdDataSolid.Count]);
-            withBlock.jwdDataSunpou.AddRange(new CDataSunpou[lngMaxSen1 + udtDataSet2.jwdDataSunpou.Count]);
-            withBlock.jwdDataBlock.AddRange(new CDataBlock[lngMaxSen1 + udtDataSet2.jwdDataBlock.Count]);
+            withBlock.jwdDataSen.AddRange(new CDataSen[udtDataSet2.jwdDataSen.Count]);
+            withBlock.jwdDataEnko.AddRange(new CDataEnko[udtDataSet2.jwdDataEnko.Count]);
+            withBlock.jwdDataTen.AddRange(new CDataTen[udtDataSet2.jwdDataTen.Count]);
+            withBlock.jwdDataMoji.AddRange(new CDataMoji[udtDataSet2.jwdDataMoji.Count]);
+            withBlock.jwdDataSolid.AddRange(new CDataSolid[udtDataSet2.jwdDataSolid.Count]);
+            withBlock.jwdDataSunpou.AddRange(new CDataSunpou[udtDataSet2.jwdDataSunpou.Count]);
+            withBlock.jwdDataBlock.AddRange(new CDataBlock[udtDataSet2.jwdDataBlock.Count]);
 
-            withBlock.jwdDrawOrder.AddRange(new DrawOrder[lngMaxSen1 + udtDataSet2.jwdDrawOrder.Count]);
+            withBlock.jwdDrawOrder.AddRange(new DrawOrder[udtDataSet2.jwdDrawOrder.Count - 1]);
 
             //データ結合
             for (int i = lngMaxDrawOrder1 + 1; i <= lngMaxDrawOrder1 + udtDataSet2.jwdDrawOrder.Count - 1; i++)
             {
-                withBlock.jwdDrawOrder[i] = udtDataSet2.jwdDrawOrder[i - lngMaxDrawOrder1];
+                withBlock.jwdDrawOrder[i] = udtDataSet2.jwdDrawOrder[i - lngMaxDrawOrder1].Copy();
                 switch (udtDataSet2.jwdDrawOrder[i - lngMaxDrawOrder1].intDataType)//データ種類
                 {
                     case 1://線分データ
@@ -1124,7 +1124,7 @@ namespace JwwControl
                 long lngMaxBlock = argBLK2data.jwdDataBlock.Count - 1;
 
                 //内側のブロックを処理
-                for (int i = 1; i <= lngMaxBlock; i++)
+                for (int i = 0; i <= lngMaxBlock; i++)
                 {
                     var a = BLK2data(udtJwwData, argBLK2data.jwdDataBlock[i]);
                     if ((argBLK2data.jwdDataBlock[i].baseData.m_nPenStyle & 0x40) != 0x40)
@@ -1229,35 +1229,35 @@ namespace JwwControl
             var newDataSet = jwdDataSet;
 
             //図形
-            for (int i = 1; i < jwdDataSet.jwdDataSen.Count; i++)
+            for (int i = 0; i < jwdDataSet.jwdDataSen.Count; i++)
             {
                 newDataSet.jwdDataSen[i].baseData.m_nGLayer = intGLayer;
                 newDataSet.jwdDataSen[i].baseData.m_nLayer = intLayer;
             }
-            for (int i = 1; i < jwdDataSet.jwdDataEnko.Count; i++)
+            for (int i = 0; i < jwdDataSet.jwdDataEnko.Count; i++)
             {
                 newDataSet.jwdDataEnko[i].baseData.m_nGLayer = intGLayer;
                 newDataSet.jwdDataEnko[i].baseData.m_nLayer = intLayer;
 
             }
-            for (int i = 1; i < jwdDataSet.jwdDataTen.Count; i++)
+            for (int i = 0; i < jwdDataSet.jwdDataTen.Count; i++)
             {
                 newDataSet.jwdDataTen[i].baseData.m_nGLayer = intGLayer;
                 newDataSet.jwdDataTen[i].baseData.m_nLayer = intLayer;
 
             }
-            for (int i = 1; i < jwdDataSet.jwdDataMoji.Count; i++)
+            for (int i = 0; i < jwdDataSet.jwdDataMoji.Count; i++)
             {
                 newDataSet.jwdDataMoji[i].baseData.m_nGLayer = intGLayer;
                 newDataSet.jwdDataMoji[i].baseData.m_nLayer = intLayer;
 
             }
-            for (int i = 1; i < jwdDataSet.jwdDataSolid.Count; i++)
+            for (int i = 0; i < jwdDataSet.jwdDataSolid.Count; i++)
             {
                 newDataSet.jwdDataSolid[i].baseData.m_nGLayer = intGLayer;
                 newDataSet.jwdDataSolid[i].baseData.m_nLayer = intLayer;
             }
-            for (int i = 1; i < jwdDataSet.jwdDataSunpou.Count; i++)
+            for (int i = 0; i < jwdDataSet.jwdDataSunpou.Count; i++)
             {
                 newDataSet.jwdDataSunpou[i].baseData.m_nGLayer = intGLayer;
                 newDataSet.jwdDataSunpou[i].baseData.m_nLayer = intLayer;

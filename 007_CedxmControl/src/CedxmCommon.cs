@@ -1,0 +1,67 @@
+namespace CedxmCommon
+{
+    /// <summary>
+    /// グリッドの通り芯名前保存用クラス（通り芯の符号と座標）
+    /// </summary>
+    public class GridPosData
+    {
+        public string PosName;
+        public double value;
+
+        /// <summary>
+        /// コンストラクタ
+        /// </summary>
+        /// <param name="NameData">名称</param>
+        /// <param name="x">座標</param>
+        public GridPosData(string NameData, double x)
+        {
+            this.PosName = NameData;
+            this.value = x;
+        }
+    }
+
+    /// <summary>
+    /// 出力先の種類（WallStat は部材なし・梁サイズAutoを不可とする）
+    /// </summary>
+    public enum OutPutFileType
+    {
+        Normal,
+        WallStat
+    }
+
+    /// <summary>
+    /// xmlデータの種類（XmlExpItem.eKind）。値は EllatiaCommon.XmlItemKind に揃える。
+    /// NONE はタグだけの親要素（XmlExpItem.enmKind.PAREMTS）、それ以外は値を持つ要素。
+    /// </summary>
+    public static class XmlElementKind
+    {
+        public const int NONE = 0;          // タグ名（子を持つ親要素）
+        public const int INDEXABLE = 2;     // 文字列
+        public const int CALCULABLE = 3;    // 整数値
+        public const int NUMERIC = 4;       // 実数値
+        public const int TEXT = 5;          // 2次元の点
+        public const int NUERICAL = 6;      // 3次元の点
+        public const int PARAMETER = 7;     // 始点、終点ペアの2次元ベクトル
+    }
+
+    /// <summary>
+    /// xmlデータの状態（XmlExpItem.eType）。値は EllatiaCommon.XmlItemType に揃える。
+    /// </summary>
+    public static class XmlElementDataType
+    {
+        public const int NOT = 0;           // タグ
+        public const int SET = 1;           // 属性
+        public const int CHAR = 2;          // 値
+        public const int CLOSE = 3;         // データ終了（終了タグ）
+    }
+
+    /// <summary>
+    /// xmlデータの出力区分（XmlExpItem.eProc）
+    /// </summary>
+    public static class XmlElementProcIndex
+    {
+        public const int NONE = 0;
+        public const int EXP = 1;
+        public const int EXP2 = 2;
+    }
+}
