@@ -154,6 +154,22 @@ namespace Tests
         }
 
         [Fact]
+        public void GridChangeFromHostMovesPositionsAndLengths()
+        {
+            var jdt = JDTFile.Read(WriteText("in.jdt", Sample));
+            var fb = jdt.BUZAIX布基礎s().Single();           // X1 to X3: 0.91 + 1.82 m
+            Assert.Equal(2730, fb.LengthReal, 1);              // mm, as the input jobs divide by 1000
+
+            // The host sends the whole GENERAL2 section (message 22) with a new pitch for X2.
+            var g2 = Sample.SkipWhile(a => a != ":GENERAL2").Take(11).Select(a => a == "X2, 1.82" ? "X2, 2.73" : a);
+            Assert.True(jdt.UpdateByMainグリッド(string.Join("\r\n", g2) + "\r\n"));
+
+            Assert.Equal(3.64f, fb.Pos[1].posWorld.X, 3);
+            Assert.Equal(3640, fb.LengthReal, 1);
+            Assert.False(jdt.UpdateByMainグリッド(":GENERAL3\r\n 0 \r\n"));
+        }
+
+        [Fact]
         public void FileWithoutOptionalSectionsReads()
         {
             var jdt = JDTFile.Read(WriteText("min.jdt", Sample.Take(16)));   // GENERAL1 and GENERAL2 only

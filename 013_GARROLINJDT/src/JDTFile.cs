@@ -443,6 +443,64 @@ namespace GARROLIN.JDT
         }
         #endregion
 
+        #region 親プログラムからの更新
+        /// <summary>
+        /// 親プログラムがパイプで渡すセクションの文字列を行に分ける（読み込みと同じく改行をそろえ、
+        /// 最後の改行一つと ';' のコメント行を除き、最初の ':' の行から）
+        /// </summary>
+        static List<string> SectionLines(string text)
+        {
+            text = (text ?? "").Replace("\r\n", "\n");
+            if (text.Length > 0 && text[text.Length - 1] == '\n') text = text.Substring(0, text.Length - 1);
+            return text.Split('\n').Where(a => !a.StartsWith(";")).SkipWhile(a => !a.StartsWith(":")).ToList();
+        }
+
+        /// <summary>
+        /// グリッド修正：":GENERAL2" のグリッドの名前とピッチを取り込み、座標を計算し直す
+        /// </summary>
+        public bool UpdateByMainグリッド(string text)
+        {
+            if (!General2.Updateグリッド(this, SectionLines(text))) return false;
+            GridPositionReset();
+            return true;
+        }
+
+        /// <summary>
+        /// 継ぎ手金物の更新（":GENERAL13" の継ぎ手金物）
+        /// </summary>
+        public bool UpdateByMain継ぎ手金物(string text) => General13.Update継ぎ手金物(this, SectionLines(text));
+
+        /// <summary>
+        /// 柱金物の更新（":GENERAL11" の柱金物）
+        /// </summary>
+        public bool UpdateByMain柱金物(string text) => General11.Update金物(this, SectionLines(text));
+
+        /// <summary>
+        /// 許容応力度の材種の更新（":ORYOKUDO"）
+        /// </summary>
+        public bool UpdateByMain許容応力度材種(string text) => ORYOKUDO.Update材種(this, SectionLines(text));
+
+        /// <summary>
+        /// 計算後の梁（":CHARI"）：セクションを渡された内容に置き換える
+        /// </summary>
+        public bool UpdateSectionByMainCHARI(string text)
+        {
+            var lines = SectionLines(text);
+            if (!lines.Any() || lines[0].TrimEnd() != ":CHARI") return false;
+            var sec = SecCHARI.Read(this, new SectionRaw { SectionName = ":CHARI", strLines = lines.Skip(1).ToList() });
+            if (sec == null) return false;
+            // ファイルの生のセクションは新しいオブジェクトが書き出す（無ければ Write で作る）
+            if (arCHARI != null && rawOf.TryGetValue(arCHARI, out var raw))
+            {
+                rawOf.Remove(arCHARI);
+                rawOf[sec] = raw;
+            }
+            arCHARI = sec;
+            sec.IsModified = true;
+            return true;
+        }
+        #endregion
+
         /// <summary>
         /// 生のセクション：名前（":" 付き）と行
         /// </summary>
@@ -603,6 +661,22 @@ namespace GARROLIN.JDT
             public virtual void ResetModified() => IsModified_ = false;
 
             /// <summary>
+            /// 始点 Pos[0] から終点 Pos[1] までの実長（mm）。グリッドの実座標 posWorld は m なので 1000 倍。
+            /// 位置が二つ無ければ 0。例：ピッチ 0.91 のグリッド 4 つ分離れた 2 点は 3640
+            /// </summary>
+            public double LengthReal
+            {
+                get
+                {
+                    if (Pos == null || Pos.Length < 2) return 0;
+                    var (x1, y1) = Pos[0].posWorld;
+                    var (x2, y2) = Pos[1].posWorld;
+                    double dx = x2 - x1, dy = y2 - y1;
+                    return Math.Sqrt(dx * dx + dy * dy) * 1000;
+                }
+            }
+
+            /// <summary>
             /// 計算結果などから JDTProperty の値を写す。基底は写すものなし
             /// </summary>
             public virtual bool CopyJDTPropertysFrom(ItemBase sour) => sour != null;
@@ -700,6 +774,11 @@ namespace GARROLIN.JDT
                 }
 
                 public (GRID X, GRID Y) GetGridPos() => (x, y);
+
+                /// <summary>
+                /// 実座標（X グリッドと Y グリッドの posWorld、m）
+                /// </summary>
+                public (float X, float Y) posWorld => (x.posWorld, y.posWorld);
 
                 public bool IsXAxis(Position p) => IsXAxis(this, p);
                 public bool IsYAxis(Position p) => IsYAxis(this, p);

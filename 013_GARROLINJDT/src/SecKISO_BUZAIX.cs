@@ -7,7 +7,7 @@ namespace GARROLIN.JDT
     /// <summary>
     /// [BUZAIX](部材登録) は、[BUZAIX] の次の行から対象部材の数だけ繰り返します。
     /// </summary>
-    public class SecKISO_BUZAIX : JDTFile._SecBase
+    public partial class SecKISO_BUZAIX : JDTFile._SecBase
     {
         public const int ItemCountMax = 999;
         public List<BUZAIX> Items { get; set; } = new List<BUZAIX>();
@@ -2503,7 +2503,7 @@ namespace GARROLIN.JDT
         /// A new mat slab starts with no positions. The 2-point default of the other foundations is
         /// not applied here.
         /// </summary>
-        public class BUZAIXべた基礎 : BUZAIX
+        public partial class BUZAIXべた基礎 : BUZAIX
         {
             Int32 dmy21_;
             Double 短辺_;
@@ -2765,7 +2765,7 @@ namespace GARROLIN.JDT
         /// <summary>
         /// Holds two spans in 15 and 16 and a pull-out force in 17. 種別 is in 1C.
         /// </summary>
-        public class BUZAIX地中梁短期 : BUZAIX
+        public partial class BUZAIX地中梁短期 : BUZAIX
         {
             Int32 dmy21_;
             Double 接地圧負担幅_;

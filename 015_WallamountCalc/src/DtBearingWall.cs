@@ -780,7 +780,8 @@ namespace WallamountCalc
 
       public static bool operator ==(BearingWallInfo lhs, BearingWallInfo rhs)
       {
-        // lhs must not be null, since Equals is called on it.
+        // A null lhs equals only a null rhs (wall.BaseWall != null compares with null).
+        if (lhs is null) return rhs is null;
         return lhs.Equals(rhs);
       }
 

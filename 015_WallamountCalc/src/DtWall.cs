@@ -216,7 +216,7 @@ namespace WallamountCalc
             /// <summary>
             /// 좌표
             /// </summary>
-            public (V2D, V2D) LineCoordinate { get; set; }
+            public (V2D p1, V2D p2) LineCoordinate { get; set; }
             /// <summary>
             /// 벽길이
             /// </summary>

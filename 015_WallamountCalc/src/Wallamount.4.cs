@@ -482,7 +482,7 @@ namespace WallamountCalc
                         axisData.VerticalWeight = verticalWeight2;
                         // When bit 0x80 of Mode is set, the floor-height ratio is left out. The
                         // NValueCalc text has to stay in step with whichever formula is used.
-                        if ((wallamount.Mode & 0x80) > 0)
+                        if (((ushort)wallamount.Mode & 0x80) > 0)
                         {
                             // The result is rounded up to hundredths. For example, (1.20+0.5)x0.8
                             // + 1.00x0.5 - 1.6 = 0.26.
@@ -604,7 +604,7 @@ namespace WallamountCalc
                                         double verticalWeight = data.VerticalWeight;
                                         double floorHeight1F = Math.Ceiling(lowerPillar.NValueInfo.FloorHeigth_1F) / 1000.0;
                                         double floorHeight2F = Math.Ceiling(lowerPillar.NValueInfo.FloorHeigth_2F) / 1000.0;
-                                        if ((wallamount.Mode & 0x80) > 0)
+                                        if (((ushort)wallamount.Mode & 0x80) > 0)
                                         {
                                             // Here the pull value is added in after the
                                             // upper-floor term. In the non-0x80 formula it is
@@ -706,7 +706,7 @@ namespace WallamountCalc
                                     // updated belongs to the backward pillar when l is 1.
                                     double floorHeight1F = Math.Ceiling(forward.Pillar.NValueInfo.FloorHeigth_1F) / 1000.0;
                                     double floorHeight2F = Math.Ceiling(forward.Pillar.NValueInfo.FloorHeigth_2F) / 1000.0;
-                                    if ((wallamount.Mode & 0x80) > 0)
+                                    if (((ushort)wallamount.Mode & 0x80) > 0)
                                     {
                                         data.NValue = WCMath.RoundUp(((difference + correctionValue) * materialCoefficient + (difference2 + correctionValue2) * materialCoefficient2 + pullNValue - verticalWeight) * 100.0) / 100.0;
                                         data.NValueCalc = string.Format("{0}{1:0.00}", (correctionValue == 0.0) ? "" : "(", difference) + ((correctionValue < 0.0) ? "-" : ((correctionValue == 0.0) ? "" : "+")) + ((correctionValue == 0.0) ? "" : string.Format("{0:0.00})", Math.Abs(correctionValue))) + string.Format("x{0:0.00}", materialCoefficient) + string.Format("+{0}{1:0.00}", (correctionValue2 == 0.0) ? "" : "(", difference2) + ((correctionValue2 < 0.0) ? "-" : ((correctionValue2 == 0.0) ? "" : "+")) + ((correctionValue2 == 0.0) ? "" : string.Format("{0:0.00})", Math.Abs(correctionValue2))) + string.Format("x{0:0.00}+{1:0.00}", materialCoefficient2, pullNValue) + string.Format("-{0:0.00}", verticalWeight);

@@ -2,12 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using CG;
-using Constraint.Geometry;
-using DtFrame;
 using jalronix;
-using GARROLOR.EstimateModule.Server;
-using GARROLOR.EstimateModule.Server.DataClass;
-using GALRITRA_WallamountCalc.DataClass;
 
 namespace WallamountCalc
 {

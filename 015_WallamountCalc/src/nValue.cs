@@ -438,7 +438,7 @@ namespace WallamountCalc
                     if (pillarInfo.NValueInfo.Location == 1)
                     {
                         //建屋隅部以外
-                        if ((wallamount.Mode & 0x0080) > 0)
+                        if (((ushort)wallamount.Mode & 0x0080) > 0)
                         {
                             //簡易モードの場合は補正を有効にしない
                             pillarInfo.NValueInfo.NValueData_X.NValue = WCMath.RoundUp(((x1 + x1c) * x1m - x1v) * 100) / 100;
@@ -487,7 +487,7 @@ namespace WallamountCalc
                         // report shows the weight that was actually subtracted.
                         pillarInfo.NValueInfo.NValueData_X.VerticalWeight = x2v;
 
-                        if ((wallamount.Mode & 0x0080) > 0)
+                        if (((ushort)wallamount.Mode & 0x0080) > 0)
                         {
                             // Example for a non-corner pillar without corrections: 2.0 x 0.5 + 1.5
                             // x 0.5 - 1.6 = 0.15.
@@ -519,7 +519,7 @@ namespace WallamountCalc
                     if (pillarInfo.NValueInfo.Location == 1)
                     {
                         //建屋隅部以外
-                        if ((wallamount.Mode & 0x0080) > 0)
+                        if (((ushort)wallamount.Mode & 0x0080) > 0)
                         {
                             //簡易モードの場合は補正を有効にしない
                             pillarInfo.NValueInfo.NValueData_Y.NValue = WCMath.RoundUp(((y1 + y1c) * y1m - y1v) * 100) / 100;
@@ -557,7 +557,7 @@ namespace WallamountCalc
                         pillarInfo.NValueInfo.NValueData_Y.MaterialCoefficient2 = y2m;
                         pillarInfo.NValueInfo.NValueData_Y.VerticalWeight = y2v;
 
-                        if ((wallamount.Mode & 0x0080) > 0)
+                        if (((ushort)wallamount.Mode & 0x0080) > 0)
                         {
                             //簡易モードの場合は有効率を加味しない
                             pillarInfo.NValueInfo.NValueData_Y.NValue = WCMath.RoundUp(((y1 + y1c) * y1m + (y2 + y2c) * y2m - y2v) * 100) / 100;
@@ -593,7 +593,7 @@ namespace WallamountCalc
                         if (pillarInfo.NValueInfo.Location == 1)
                         {
                             //建屋隅部以外
-                            if ((wallamount.Mode & 0x0080) > 0)
+                            if (((ushort)wallamount.Mode & 0x0080) > 0)
                             {
                                 //簡易モードの場合は補正を有効にしない
                                 pillarInfo.NValueInfo.NValueData_U.NValue = WCMath.RoundUp(((u1 + u1c) * u1m - u1v) * 100) / 100;
@@ -630,7 +630,7 @@ namespace WallamountCalc
                             pillarInfo.NValueInfo.NValueData_U.MaterialCoefficient2 = u2m;
                             pillarInfo.NValueInfo.NValueData_U.VerticalWeight = u2v;
 
-                            if ((wallamount.Mode & 0x0080) > 0)
+                            if (((ushort)wallamount.Mode & 0x0080) > 0)
                             {
                                 pillarInfo.NValueInfo.NValueData_U.NValue = WCMath.RoundUp(((u1 + u1c) * u1m + (u2 + u2c) * u2m - u2v) * 100) / 100;
                                 pillarInfo.NValueInfo.NValueData_U.NValueCalc = $"[α]{(u1c == 0 ? "" : "(")}{u1:0.00}{(u1c < 0 ? "-" : u1c == 0 ? "" : "+")}{(u1c == 0 ? "" : $"{Math.Abs(u1c):0.00})")}x{u1m:0.00}+{(u2c == 0 ? "" : "(")}{u2:0.00}{(u2c < 0 ? "-" : u2c == 0 ? "" : "+")}{(u2c == 0 ? "" : $"{Math.Abs(u2c):0.00})")}x{u2m:0.00}-{u2v:0.00}";
@@ -665,7 +665,7 @@ namespace WallamountCalc
                         if (pillarInfo.NValueInfo.Location == 1)
                         {
                             //建屋隅部以外
-                            if ((wallamount.Mode & 0x0080) > 0)
+                            if (((ushort)wallamount.Mode & 0x0080) > 0)
                             {
                                 pillarInfo.NValueInfo.NValueData_D.NValue = WCMath.RoundUp(((d1 + d1c) * d1m - d1v) * 100) / 100;
                                 pillarInfo.NValueInfo.NValueData_D.NValueCalc = $"[β]{(d1c == 0 ? "" : "(")}{d1:0.00}{(d1c < 0 ? "-" : d1c == 0 ? "" : "+")}{(d1c == 0 ? "" : $"{Math.Abs(d1c):0.00})")}x{d1m:0.00}-{d1v:0.00}";
@@ -699,7 +699,7 @@ namespace WallamountCalc
                             pillarInfo.NValueInfo.NValueData_D.MaterialCoefficient2 = d2m;
                             pillarInfo.NValueInfo.NValueData_D.VerticalWeight = d2v;
 
-                            if ((wallamount.Mode & 0x0080) > 0)
+                            if (((ushort)wallamount.Mode & 0x0080) > 0)
                             {
                                 pillarInfo.NValueInfo.NValueData_D.NValue = WCMath.RoundUp(((d1 + d1c) * d1m + (d2 + d2c) * d2m - d2v) * 100) / 100;
                                 pillarInfo.NValueInfo.NValueData_D.NValueCalc = $"[β]{(d1c == 0 ? "" : "(")}{d1:0.00}{(d1c < 0 ? "-" : d1c == 0 ? "" : "+")}{(d1c == 0 ? "" : $"{Math.Abs(d1c):0.00})")}x{d1m:0.00}+{(d2c == 0 ? "" : "(")}{d2:0.00}{(d2c < 0 ? "-" : d2c == 0 ? "" : "+")}{(d2c == 0 ? "" : $"{Math.Abs(d2c):0.00})")}x{d2m:0.00}-{d2v:0.00}";
@@ -733,7 +733,7 @@ namespace WallamountCalc
                     pillarInfo.NValueInfo.NValueData_X.MaterialCoefficient = x2m;
                     pillarInfo.NValueInfo.NValueData_X.VerticalWeight = x2v;
 
-                    if ((wallamount.Mode & 0x0080) > 0)
+                    if (((ushort)wallamount.Mode & 0x0080) > 0)
                     {
                         pillarInfo.NValueInfo.NValueData_X.NValue = WCMath.RoundUp(((x2 + x2c) * x2m - x2v) * 100) / 100;
                         pillarInfo.NValueInfo.NValueData_X.NValueCalc = $"{(x2c == 0 ? "" : "(")}{x2:0.00}{(x2c < 0 ? "-" : x2c == 0 ? "" : "+")}{(x2c == 0 ? "" : $"{Math.Abs(x2c):0.00})")}x{x2m:0.00}-{x2v:0.00}";
@@ -758,7 +758,7 @@ namespace WallamountCalc
                     pillarInfo.NValueInfo.NValueData_Y.MaterialCoefficient = y2m;
                     pillarInfo.NValueInfo.NValueData_Y.VerticalWeight = y2v;
 
-                    if ((wallamount.Mode & 0x0080) > 0)
+                    if (((ushort)wallamount.Mode & 0x0080) > 0)
                     {
                         //簡易モードの場合は有効率を加味しない
                         pillarInfo.NValueInfo.NValueData_Y.NValue = WCMath.RoundUp(((y2 + y2c) * y2m - y2v) * 100) / 100;
@@ -789,7 +789,7 @@ namespace WallamountCalc
                         pillarInfo.NValueInfo.NValueData_U.MaterialCoefficient = u2m;
                         pillarInfo.NValueInfo.NValueData_U.VerticalWeight = u2v;
 
-                        if ((wallamount.Mode & 0x0080) > 0)
+                        if (((ushort)wallamount.Mode & 0x0080) > 0)
                         {
                             pillarInfo.NValueInfo.NValueData_U.NValue = WCMath.RoundUp(((u2 + u2c) * u2m - u2v) * 100) / 100;
                             pillarInfo.NValueInfo.NValueData_U.NValueCalc = $"[α]{(u2c == 0 ? "" : "(")}{u2:0.00}{(u2c < 0 ? "-" : u2c == 0 ? "" : "+")}{(u2c == 0 ? "" : $"{Math.Abs(u2c):0.00})")}x{u2m:0.00}-{u2v:0.00}";
@@ -817,7 +817,7 @@ namespace WallamountCalc
                         pillarInfo.NValueInfo.NValueData_D.MaterialCoefficient = d2m;
                         pillarInfo.NValueInfo.NValueData_D.VerticalWeight = d2v;
 
-                        if ((wallamount.Mode & 0x0080) > 0)
+                        if (((ushort)wallamount.Mode & 0x0080) > 0)
                         {
                             pillarInfo.NValueInfo.NValueData_D.NValue = WCMath.RoundUp(((d2 + d2c) * d2m - d2v) * 100) / 100;
                             pillarInfo.NValueInfo.NValueData_D.NValueCalc = $"[β]{(d2c == 0 ? "" : "(")}{d2:0.00}{(d2c < 0 ? "-" : d2c == 0 ? "" : "+")}{(d2c == 0 ? "" : $"{Math.Abs(d2c):0.00})")}x{d2m:0.00}-{d2v:0.00}";

@@ -5,7 +5,7 @@ namespace WallamountCalc.MakeBearingWall
     /// <summary>
     /// Result for one bearing wall; public values are set only inside this assembly.
     /// </summary>
-    public class MakeBearingWallOutput
+    public partial class MakeBearingWallOutput
     {
         public int floor { get; internal set; }
         public ZPP LineCoordinate { get; internal set; }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CG;
 using jalronix;
-using static jalronix.GD;
 using static jalronix.G2;
 
 namespace WallamountCalc.MakeBearingWall

@@ -15,7 +15,7 @@ namespace WallamountCalc.Printing.WallamountFloorArea
         /// コンストラクター
         /// </summary>
         /// <param name="printingInterface">印刷インターフェイス</param>
-        public PrintingMain(WallamountCalc.Printing.WallamountBasisDiagram.PrintingInterface<T> printingInterface) : base(printingInterface) { }
+        public PrintingMain(WallamountCalc.Printing.PrintingInterface<T> printingInterface) : base(printingInterface) { }
 
         /// <summary>
         /// 印刷計算処理（床面積・スケルトンチェック計算）
