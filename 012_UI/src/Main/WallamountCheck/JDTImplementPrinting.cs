@@ -33,8 +33,8 @@ namespace Main.WallamountCheck
         /// </summary>
         WallamountCalc.Wallamount<GARROLIN.JDT.JDTFile> WallamountCalc.Printing.PrintingInterface<GARROLIN.JDT.JDTFile>.Wallamount => this;
         
-        List<(float Pos, string Name)> WallamountCalc.Printing.PrintingInterface<GARROLIN.JDT.JDTFile>.GridPosX => GridPosX;
-        List<(float Pos, string Name)> WallamountCalc.Printing.PrintingInterface<GARROLIN.JDT.JDTFile>.GridPosY => GridPosY;
+        List<(float value, string text)> WallamountCalc.Printing.PrintingInterface<GARROLIN.JDT.JDTFile>.GridPosX => GridPosX;
+        List<(float value, string text)> WallamountCalc.Printing.PrintingInterface<GARROLIN.JDT.JDTFile>.GridPosY => GridPosY;
         /// <summary>
         /// データのセット
         /// </summary>

@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using WallamountCalc;
 using WallamountCalc.Printing.WallamountBasisDiagram;
-using WallamountCalc.DtPillar;
+using static WallamountCalc.DtPillar;
 using PictureWriter.Interface;
 using jalronix;
 using CG;
+using Arc = PictureWriter.Interface.Arc;
+using Circle = PictureWriter.Interface.Circle;
 
 namespace PictureWriter.WallamountBasisDiagram
 {

@@ -244,7 +244,7 @@ namespace PictureWriter.WallamountFloorArea
 
                 wTexts.Add(new PictureWriter.Interface.Text(jalronix.G2.xy(2625, (-600) + wY) * Elements.PrintingScale, string.Format("計({0:0.00000})", printingData.QuaterCalcSummary_X2F.CalcValue), (float)(Elements.FontSize * Elements.PrintingScale), (float)(Elements.FontSize * Elements.PrintingScale), 0));
 
-                string wOutFormula2 = string.Format("{0:##0.00}", printingData.QuaterCalcSummary_X2F.TrunValue);
+                wOutFormula2 = string.Format("{0:##0.00}", printingData.QuaterCalcSummary_X2F.TrunValue);
                 wTexts.Add(new PictureWriter.Interface.Text(jalronix.G2.xy(3200 - 20 * wOutFormula2.Length, (-600) + wY) * Elements.PrintingScale, wOutFormula2, (float)(Elements.FontSize * Elements.PrintingScale), (float)(Elements.FontSize * Elements.PrintingScale), 0));
             }
             #endregion
@@ -278,7 +278,7 @@ namespace PictureWriter.WallamountFloorArea
 
                 wTexts.Add(new PictureWriter.Interface.Text(jalronix.G2.xy(2625, (-800) + wY) * Elements.PrintingScale, string.Format("計({0:0.00000})", printingData.QuaterCalcSummary_Y2F.CalcValue), (float)(Elements.FontSize * Elements.PrintingScale), (float)(Elements.FontSize * Elements.PrintingScale), 0));
 
-                string wOutFormula2 = string.Format("{0:##0.00}", printingData.QuaterCalcSummary_Y2F.TrunValue);
+                wOutFormula2 = string.Format("{0:##0.00}", printingData.QuaterCalcSummary_Y2F.TrunValue);
                 wTexts.Add(new PictureWriter.Interface.Text(jalronix.G2.xy(3200 - 20 * wOutFormula2.Length, (-800) + wY) * Elements.PrintingScale, wOutFormula2, (float)(Elements.FontSize * Elements.PrintingScale), (float)(Elements.FontSize * Elements.PrintingScale), 0));
             }
             #endregion

@@ -5,10 +5,11 @@ using System.Linq;
 using CG;
 using jalronix;
 using WallamountCalc;
-using WallamountCalc.DtWall;
+using static WallamountCalc.DtWall;
 using WallamountCalc.Printing;
 using WallamountCalc.Printing.WallamountFloorPlan;
 using PictureWriter.Interface;
+using Circle = PictureWriter.Interface.Circle;
 
 namespace PictureWriter.WallamountFloorPlan
 {
@@ -320,15 +321,15 @@ namespace PictureWriter.WallamountFloorPlan
 
                 {
 
-                    Line l1 = new Line();
-                    l1.p1 = sideA1 * PrintingScale;
-                    l1.p2 = sideA2 * PrintingScale;
-                    lines.Add(l1);
+                    Line lineA = new Line();
+                    lineA.p1 = sideA1 * PrintingScale;
+                    lineA.p2 = sideA2 * PrintingScale;
+                    lines.Add(lineA);
 
-                    Line l2 = new Line();
-                    l2.p1 = sideB1 * PrintingScale;
-                    l2.p2 = sideB2 * PrintingScale;
-                    lines.Add(l2);
+                    Line lineB = new Line();
+                    lineB.p1 = sideB1 * PrintingScale;
+                    lineB.p2 = sideB2 * PrintingScale;
+                    lines.Add(lineB);
 
                     if (pointArray1 != null)
                     {

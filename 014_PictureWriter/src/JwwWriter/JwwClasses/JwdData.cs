@@ -1,4 +1,3 @@
-using PictureWriter.JwwWriter.JwwClasses.Data;
 using System.Collections.Generic;
 
 namespace PictureWriter.JwwWriter.JwwClasses
