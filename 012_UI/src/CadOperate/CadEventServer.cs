@@ -778,8 +778,8 @@ namespace CadOperate
             this.cadEnv.ResetSelectedDrawSegment();
 
             foreach (var n in nnn)
-                if (n.item1 is IDrawItemSegment)
-                    (n.item1 as IDrawItemSegment).IsSelected = true;
+                if (n.Item1 is IDrawItemSegment)
+                    (n.Item1 as IDrawItemSegment).IsSelected = true;
 
             this.contrl.Resume();
         }

@@ -1,6 +1,5 @@
 using CadDrawControl;
 using GARROLIN;
-using KIZUKURI.Common;
 using GARROLIN.CadYouso.ValidCheck;
 using GARROLIN.YousoUI;
 using System;
@@ -102,7 +101,7 @@ namespace CadOperate
 		{
 			// Reset on every call so a rubber band shows only while the drag is in the zoom-in
 			// direction.
-			this.eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+			this.eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
 			if (dragStat == DragStat.Dragging)
 			{
 				this.eventSvr.cadDrawControl1.TooltipPos = e.ViewPosition;
@@ -138,7 +137,7 @@ namespace CadOperate
 						float zoomInRate = this.eventSvr.cadDrawControl1.GetFitScale(x, y, x2, y2) / this.scaleDragStart;
 						this.eventSvr.cadDrawControl1.IsVisibleTooltip = true;
 						this.eventSvr.cadDrawControl1.TooltipText = string.Format("拡大: {0:F2}", zoomInRate);
-						this.eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.Line;
+						this.eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.LINE;
 						this.eventSvr.cadDrawControl1.RubberBandPos1 = this.eventSvr.cadDrawControl1.WorldToView(x, y);
 						this.eventSvr.cadDrawControl1.RubberBandPos2 = this.eventSvr.cadDrawControl1.WorldToView(x2, y2);
 					}

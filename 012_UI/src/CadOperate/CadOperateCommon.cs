@@ -1,6 +1,5 @@
-using CadDataTypes;
 using GARROLIN;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.JDTFile;
 using GARROLIN.YousoUI;
 
 namespace CadOperate
@@ -16,6 +15,7 @@ namespace CadOperate
         Down,
         Up,
         Cancel,
+        None,
     }
 
     /// <summary>

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CadDrawControl;
 using GARROLIN;
 using GARROLIN.CadYouso.ValidCheck;
 using GARROLIN.JDT;
-using GARROLIN.JDT.SecActionMST;
-using GARROLIN.JDT.SecEL.Row;
-using GARROLIN.JDT.SecHARI;
-using GARROLIN.JDT.SecKISO_BUZAIX;
-using GARROLIN.JDT.SecKISO_BUZAIX.YukaKabe;
+using static GARROLIN.JDT.SecHARI;
+using static GARROLIN.JDT.SecKISO_BUZAIX;
 using GARROLIN.YousoUI;
 using BUZAIX地中梁短期 = GARROLIN.JDT.SecKISO_BUZAIX.BUZAIX地中梁短期;
 using BUZAIX偏芯布基礎 = GARROLIN.JDT.SecKISO_BUZAIX.BUZAIX偏芯布基礎;
@@ -39,7 +37,7 @@ namespace CadOperate
         /// Creates the shared template item once; later input modes reuse it.
         /// </summary>
         public override DrawItemBase YousoForInputMode =>
-            CadYousoBUZAIX地中梁短期.newItemBase ??= new CadYousoBUZAIX地中梁短期(cadYousoDB);
+            CadYousoBUZAIX地中梁短期.newItemBase ??= new CadYousoBUZAIX地中梁短期(cadYousoDB, null);
 
         public override void OnCadMouseMove(object sender, CadDrawControl.CadMouseEventArgs e)
         {
@@ -110,7 +108,7 @@ namespace CadOperate
             CadYousoBUZAIX偏芯布基礎.newItemBase.CreateCopy(cadEnv.CurFloor, false);
 
         public override DrawItemBase YousoForInputMode =>
-            CadYousoBUZAIX偏芯布基礎.newItemBase ??= new CadYousoBUZAIX偏芯布基礎(cadYousoDB);
+            CadYousoBUZAIX偏芯布基礎.newItemBase ??= new CadYousoBUZAIX偏芯布基礎(cadYousoDB, null);
 
         public override IEnumerable<DrawItemBase> CreateNewYouso(ValidCheckResult checkResult)
         {
@@ -233,7 +231,7 @@ namespace CadOperate
             CadYousoBUZAIXべた基礎梁.newItemBase.CreateCopy(cadEnv.CurFloor, false);
 
         public override DrawItemBase YousoForInputMode =>
-            CadYousoBUZAIXべた基礎梁.newItemBase ??= new CadYousoBUZAIXべた基礎梁(cadYousoDB);
+            CadYousoBUZAIXべた基礎梁.newItemBase ??= new CadYousoBUZAIXべた基礎梁(cadYousoDB, null);
 
         public override void OnCadMouseMove(object sender, CadDrawControl.CadMouseEventArgs e)
         {
@@ -288,7 +286,7 @@ namespace CadOperate
             CadYousoBUZAIX布基礎.newItemBase.CreateCopy(cadEnv.CurFloor, false);
 
         public override DrawItemBase YousoForInputMode =>
-            CadYousoBUZAIX布基礎.newItemBase ??= new CadYousoBUZAIX布基礎(cadYousoDB);
+            CadYousoBUZAIX布基礎.newItemBase ??= new CadYousoBUZAIX布基礎(cadYousoDB, null);
 
         public override void OnCadMouseMove(object sender, CadDrawControl.CadMouseEventArgs e)
         {

@@ -1,10 +1,9 @@
 using CadDrawControl;
 using GARROLIN;
-using KIZUKURI.CadKiso;
 using GARROLIN.CadYouso.ValidCheck;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile.ItemBase;
-using GARROLIN.JDT.SecKISO_BUZAIX;
+using static GARROLIN.JDT.JDTFile.ItemBase;
+using static GARROLIN.JDT.SecKISO_BUZAIX;
 using GARROLIN.YousoUI;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,7 +33,7 @@ namespace CadOperate
             {
                 if (null == CadYousoBUZAIXべた基礎.newItemBase)
                 {
-                    CadYousoBUZAIXべた基礎.newItemBase = new CadYousoBUZAIXべた基礎(cadYousoDB);
+                    CadYousoBUZAIXべた基礎.newItemBase = new CadYousoBUZAIXべた基礎(cadYousoDB, null);
                 }
                 return CadYousoBUZAIXべた基礎.newItemBase;
             }

@@ -7,10 +7,10 @@ using System.Windows.Input;
 using CadDrawControl;
 using GARROLIN;
 using GARROLIN.YousoUI;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.JDTFile;
 using GARROLIN.CadYouso.ValidCheck;
-using kizInput.Main;
-using ExCanEdit;
+using JDT = GARROLIN.JDT;
+using YousoUI = GARROLIN.YousoUI;
 using System.Windows.Threading;
 
 namespace CadOperate
@@ -83,7 +83,7 @@ namespace CadOperate
                 // Bits 24-35 of the display mask are replaced by the current floor bit and this
                 // mode's YousoMask, while the other bits are kept. Suspend and Resume bracket the
                 // changes so they redraw once.
-                cadEnv.DisplayMask = (cadEnv.DisplayMask & ~0xFFF000000ul) | YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | YousoMask;
+                cadEnv.DisplayMask = (cadEnv.DisplayMask & ~0xFFF000000ul) | (ulong)YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | YousoMask;
                 //ボーダーを選択中の部材から外す
                 if (elemSelecting != null)
                     elemSelecting.drawSegment.IsSelecting = false;
@@ -174,7 +174,7 @@ namespace CadOperate
             // Bits 0-35 of the selection mask are rebuilt on every pick from the current floor and
             // this mode's YousoMask. Any higher bits are preserved. The display mask, by contrast,
             // only replaces bits 24-35, in DoModeInput.
-            cadEnv.uiSelectMask = (cadEnv.uiSelectMask & ~0xFFFFFFFFFul) | YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | YousoMask;
+            cadEnv.uiSelectMask = (cadEnv.uiSelectMask & ~0xFFFFFFFFFul) | (ulong)YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | YousoMask;
             var selElement = eventSvr.cadDrawControl1.SelectedByPoint(cadEnv.uiSelectMask, cadEnv.DisplayMask, cadEnv.dTolPick, e.WorldPosition);
             // Only candidates at the same depth as the first hit are kept, within 0.001. The last
             // of those is then taken as the pick, so overlapping elements at one level resolve to
@@ -257,14 +257,14 @@ namespace CadOperate
             if (dragStat == DragStat.Dragging)
             {
                 eventSvr.cadDrawControl1.IsVisibleTooltip = false;
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.BOX;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.RECTANGLE;
                 eventSvr.cadDrawControl1.RubberBandPos1 = ((double)mousePosFirst.Item1, (double)mousePosFirst.Item2);
                 eventSvr.cadDrawControl1.RubberBandPos2 = ((double)mousePosLast.Item1, (double)mousePosLast.Item2);
                 e.Handled = true;
             }
             else if (dragStat == DragStat.DragFinish)
             {
-                cadEnv.uiSelectMask = (cadEnv.uiSelectMask & ~0xFFFFFFFFFul) | YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | YousoMask;
+                cadEnv.uiSelectMask = (cadEnv.uiSelectMask & ~0xFFFFFFFFFul) | (ulong)YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | YousoMask;
                 eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
                 var pos1 = eventSvr.cadDrawControl1.ViewToWorld(mousePosFirst.Item1, mousePosFirst.Item2);
                 world1 = pos1;
@@ -316,7 +316,7 @@ namespace CadOperate
             {
                 eventSvr.cadDrawControl1.IsVisibleTooltip = true;
                 eventSvr.cadDrawControl1.TooltipText = $"{GetTooltipElementName(Common.IsCtrlKeyPress(), Common.IsShiftKeyPress(), Common.IsAltKeyPress(), dragStat == DragStat.Dragging)} 範囲選択";
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.BOX;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.RECTANGLE;
                 eventSvr.cadDrawControl1.RubberBandPos1 = ((double)mousePosFirst.Item1, (double)mousePosFirst.Item2);
                 eventSvr.cadDrawControl1.RubberBandPos2 = ((double)mousePosLast.Item1, (double)mousePosLast.Item2);
                 e.Handled = true;
@@ -327,7 +327,7 @@ namespace CadOperate
                 // anything nor reports a change, so no temporary rectangle is kept.
                 if (eSelMode != CadEnv.ESelMode.None)
                 {
-                    cadEnv.uiSelectMask = (cadEnv.uiSelectMask & ~0xFFFFFFFFFul) | YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | YousoMask;
+                    cadEnv.uiSelectMask = (cadEnv.uiSelectMask & ~0xFFFFFFFFFul) | (ulong)YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | YousoMask;
                     eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
                     var pos1 = eventSvr.cadDrawControl1.ViewToWorld(mousePosFirst.Item1, mousePosFirst.Item2);
                     world1 = pos1;
@@ -363,7 +363,7 @@ namespace CadOperate
 
         private void DoTempSelecting(CadMouseEventArgs e)
         {
-            cadEnv.uiSelectMask = (cadEnv.uiSelectMask & ~0xFFFFFFFFFul) | YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | YousoMask;
+            cadEnv.uiSelectMask = (cadEnv.uiSelectMask & ~0xFFFFFFFFFul) | (ulong)YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | YousoMask;
 
             var selElement = eventSvr.cadDrawControl1.SelectedByPoint(cadEnv.uiSelectMask, cadEnv.DisplayMask, cadEnv.dTolPick, e.WorldPosition);
             // The element most recently added is excluded from hover, so a freshly placed element
@@ -383,7 +383,7 @@ namespace CadOperate
             }
         }
 
-        public override void OnMouseLButtonDrag(object sender, DragStat dragStat, (float, float) mousePosFirst, (float, float) mousePosLast, CadMouseEventArgs e)
+        public override void OnMouseLButtonDrag(object sender, DragStat dragStat, (float x, float y) mousePosFirst, (float x, float y) mousePosLast, CadMouseEventArgs e)
         {
             // Left drag selects elements fully inside the box, while right drag selects anything
             // touching it. Shift adds to the selection and Alt removes from it, with Alt winning
@@ -412,14 +412,14 @@ namespace CadOperate
             {
                 cadEnv.CurMousePosGrid = cadYousoDB.GridIndex(e.WorldPosition);
             }
-            else if (dragStat == DragStat.DragStart)
+            else if (dragStat == DragStat.DragBegin)
             {
                 cadEnv.SelectingItemsSet(null, 0);
                 cadEnv.SetMouseOverItem(null);
             }
         }
 
-        public override void OnMouseRButtonDrag(object sender, DragStat dragStat, (float, float) mousePosFirst, (float, float) mousePosLast, CadMouseEventArgs e)
+        public override void OnMouseRButtonDrag(object sender, DragStat dragStat, (float x, float y) mousePosFirst, (float x, float y) mousePosLast, CadMouseEventArgs e)
         {
             EBoxSelType iType = EBoxSelType.干渉;
             CadEnv.ESelMode iMode = CadEnv.ESelMode.New;
@@ -443,7 +443,7 @@ namespace CadOperate
             {
                 cadEnv.CurMousePosGrid = cadYousoDB.GridIndex(e.WorldPosition);
             }
-            else if (dragStat == DragStat.DragStart)
+            else if (dragStat == DragStat.DragBegin)
             {
                 cadEnv.SelectingItemsSet(null, 0);
                 cadEnv.SetMouseOverItem(null);
@@ -561,7 +561,7 @@ namespace CadOperate
         {
             return true;
         }
-        virtual public (bool, bool, IList<JDT.JDTFile.ItemBase.Position>) AdjustPoint(IList<JDT.JDTFile.ItemBase.Position> aPos)
+        virtual public (bool returns, bool isChanged, IList<JDT.JDTFile.ItemBase.Position> aPos) AdjustPoint(IList<JDT.JDTFile.ItemBase.Position> aPos)
         {
             return (true, false, aPos);
         }

@@ -6,7 +6,6 @@ using GARROLIN;
 using GARROLIN.JDT;
 using GARROLIN.YousoUI;
 using GARROLIN.CadYouso.ValidCheck;
-using static CadOperate.CadOperateHelper;
 
 namespace CadOperate
 {
@@ -136,7 +135,7 @@ namespace CadOperate
 
 			eventSvr.cadDrawControl1.TooltipText =
 				string.Format(MouseTooltipInfo);
-			eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+			eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
 
 			JDTFile.ItemBase.Position curPosition = cadYousoDB.GridIndex(e.WorldPosition);
 			cadEnv.CurMousePosGrid = curPosition;

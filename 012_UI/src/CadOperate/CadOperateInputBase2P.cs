@@ -1,11 +1,9 @@
 using CadDrawControl;
 using GARROLIN;
-using KIZUKURI.CadKiso;
 using GARROLIN.CadYouso.ValidCheck;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile.ItemBase;
-using GARROLIN.JDT.SecKISO_BUZAIX;
-using GARROLIN.JDT.SecYOUSO_UI;
+using static GARROLIN.JDT.JDTFile.ItemBase;
+using static GARROLIN.JDT.SecKISO_BUZAIX;
 using GARROLIN.YousoUI;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +26,7 @@ namespace CadOperate
         private bool IsEnableQuadrant_;
         public virtual bool IsEnableQuadrant { get => IsEnableQuadrant_; set => IsEnableQuadrant_ = value; }
 
-        protected CadDrawControl.ERubberBandType rubberType = CadDrawControl.ERubberBandType.UpRight;
+        protected CadDrawControl.ERubberBandType rubberType = CadDrawControl.ERubberBandType.LINE;
 
         public CadOperateInputBase2P(CadEnv cadEnv, GARROLIN.YousoUI.CadYousoDB cadYousoDB, CadEventServer eventSvr) : base(cadEnv, cadYousoDB, eventSvr)
         {
@@ -41,7 +39,7 @@ namespace CadOperate
             if (Pos.Any())
             {
                 Pos.Remove(Pos.Last());
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
             }
         }
 
@@ -50,7 +48,7 @@ namespace CadOperate
             base.OnKeyEvent(sender, keyEvent, e);
             if (!e.Handled && keyEvent == KeyEvent.ESC && Pos.Any())
             {
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
                 Pos.Clear();
                 e.Handled = true;
             }
@@ -61,7 +59,7 @@ namespace CadOperate
             base.OnMouseLButton(sender, buttonEvent, e);
             if (!e.Handled && buttonEvent == ButtonEvent.Up)
             {
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
                 // If there is no first point yet but items are selected, the click goes to the
                 // input-mode handler for the selection instead of starting a segment.
                 if (!Pos.Any() && cadEnv.SelectedItems.Any())
@@ -159,7 +157,7 @@ namespace CadOperate
             if (buttonEvent == ButtonEvent.Up && Pos.Any())
             {
                 Pos.Remove(Pos.Last());
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
                 e.Handled = true;
             }
             if (!e.Handled)
@@ -174,7 +172,7 @@ namespace CadOperate
             // The tooltip shows the number of the point to be entered next, starting at 1.
             eventSvr.cadDrawControl1.TooltipText = string.Format(MouseTooltipInfo, Pos.Count + 1);
 
-            eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+            eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
 
             Position pos = cadYousoDB.GridIndex(e.WorldPosition);
 
@@ -279,7 +277,7 @@ namespace CadOperate
         /// </summary>
         /// <param name="Pos"></param>
         /// <returns></returns>
-        public override (bool, bool, IList<Position>) AdjustPoint(IList<Position> aPos)
+        public override (bool returns, bool isChanged, IList<Position> aPos) AdjustPoint(IList<Position> aPos)
         {
             bool IsChange = false;
             List<Position> Pos = new List<Position>(aPos);

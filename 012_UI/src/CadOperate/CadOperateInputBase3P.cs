@@ -4,9 +4,8 @@ using System.Linq;
 using System.Windows.Input;
 using GARROLIN;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile.ItemBase;
+using static GARROLIN.JDT.JDTFile.ItemBase;
 using CadYouso = GARROLIN.CadYouso;
-using Kizuna;
 using GARROLIN.YousoUI;
 
 
@@ -18,7 +17,7 @@ namespace CadOperate
         public virtual bool IsOrthogonal { get; set; } = true;//直交モード（垂直/水平）
         public virtual bool IsEnableQuadrant { get; set; }//斜め平面に直交しても重ならない状態
 
-        protected CadDrawControl.ERubberBandType rubberType = CadDrawControl.ERubberBandType.ObliqueLine;
+        protected CadDrawControl.ERubberBandType rubberType = CadDrawControl.ERubberBandType.LINE;
 
         public CadOperateInputBase3P(CadEnv cadEnv, CadYousoDB cadYousoDB, CadEventServer eventSvr)
             : base(cadEnv, cadYousoDB, eventSvr) {
@@ -32,7 +31,7 @@ namespace CadOperate
             // points instead.
             if( Pos.Any() ) {
                 Pos.Remove( Pos.Last() );
-                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
             }
         }
 
@@ -41,7 +40,7 @@ namespace CadOperate
 
             if( !e.Handled && keyEvent == KeyEvent.ESC ) {
                 if( Pos.Any() ) {
-                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
                     Pos.Clear();
                     e.Handled = true;
                 }
@@ -52,7 +51,7 @@ namespace CadOperate
             base.OnMouseLButton( sender, buttonEvent, e );
 
             if( !e.Handled && buttonEvent == ButtonEvent.Up ) {
-                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
 
                 // A click with nothing yet picked but an existing selection switches to selection
                 // input instead of starting a new point.
@@ -144,7 +143,7 @@ namespace CadOperate
                     // A right click with points pending consumes the event, so the base context
                     // handling runs only when no point is in progress.
                     Pos.Remove( Pos.Last() );
-                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
                     e.Handled = true;
                 }
             }
@@ -159,7 +158,7 @@ namespace CadOperate
             // The tooltip shows the number of the point about to be placed, for example 2 after
             // one click.
             eventSvr.cadDrawControl1.TooltipText = string.Format( MouseTooltipInfo, Pos.Count + 1 );
-            eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+            eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
 
             Position newPos =  cadYousoDB.GridIndex( e.WorldPosition );
             cadEnv.CurMousePosGrid = newPos;
@@ -168,19 +167,19 @@ namespace CadOperate
                 // One fixed point draws a single line to the cursor; with two it draws a polyline
                 // through both and the cursor.
                 if( Pos.Count == 1 ) {
-                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.ObliqueLine;
+                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.LINE;
                     var (x1, y1) = GRID.GetReal( (Pos[0].x, Pos[0].y), cadYousoDB.cadEnv.IsDimMode固定 );
                     var (x2, y2) = GRID.GetReal( (newPos.x, newPos.y), cadYousoDB.cadEnv.IsDimMode固定 );
 
-                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.ObliqueLine;
+                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.LINE;
                     var (vx1, vy1) = eventSvr.cadDrawControl1.WorldToView( x1, y1 );
                     eventSvr.cadDrawControl1.RubberBandPos1 = ((double)vx1, (double)vy1);
                     var (vx2, vy2) = eventSvr.cadDrawControl1.WorldToView( x2, y2 );
                     eventSvr.cadDrawControl1.RubberBandPos2 = ((double)vx2, (double)vy2);
                 }
                 else {
-                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.Polyline;
-                    eventSvr.cadDrawControl1.RubberBandSymbol1 = Pos.Concat( new Position[] { newPos } )
+                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.POLYLINE;
+                    eventSvr.cadDrawControl1.RubberBandPolyline = Pos.Concat( new Position[] { newPos } )
                                                         .Select( a => GRID.GetReal( (a.x, a.y), cadYousoDB.cadEnv.IsDimMode固定 ) )
                                                         .Select( a => {
                                                             var v = eventSvr.cadDrawControl1.WorldToView( a.Item1, a.Item2 );
@@ -252,7 +251,7 @@ namespace CadOperate
             return true;//追加可能
         }
 
-        public override (bool result, bool isAdjust, IList<Position> pos) AdjustPoint(IList<Position> aPos) {
+        public override (bool, bool, IList<Position>) AdjustPoint(IList<Position> aPos) {
             bool isAdjust = false;
             var Pos = new List<Position>( aPos );
 

@@ -8,7 +8,6 @@ using GARROLIN;
 using GARROLIN.JDT;
 using GARROLIN.YousoUI;
 using GARROLIN.CadYouso.ValidCheck;
-using static CadOperate.CadOperateHelper;
 
 namespace CadOperate
 {
@@ -54,7 +53,7 @@ namespace CadOperate
 			if (Pos.Any())
 			{
 				Pos.Clear();
-				eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+				eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
 			}
 		}
 
@@ -66,7 +65,7 @@ namespace CadOperate
 			{
 				if (Pos.Any())
 				{
-					eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+					eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
 
 					Pos.Clear();
 
@@ -85,7 +84,7 @@ namespace CadOperate
 			eventSvr.cadDrawControl1.TooltipText =
 				string.Format(MouseTooltipInfo, Pos.Count + 1);
 
-			eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+			eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
 
 			JDTFile.ItemBase.Position curPosition = cadYousoDB.GridIndex(e.WorldPosition);
 			cadEnv.CurMousePosGrid = curPosition;
@@ -94,7 +93,7 @@ namespace CadOperate
 			// converted from grid to world to view coordinates.
 			if (Pos.Any())
 			{
-				eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.Polyline;
+				eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.POLYLINE;
 				eventSvr.cadDrawControl1.RubberBandPolyline =
 					Pos.Concat(new JDTFile.ItemBase.Position[] { curPosition })
 						.Select(a => GRID.GetReal((a.x, a.y), cadYousoDB.cadEnv.IsDimMode固定))
@@ -116,7 +115,7 @@ namespace CadOperate
 				// 左ボタンが離れたとき
 				if (buttonEvent == ButtonEvent.Up)
 				{
-					eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+					eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
 
 					// 要素選択状態で左クリック時の処理ミハにより入力を行うか要素選択状態を解除するか
 					if (!Pos.Any() && cadEnv.SelectedItems.Any())
@@ -233,7 +232,7 @@ namespace CadOperate
 
 							// When the check fails, the points are kept so that the user can undo
 							// them with the right button or ESC.
-							eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+							eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
 						}
 					}
 					#endregion
@@ -254,7 +253,7 @@ namespace CadOperate
 					// A right click removes the last point, one step back; with no points the
 					// click goes to the base handler.
 					Pos.Remove(Pos.Last());
-					eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+					eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
 					e.Handled = true;
 				}
 				// そうでなければ
@@ -336,13 +335,13 @@ namespace CadOperate
 				tmp[0] = Pos[i - 1];
 				tmp[1] = Pos[i];
 
-				Common.EInterferenceType crossType = Common.GetInterference(cadYousoDB, newPos, tmp[0], tmp[1]);
+				GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType crossType = GARROLIN.CadYouso.ValidCheck.Common.GetInterference(cadYousoDB, newPos, tmp[0], tmp[1]);
 
-				if (Common.IsGeomSimpleCrossing(tmp[0], tmp[1], Pos.Last(), newPos) ||
-					Common.IsGeomSimpleOverlap(tmp[0], tmp[1], Pos.Last(), newPos) ||
+				if (GARROLIN.CadYouso.ValidCheck.Common.IsGeomSimpleCrossing(tmp[0], tmp[1], Pos.Last(), newPos) ||
+					GARROLIN.CadYouso.ValidCheck.Common.IsGeomSimpleOverlap(tmp[0], tmp[1], Pos.Last(), newPos) ||
 
-					((startPointOK || endPointChk) && crossType != Common.EInterferenceType.SP && crossType != Common.EInterferenceType.none) ||
-					(!startPointOK && !endPointChk && crossType != Common.EInterferenceType.none)
+					((startPointOK || endPointChk) && crossType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.SP && crossType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.NONE) ||
+					(!startPointOK && !endPointChk && crossType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.NONE)
 					)
 				{
 					return true;

@@ -6,7 +6,7 @@ using CadDrawControl;
 using GARROLIN;
 using GARROLIN.CadYouso.ValidCheck;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile.ItemBase;
+using static GARROLIN.JDT.JDTFile.ItemBase;
 using GARROLIN.YousoUI;
 #nullable enable
 
@@ -55,7 +55,7 @@ namespace CadOperate
             if (Pos.Any())
             {
                 Pos.Clear();
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
             }
         }
         //============================================================================================
@@ -74,7 +74,7 @@ namespace CadOperate
                 // unhandled for other handlers.
                 if (keyEvent == KeyEvent.ESC && Pos.Any())
                 {
-                    eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+                    eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
                     Pos.Clear();
                     e.Handled = true;
                 }
@@ -94,7 +94,7 @@ namespace CadOperate
             // The tooltip shows the 1-based number of the vertex the next click will place.
             eventSvr.cadDrawControl1.TooltipText = String.Format(MouseTooltipInfo, Pos.Count + 1);
             //--------------------------
-            eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+            eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
             var currPos = cadYousoDB.GridIndex(e.WorldPosition);
             cadEnv.CurMousePosGrid = currPos;
             if (Pos.Any())
@@ -105,20 +105,20 @@ namespace CadOperate
                     // edge instead of the rectangle/polygon band.
                     if (Keyboard.IsKeyDown(System.Windows.Input.Key.LeftCtrl) || Keyboard.IsKeyDown(System.Windows.Input.Key.RightCtrl))
                     {
-                        eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.Line;
+                        eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.LINE;
                         var ptBeforeDim = GRID.GetReal((Pos[0].x, Pos[0].y)
                             , cadYousoDB.cadEnv.IsDimMode固定
                         );
                         var ptCurrentDim = GRID.GetReal((currPos.x, currPos.y), cadYousoDB.cadEnv.IsDimMode固定
                         );
 
-                        eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.Line;
+                        eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.LINE;
                         eventSvr.cadDrawControl1.RubberBandPos1 = eventSvr.cadDrawControl1.WorldToView(ptBeforeDim.Item1, ptBeforeDim.Item2);
                         eventSvr.cadDrawControl1.RubberBandPos2 = eventSvr.cadDrawControl1.WorldToView(ptCurrentDim.Item1, ptCurrentDim.Item2);
                     }
                     else
                     {
-                        eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.Polygon;
+                        eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.POLYGON;
                         // The cursor point is appended so the preview shows the edge that would be
                         // added. Grid points are mapped to world coordinates and then to view
                         // coordinates.
@@ -129,7 +129,7 @@ namespace CadOperate
                 }
                 else
                 {
-                    eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.Polygon;
+                    eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.POLYGON;
                     eventSvr.cadDrawControl1.RubberBandPolygon =
                         Pos.Concat([currPos]).Select((Func<Position, (float, float)>)(a => GRID.GetReal((a.x, a.y), cadYousoDB.cadEnv.IsDimMode固定)))
                         .Select<(float, float), (double, double)>((a => { var tmp = eventSvr.cadDrawControl1.WorldToView(a.Item1, a.Item2); return (tmp.Item1, tmp.Item2); }));
@@ -158,11 +158,11 @@ namespace CadOperate
                 // A Line rubber band means Ctrl was held with one point placed. That click must
                 // not be treated as a rectangle corner, so it is read before the band is reset.
                 var bLButtonUpMode = true;
-                if (eventSvr.cadDrawControl1.RubberBandType == ERubberBandType.Line)
+                if (eventSvr.cadDrawControl1.RubberBandType == ERubberBandType.LINE)
                 {
                     bLButtonUpMode = false;
                 }
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
                 // With nothing drawn yet and items selected, the click goes to DoModeInput instead
                 // of starting a new shape.
                 if (!Pos.Any() && cadEnv.SelectedItems.Any())
@@ -303,7 +303,7 @@ namespace CadOperate
                             // Pos is cleared whenever the check passed, even when CreateNewYouso
                             // returned no elements.
                             Pos.Clear();
-                            eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.None;
+                            eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
                         }
                     }
                 }
@@ -326,7 +326,7 @@ namespace CadOperate
                     // Right-click removes the last vertex, an undo step. Only with no vertices
                     // does it go to the base handler.
                     Pos.Remove(Pos.Last());
-                    eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.Polygon;
+                    eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.POLYGON;
                     e.Handled = true;
                     return;
                 }
@@ -426,11 +426,11 @@ namespace CadOperate
             for (int i = 1; i < Pos.Count; i++)
             {
                 Position[] segment = [Pos[i - 1], Pos[i]];
-                var interferenceType = Common.GetInterference(cadYousoDB, newPos, segment[0], segment[1]);
-                if (Common.IsGeomSimpleCrossing(segment[0], segment[1], Pos.Last(), newPos)
-                    || Common.IsGeomSimpleOverlap(segment[0], segment[1], Pos.Last(), newPos)
-                    || ((startPointOK | endPointChk) && (interferenceType != Common.EInterferenceType.SP && (interferenceType != Common.EInterferenceType.NO)))
-                    || (((startPointOK == false) && (endPointChk == false)) && (interferenceType != Common.EInterferenceType.NO))
+                var interferenceType = GARROLIN.CadYouso.ValidCheck.Common.GetInterference(cadYousoDB, newPos, segment[0], segment[1]);
+                if (GARROLIN.CadYouso.ValidCheck.Common.IsGeomSimpleCrossing(segment[0], segment[1], Pos.Last(), newPos)
+                    || GARROLIN.CadYouso.ValidCheck.Common.IsGeomSimpleOverlap(segment[0], segment[1], Pos.Last(), newPos)
+                    || ((startPointOK | endPointChk) && (interferenceType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.SP && (interferenceType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.NONE)))
+                    || (((startPointOK == false) && (endPointChk == false)) && (interferenceType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.NONE))
                     )
                 {
                     return true;
@@ -444,7 +444,7 @@ namespace CadOperate
         /// </summary>
         /// <param name="aPos"></param>
         /// <returns></returns>
-        public override (bool adjustOK, bool placementOK, IList<Position> adjustPos) AdjustPoint(IList<Position> aPos)
+        public override (bool, bool, IList<Position>) AdjustPoint(IList<Position> aPos)
         {
             // The points are taken from the Pos field, not from the aPos argument.
             var adjustPos = new List<Position>(Pos);

@@ -17,7 +17,7 @@ namespace CadOperate
 			CadEnv cadEnv, CadYousoDB cadYousoDB, CadEventServer eventSvr)
 			: base(cadEnv, cadYousoDB, eventSvr)
 		{
-			rubberType = ERubberBandType.DrawRect;
+			rubberType = ERubberBandType.RECTANGLE;
 
 			// 要素情報ツールチップは非表示
 			eventSvr.cadDrawControl1.IsVisibleTooltip = false;

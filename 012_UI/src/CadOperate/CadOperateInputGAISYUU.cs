@@ -1,11 +1,10 @@
 using CadDrawControl;
 using GARROLIN;
-using KIZUKURI.Common;
 using GARROLIN.CadYouso;
 using GARROLIN.CadYouso.ValidCheck;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile;
-using GARROLIN.JDT.SecGAISYUU;
+using static GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.SecGAISYUU;
 using GARROLIN.YousoUI;
 using System.Collections.Generic;
 using Item = GARROLIN.JDT.SecGAISYUU.Item;

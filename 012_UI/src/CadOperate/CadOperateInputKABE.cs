@@ -4,9 +4,8 @@ using System.Windows.Controls;
 using GARROLIN;
 using GARROLIN.CadYouso;
 using GARROLIN.CadYouso.ValidCheck;
-using GARROLIN.JDT.JDTFile.ItemBase;
+using static GARROLIN.JDT.JDTFile.ItemBase;
 using GARROLIN.YousoUI;
-using static Common;
 
 namespace CadOperate
 {
@@ -24,7 +23,7 @@ namespace CadOperate
 
 		public override GARROLIN.DrawItemBase YousoForInputMode
 		{
-			get { return CadYousoKABE.newItemBase ?? (CadYousoKABE.newItemBase = new CadYousoKABE(cadYousoDB)); }
+			get { return CadYousoKABE.newItemBase ?? (CadYousoKABE.newItemBase = new CadYousoKABE(cadYousoDB, null)); }
 		}
 
 		public override ulong YousoMask
@@ -73,7 +72,7 @@ namespace CadOperate
 
 			// This result replaces the base result, so only the base check's validity is kept from
 			// it.
-			ret = KABE.IsValidPoint(cadYousoDB, Floor, Pos);
+			ret = KABE.IsValidPoint(cadYousoDB, Floor, Pos, false);
 			if (!ret.IsValid)
 			{
 				Common.ErrorInfo(cadEnv);
@@ -117,7 +116,7 @@ namespace CadOperate
 								cadYousoDB.AddYouso(newTairyoku, youso.floorDef);
 							}
 							cadYousoDB.EndTransaction();
-							DoModeInput();
+							DoModeInput(true);
 							cadEnv.ResumeDraw();
 						})
 				};

@@ -4,9 +4,8 @@ using System.Linq;
 using GARROLIN;
 using GARROLIN.CadYouso;
 using GARROLIN.CadYouso.ValidCheck;
-using GARROLIN.JDT.JDTFile.ItemBase;
+using static GARROLIN.JDT.JDTFile.ItemBase;
 using GARROLIN.YousoUI;
-using static Common;
 
 namespace CadOperate
 {
@@ -24,7 +23,7 @@ namespace CadOperate
 
 		public override GARROLIN.DrawItemBase YousoForInputMode
 		{
-			get { return CadYousoNEDA_DIRECTION.newItemBase ?? (CadYousoNEDA_DIRECTION.newItemBase = new CadYousoNEDA_DIRECTION(cadYousoDB)); }
+			get { return CadYousoNEDA_DIRECTION.newItemBase ?? (CadYousoNEDA_DIRECTION.newItemBase = new CadYousoNEDA_DIRECTION(cadYousoDB, null)); }
 		}
 
 		public override ulong YousoMask

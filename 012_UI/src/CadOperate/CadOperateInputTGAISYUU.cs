@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CG;
 using jalronix;
-using JWW;
 
 using GARROLIN;
 using GARROLIN.JDT;
@@ -215,7 +214,7 @@ namespace CadOperate
                             XAR2D ExistingItem = new XAR2D(newp);
                             // Rejects if any candidate edge crosses the kind 2 outline or relAA
                             // reports AreaInArea.
-                            if (Cross || G2.relAA(NextItem, ExistingItem) == relAAEnm.AreaInArea)
+                            if (Cross || G2.relAA(NextItem, ExistingItem) == 1 /* AreaInArea */)
                             {
                                 Common.ErrorInfo(cadEnv, "他の壁量床外周と交差することは出来ません。");
                                 return false;

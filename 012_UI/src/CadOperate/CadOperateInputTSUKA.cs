@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Windows.Controls;
-using KIZUKURI.Arm;
 using GARROLIN.CadYouso.ValidCheck;
-using KIZUKURI.ZumenDraw;
-using Main.MessageBox;
 using GARROLIN;
 using GARROLIN.YousoUI;
-using GARROLIN.JDT.JDTFile.ItemBase;
+using static GARROLIN.JDT.JDTFile.ItemBase;
 
 namespace CadOperate
 {

@@ -3,15 +3,13 @@ using CG;
 using GARROLIN.CadYouso.ValidCheck;
 using jalronix;
 using GARROLIN;
-using GARROLIN.JDT.JDTFile;
-using GARROLIN.JDT.SecHARI;
-using KIZUKURI.Win32API;
+using static GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.SecHARI;
 using GARROLIN.YousoUI;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using UTF;
 using Position = GARROLIN.JDT.JDTFile.ItemBase.Position;
 
 namespace CadOperate
@@ -93,10 +91,10 @@ namespace CadOperate
         /// </summary>
         /// <param name="aPos"></param>
         /// <returns></returns>
-        public override (bool Adjusted, bool isSwapP1P2, IList<Position> Pos) AdjustPoint(IList<Position> aPos)
+        public override (bool, bool, IList<Position>) AdjustPoint(IList<Position> aPos)
         {
             var ret = base.AdjustPoint(aPos);
-            isSwapP1P2 = ret.isSwapP1P2;
+            isSwapP1P2 = ret.Item2;
             return ret;
         }
 
@@ -172,7 +170,7 @@ namespace CadOperate
                 }
 
                 // 場合分けして梁複数選択したときのみ処理に入ります
-                if (hariList.Count == 1 && beamList.Count == 2)
+                if (hariList.Count == 1 && beamList.Count == 2 && repCount >= 0 && beamCount >= 0)
                 {
                     bool isplate = false;
                     bool brace = false;
@@ -359,7 +357,6 @@ namespace CadOperate
                                 {
                                     //最後に，勝ち・負けの梁を削除する
                                     cadYousoDB.DeleteYouso(hariYousos[repCount], null, false);
-                                    cadYousoDB.ResumePropertyChanged();
                                     cadYousoDB.IsModified = true;
                                     cadYousoDB.EndTransaction(false);
                                 }
@@ -377,6 +374,7 @@ namespace CadOperate
                             cadYousoDB.CancelTransaction(false);
                         }
                         (CadYousoHARI.newItemBase.jdtItem as Item).梁種別 = oldItem.梁種別;
+                        cadYousoDB.ResumePropertyChanged();
                         cadYousoDB.cadEnv.ResumeDraw();
                     }
                     else
@@ -478,24 +476,24 @@ namespace CadOperate
             {
                 if ((CadYousoHARI.newItemBase.jdtItem as Item).梁種別 == 1)
                 {
-                    tmp = HARI一般.IsValidPoint(cadYousoDB, Floor, Pos);
+                    tmp = HARI一般.IsValidPoint(cadYousoDB, Floor, Pos, false);
                 }
 
                 if ((CadYousoHARI.newItemBase.jdtItem as Item).梁種別 == (int)item梁種別.小梁)
                 {
-                    tmp = HARI小梁.IsValidPoint(cadYousoDB, Floor, Pos);
+                    tmp = HARI小梁.IsValidPoint(cadYousoDB, Floor, Pos, false);
                 }
 
                 if ((CadYousoHARI.newItemBase.jdtItem as Item).梁種別 == (int)item梁種別.丸太梁)
                 {
-                    tmp = HARI丸太.IsValidPoint(cadYousoDB, Floor, Pos);
+                    tmp = HARI丸太.IsValidPoint(cadYousoDB, Floor, Pos, false);
                 }
 
                 if (CadYousoHARI.newItemBase.Is土台)
-                    tmp = HARI土台.IsValidPoint(cadYousoDB, Floor, Pos);
+                    tmp = HARI土台.IsValidPoint(cadYousoDB, Floor, Pos, false);
 
                 if (CadYousoHARI.newItemBase.Is小屋梁)
-                    tmp = HARI小屋梁.IsValidPoint(cadYousoDB, Floor, Pos);
+                    tmp = HARI小屋梁.IsValidPoint(cadYousoDB, Floor, Pos, false);
 
                 // These validators depend on the point order, so they receive the swap flag
                 // recorded by AdjustPoint.

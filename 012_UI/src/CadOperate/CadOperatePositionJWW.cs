@@ -1,6 +1,6 @@
 using CG;
 using jalronix;
-using GARROLIN.JDT.JDTFile.ItemBase;
+using static GARROLIN.JDT.JDTFile.ItemBase;
 using GARROLIN.YousoUI;
 using System.Collections.Generic;
 using System.Linq;
@@ -38,7 +38,7 @@ namespace CadOperate
 
         public override void OnViewParamChanged(object sender, CadDrawControl.ViewParamChangedEventArgs e)
         {
-            eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+            eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
         }
 
         public override void OnKeyEvent(object sender, KeyEvent keyEvent, System.Windows.Input.KeyEventArgs e)
@@ -50,7 +50,7 @@ namespace CadOperate
                 eventSvr.cadDrawControl1.IsVisibleTooltip = false;
                 eventSvr.cadDrawControl1.TooltipText = "";
                 Pos = null;
-                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
                 IsActive = false;
                 // エラー用の表示がされるのを抑止
                 e.Handled = true;
@@ -68,7 +68,7 @@ namespace CadOperate
             if (Pos is null)
             {
                 // 最初のボタンプレス前の移動
-                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
 
                 // 線交点の候補点計算ととても重いので、マウスドラッグ時にはゴム紐の再指定だけに抑える
                 Cross = default;
@@ -80,7 +80,7 @@ namespace CadOperate
                 if (bCtrlKeyPress) // 移動コピーと違ってマウスアップでCtrkが離されるケースを想定した
                 {
                     (float pos1x, float pos1y) = Pos.Value;
-                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.Kostak;
+                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.LINE;
                     // All-pairs intersection is O(n²) over the background lines, so it runs once
                     // per source pick and is cached in Cross.
                     if (Cross == default)
@@ -142,7 +142,7 @@ namespace CadOperate
                 {
                     (float pos1x, float pos1y) = Pos.Value;
                     (float pos2x, float pos2y) = e.WorldPosition;
-                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.Kostak;
+                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.LINE;
                     eventSvr.cadDrawControl1.RubberBandPos1 = eventSvr.cadDrawControl1.WorldToView(pos1x, pos1y);
                     if (Common.IsCtrlKeyPress())
                         eventSvr.cadDrawControl1.RubberBandPos2 = eventSvr.cadDrawControl1.WorldToView(pos.x.posWorld, pos.y.posWorld);
@@ -160,7 +160,7 @@ namespace CadOperate
             // source snap still follows bCtrlKeyPress.
             if(buttonEvent == ButtonEvent.Up && Common.IsCtrlKeyPress())
             {
-                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
                 if (Pos is null)
                 {
                     Pos = e.WorldPosition;
@@ -202,7 +202,7 @@ namespace CadOperate
             }
             else if (buttonEvent == ButtonEvent.Up)
             {
-                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+                eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
                 if (Pos is null)
                 {
                     // A source point picked without Ctrl uses the raw position with no snap.
@@ -246,13 +246,13 @@ namespace CadOperate
                 if (Pos is not null)
                 {
                     // 線分終点をクリア
-                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
                     Pos = null;
                 }
                 else
                 {
                     // アクション終了
-                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.None;
+                    eventSvr.cadDrawControl1.RubberBandType = CadDrawControl.ERubberBandType.NONE;
                     Pos = null;
                     IsActive = false;
                     eventSvr.cadDrawControl1.IsVisibleTooltip = false;

@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
-using XBStandard;
 
 namespace CadOperate
 {
@@ -148,7 +147,7 @@ namespace CadOperate
             // for other handlers.
             if (keyEvent == KeyEvent.ESC && cadEnv.SelectedItems.Any())
             {
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.Do_not_display_rubber_band;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
                 cadEnv.SelectItem(null);
                 e.Handled = true;
             }
@@ -203,15 +202,15 @@ namespace CadOperate
                     // hit's distance are kept, so members lying on top of each other count as one
                     // tie, and the last of the tie is picked. Example: distances 2.0000, 2.0005,
                     // 3.1 keep the first two.
-                    var mostDistance = sels.First().距離;
-                    sels = sels.Where(a => Math.Abs(a.距離 - mostDistance) < 0.001);
+                    var mostDistance = sels.First().Item2;
+                    sels = sels.Where(a => Math.Abs(a.Item2 - mostDistance) < 0.001);
 
                 }
 
                 // Only drawn segments whose UserObject is a DrawItemBase can be selected; with no
                 // hit, null goes to SelectItem. mselInputed 2 means Ctrl or Shift was held during
                 // a click.
-                this.cadEnv.SelectItem(sels.Where(a => a.DrawObject is IDrawItemSegment).Select(a => a.DrawObject.UserObject).OfType<DrawItemBase>().LastOrDefault(), mselInputed);
+                this.cadEnv.SelectItem(sels.Where(a => a.Item1 is IDrawItemSegment).Select(a => a.Item1.UserObject).OfType<DrawItemBase>().LastOrDefault(), mselInputed);
                 e.Handled = true;
 
 
@@ -231,14 +230,14 @@ namespace CadOperate
             timer.Stop();
             if (dragStat == DragStat.Dragging)
             {
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.Window;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.RECTANGLE;
                 eventSvr.cadDrawControl1.RubberBandPos1 = mousePosFirst;
                 eventSvr.cadDrawControl1.RubberBandPos2 = mousePosLast;
                 e.Handled = true;
             }
             else if (dragStat == DragStat.DragFinish)
             {
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.Do_not_display_rubber_band;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
 
                 // The rubber band's start point is in view coordinates and is turned into world
                 // coordinates, while the end uses the event's world position, so both box corners
@@ -257,7 +256,7 @@ namespace CadOperate
             }
             else if (dragStat == DragStat.DragCancel)
             {
-                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.Do_not_display_rubber_band;
+                eventSvr.cadDrawControl1.RubberBandType = ERubberBandType.NONE;
             }
         }
 
@@ -287,12 +286,12 @@ namespace CadOperate
             // Hits whose UserObject is not a DrawItemBase are dropped before the tie test, so the
             // nearest distance is taken among selectable members only; this differs from the click
             // handler, which filters after the tie test.
-            ss = ss.Where(a => a.DrawObject.UserObject is DrawItemBase);
+            ss = ss.Where(a => a.Item1.UserObject is DrawItemBase);
             if (ss.Any())
             {
-                var mostDistance = ss.First().距離;
-                ss = ss.Where(a => Math.Abs(a.距離 - mostDistance) < 0.001);
-                var selected = ss.Last().DrawObject.UserObject as DrawItemBase;
+                var mostDistance = ss.First().Item2;
+                ss = ss.Where(a => Math.Abs(a.Item2 - mostDistance) < 0.001);
+                var selected = ss.Last().Item1.UserObject as DrawItemBase;
                 cadEnv.SelectingItemsSet(selected);
             }
             else
@@ -312,11 +311,11 @@ namespace CadOperate
             var ss = this.eventSvr.cadDrawControl1.SelectedByPoint(cadEnv.uiSelectMask, cadEnv.DisplayMask, cadEnv.dTolPick, lastMousePointWorld);
             if (ss.Any())
             {
-                var mostDistance = ss.First().距離;
-                ss = ss.Where(a => Math.Abs(a.距離 - mostDistance) < 0.001);
+                var mostDistance = ss.First().Item2;
+                ss = ss.Where(a => Math.Abs(a.Item2 - mostDistance) < 0.001);
             }
 
-            var toolTip = ss.Where(a => a.DrawObject is IDrawItemSegment).Select(a => a.DrawObject.UserObject).OfType<DrawItemBase>().LastOrDefault();
+            var toolTip = ss.Where(a => a.Item1 is IDrawItemSegment).Select(a => a.Item1.UserObject).OfType<DrawItemBase>().LastOrDefault();
 
             cadEnv.SetMouseOverItem(toolTip);
 

@@ -1,4 +1,3 @@
-using CadDataTypes;
 using CadDrawControl;
 using GARROLIN.YousoUI;
 using System.Collections.Generic;

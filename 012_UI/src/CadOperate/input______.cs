@@ -1,11 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CadDrawControl;
 using GARROLIN;
 using GARROLIN.CadYouso.ValidCheck;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile;
-using GARROLIN.JDT.SecKISO_BUZAIX;
+using static GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.SecKISO_BUZAIX;
 using GARROLIN.YousoUI;
 using BUZAIX地中梁長期 = GARROLIN.JDT.SecKISO_BUZAIX.BUZAIX地中梁長期;
 

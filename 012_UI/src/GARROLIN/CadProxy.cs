@@ -5,7 +5,7 @@ namespace GARROLIN
 {
 	public class CadYousoProxy_ : DrawItemBase
 	{
-		public CadYousoProxy_(YousoUI.CadYousoDB cadYousoDB, JDT.JDTFile.ItemBase jdtItem) : base(cadYousoDB, jdtItem, null)
+		public CadYousoProxy_(YousoUI.CadYousoDB cadYousoDB, JDT.JDTFile.ItemBase jdtItem = null) : base(cadYousoDB, jdtItem, null)
 		{
 			// Marks this entry as a proxy rather than a real drawing item.
 			isProxyItem = true;

@@ -1,7 +1,6 @@
 using CadDrawControl;
 using CadDrawControl3D;
 using CG;
-using JWW;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -264,7 +263,7 @@ namespace GARROLIN
             // is added, so the file never holds both.
             if (sour.BaseObject != null && ((DrawItemBase)sour.BaseObject).jdtItem != null)
             {
-                this.jdtItem.jdtFile.Remove(((DrawItemBase)sour).floorDef.No, ((DrawItemBase)sour.BaseObject).jdtItem);
+                this.jdtItem.jdtFile.Remove(((DrawItemBase)sour).floorDef.isPH ? this.jdtItem.jdtFile.階数 + 1 : ((DrawItemBase)sour).floorDef.No, ((DrawItemBase)sour.BaseObject).jdtItem);
             }
             base.Copy(sour);
             this.isProxyItem = ((DrawItemBase)sour).isProxyItem;
@@ -274,7 +273,7 @@ namespace GARROLIN
             // A clone is taken rather than the source's own item, so this object and the source
             // never share one item.
             this.jdtItem = ((DrawItemBase)sour).jdtItem.Clone() as JDTFile.ItemBase;
-            this.jdtItem.jdtFile.Add(((DrawItemBase)sour).floorDef.No, this.jdtItem);
+            this.jdtItem.jdtFile.Add(((DrawItemBase)sour).floorDef.isPH ? this.jdtItem.jdtFile.階数 + 1 : ((DrawItemBase)sour).floorDef.No, this.jdtItem);
             CreateFigure(cadYousoDB.cadEnv.drawControl2D);
 
             // The 3D view is updated only if a node exists. Suspend/Resume group the update, and
@@ -283,7 +282,7 @@ namespace GARROLIN
             {
                 this.cadYousoDB.cadEnv.drawControl3D.Suspend();
                 this.UpdateFigure3D(cadYousoDB.cadEnv.drawControl3D);
-                this.cadYousoDB.cadEnv.drawControl3D.Resume(fDraw: false);
+                this.cadYousoDB.cadEnv.drawControl3D.Resume(false);
             }
         }
 
@@ -571,14 +570,14 @@ namespace GARROLIN
             }
         }
 
-        public virtual (V2D Min,V2D Max) GetDrawMinMax()
+        public virtual (V2D min, V2D max) GetDrawMinMax()
         {
             // An inverted empty box: merging it with any real extent by min/max gives back that
             // extent. Derived classes give the real bounds.
             return (new V2D(Single.MaxValue, Single.MaxValue), new V2D(Single.MinValue, Single.MinValue));
         }
 
-        public virtual (V2D Min, V2D Max) GetYousoMinMax()
+        public virtual (V2D min, V2D max) GetYousoMinMax()
         {
             return (new V2D(Single.MaxValue, Single.MaxValue), new V2D(Single.MinValue, Single.MinValue));
         }

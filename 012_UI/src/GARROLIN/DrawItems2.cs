@@ -1,8 +1,7 @@
-using CadDataTypes;
 using CadDrawControl;
 using CG;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.JDTFile;
 using GARROLIN.YousoUI;
 using System.Collections.Generic;
 

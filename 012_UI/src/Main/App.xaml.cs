@@ -74,6 +74,7 @@ namespace Main
                 // Without -p the parser applies its Default of an empty string over the
                 // initializer. RunByMain is therefore true only when a pipe is given explicitly.
                 RunByMain = !string.IsNullOrEmpty(commandLineArg.pipe);
+                if (RunByMain) global::Main.MainWindow.strPipeFileName = commandLineArg.pipe;
             }
         }
     }

@@ -21,8 +21,6 @@ using Xceed.Wpf.AvalonDock.Layout;
 using GARROLIN;
 using GARROLIN.JDT;
 using GARROLIN.YousoUI;
-using GARROLIN.YousoUI.部材;
-using GARROLIN.YousoUI.壁線;
 using UI.Extended;
 
 using CommandLine;
@@ -31,6 +29,7 @@ using UI;
 using CadOperate;
 using CadDrawControl;
 using Main.Setting;
+using CommandBase = UI.CommandBase;
 
 namespace Main
 {

@@ -99,12 +99,12 @@ namespace Main
 
 			contrl.SetAreadGrid(this, 0xFF404040u, ltmpGridX, ltmpGridY);
 			contrl.IsVisibleGrid = true;
-			contrl.GridDisplayMode = EGridDisplayMode.左上に描画;
+			contrl.GridDisplayMode = EGridDisplayMode.POINT;
 
 			// Only file paths without "Data" take the dim mode from the loaded data; paths
 			// containing "Data" keep the current dim mode.
 			if (strJDTFileName.IndexOf("Data") == -1)
-				cadEnv.dimMode = cadYousoDB.IsJdtViewMode固定 ? EDimMode.固定 : EDimMode.移動;
+				cadEnv.dimMode = cadYousoDB.IsJdtViewMode固定 ? EDimMode.固定 : EDimMode.可変;
 
 			// Saved view centre, scale and dim mode are restored only when the per-file setting
 			// exists and its ViewMode is not -1; a ViewMode of 1 means fixed, any other value
@@ -116,7 +116,7 @@ namespace Main
 					initCenter = (settingCurrentJdt.ViewCenterX, settingCurrentJdt.ViewCenterY);
 					initScale = (float?)settingCurrentJdt.ViewScale;
 					initDimMode = settingCurrentJdt.ViewMode;
-					cadEnv.dimMode = initDimMode.Value == 1 ? EDimMode.固定 : EDimMode.移動;
+					cadEnv.dimMode = initDimMode.Value == 1 ? EDimMode.固定 : EDimMode.可変;
 
 					// Centre and scale are set inside Suspend/Resume so the control applies both
 					// together instead of redrawing after each change.
@@ -330,7 +330,7 @@ namespace Main
 		/// <summary>入力モード切り替え</summary>
 		private void CadEnv_SelectOperate(object sender, EOpeMode oldOperate, EOpeMode newOperate)
 		{
-			contrl.RubberBandType = CadDrawControl.ERubberBandType.None;
+			contrl.RubberBandType = CadDrawControl.ERubberBandType.NONE;
 			cadEnv.SuspendDraw();
 
 			cadEnv.DrawTempSegment.RemoveAlllItem();

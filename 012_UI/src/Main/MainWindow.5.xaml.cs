@@ -4,14 +4,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.ComponentModel;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using CEDXM;
 using GARROLIN.YousoUI;
 using GARROLIN.JDT;
-using KIZUKURI.Util;
 using GARROLIN;
-using DataRead;
 using PictureWriter;
+using Common = GARROLIN.YousoUI.Common;
 
 
 namespace Main
@@ -395,12 +392,13 @@ namespace Main
                 cadEnv.SuspendDraw();
 
                 ulong uiBitShow = 0;
-                // SYUGA and 地中梁短期 are always in the layer mask, whatever the flags below say.
-                uiBitShow |= (ulong)EBitYouso.SYUGA;
+                // The wall-amount drawings (eccentricity, centre of rigidity) and 地中梁短期 are always in the
+                // layer mask, whatever the flags below say.
+                uiBitShow |= (ulong)(EBitYouso.ECCENTRICITY | EBitYouso.CENTER_RIGIDITY);
                 uiBitShow |= (ulong)(EBitYouso.BUZAIX地中梁短期 | EBitYouso.BUZAIX地中梁短期);
                 if (cadEnv.isDisp火打ち)
                 {
-                    uiBitShow |= (ulong)EBitYouso.HIUTI;
+                    uiBitShow |= (ulong)EBitYouso.火打ち;
                 }
                 if (cadEnv.isDispJWW)
                 {
@@ -483,170 +481,170 @@ namespace Main
 
                 // The label mask starts from the GUIDE bit and then adds EBitYouso label bits. It
                 // is assigned outright, so the 2D and 3D views always show the same set of labels.
-                ulong uiBitShowText = (ulong)EBitText.GUIDE;
+                ulong uiBitShowText = (ulong)EBitAttr._常時表示用予約;
                 if (cadEnv.isDisp柱材種)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.HASHIRA_TIMBER;
+                    uiBitShowText |= (ulong)EBitAttr.HASHIRA_K;
                 }
                 if (cadEnv.isDisp柱寸法)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.HASHIRA_DIMENSION;
+                    uiBitShowText |= (ulong)EBitAttr.HASHIRA_S;
                 }
                 if (cadEnv.isDisp柱追加加重)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.HASHIRA_AddWeight;
+                    uiBitShowText |= (ulong)EBitAttr.HASHIRA_W;
                 }
                 if (cadEnv.isDisp柱金物)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.HASHIRA_METAL;
+                    uiBitShowText |= (ulong)EBitAttr.HASHIRA_H1;
                 }
                 if (cadEnv.isDisp柱梁継手)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.HASHIRA_HASHIRA;
+                    uiBitShowText |= (ulong)EBitAttr.HASHIRA_H2;
                 }
                 if (cadEnv.isDisp柱N値)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.HASHIRA_N;
+                    uiBitShowText |= (ulong)EBitAttr.HASHIRA_N;
                 }
                 if (cadEnv.isDisp束追加加重)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.TSUKA_AddWeight;
+                    uiBitShowText |= (ulong)EBitAttr.TSUKA_W;
                 }
                 if (cadEnv.isDisp耐力壁面材)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.TAIRYOKU_KABE_SURFACE;
+                    uiBitShowText |= (ulong)EBitAttr.TAIRYOKUKABE_S;
                 }
                 if (cadEnv.isDisp耐力壁天端間高)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.TAIRYOKU_KABE_HIGHT;
+                    uiBitShowText |= (ulong)EBitAttr.TAIRYOKUKABE_H;
                 }
                 if (cadEnv.isDisp梁材種)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.HARI_TIMBER;
+                    uiBitShowText |= (ulong)EBitAttr.HARI_K;
                 }
                 if (cadEnv.isDisp梁幅)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.HARI_W;
+                    uiBitShowText |= (ulong)EBitAttr.HARI_S;
                 }
                 if (cadEnv.isDisp梁成)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.HARI_H;
+                    uiBitShowText |= (ulong)EBitAttr.HARI_W;
                 }
                 if (cadEnv.isDisp梁金物)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.HARI_METAL;
+                    uiBitShowText |= (ulong)EBitAttr.HARI_H;
                 }
                 if (cadEnv.isDisp床根太種類)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.NEDA_SECTION;
+                    uiBitShowText |= (ulong)EBitAttr.NEDADIRECTION_K;
                 }
                 if (cadEnv.isDisp床根太耐力)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.NEDA_N;
+                    uiBitShowText |= (ulong)EBitAttr.NEDADIRECTION_S;
                 }
                 if (cadEnv.isDisp屋根根太種類)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.PNEDA_SECTION;
+                    uiBitShowText |= (ulong)EBitAttr.PNEDA_K;
                 }
                 if (cadEnv.isDisp屋根根太耐力)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.PNEDA_N;
+                    uiBitShowText |= (ulong)EBitAttr.PNEDA_S;
                 }
                 if (cadEnv.isDisp線荷重荷重)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.SHARI_P;
+                    uiBitShowText |= (ulong)EBitAttr.SHARI_S;
                 }
                 if (cadEnv.isDispAttrBUZAIX布基礎_T)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX布基礎_T;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX布基礎_T;
                 }
                 if (cadEnv.isDispAttrBUZAIX布基礎_基礎タイプ)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX布基礎_基礎タイプ;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX布基礎_基礎タイプ;
                 }
                 if (cadEnv.isDispAttrBUZAIX布基礎_地中基礎幅)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX布基礎_地中基礎幅;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX布基礎_地中基礎幅;
                 }
                 if (cadEnv.isDispAttrBUZAIX布基礎_立上りh1)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX布基礎_立上りh1;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX布基礎_立上りh1;
                 }
                 if (cadEnv.isDispAttrBUZAIX布基礎_立上りh2)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX布基礎_立上りh2;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX布基礎_立上りh2;
                 }
                 if (cadEnv.isDispAttrBUZAIXべた基礎_T)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIXべた基礎_T;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIXべた基礎_T;
                 }
                 if (cadEnv.isDispAttrBUZAIXべた基礎_種別)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIXべた基礎_種別;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIXべた基礎_種別;
                 }
                 if (cadEnv.isDispAttrBUZAIXべた基礎_スラブタイプ)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIXべた基礎_スラブタイプ;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIXべた基礎_スラブタイプ;
                 }
                 if (cadEnv.isDispAttrBUZAIXべた基礎_スラブ厚)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIXべた基礎_スラブ厚;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIXべた基礎_スラブ厚;
                 }
                 if (cadEnv.isDispAttrBUZAIXべた基礎梁_基礎タイプ)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIXべた基礎梁_基礎タイプ;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIXべた基礎梁_基礎タイプ;
                 }
                 if (cadEnv.isDispAttrBUZAIXべた基礎梁_地中基礎幅)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIXべた基礎梁_地中基礎幅;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIXべた基礎梁_地中基礎幅;
                 }
                 if (cadEnv.isDispAttrBUZAIXべた基礎梁_立上りh1)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIXべた基礎梁_立上りh1;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIXべた基礎梁_立上りh1;
                 }
                 if (cadEnv.isDispAttrBUZAIXべた基礎梁_立上りh2)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIXべた基礎梁_立上りh2;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIXべた基礎梁_立上りh2;
                 }
                 if (cadEnv.isDispAttrBUZAIX地中梁短期_T)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX地中梁短期_T;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX地中梁短期_T;
                 }
                 if (cadEnv.isDispAttrBUZAIX地中梁短期_梁成)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX地中梁短期_梁成;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX地中梁短期_梁成;
                 }
                 if (cadEnv.isDispAttrBUZAIX地中梁短期_梁幅)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX地中梁短期_梁幅;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX地中梁短期_梁幅;
                 }
                 if (cadEnv.isDispAttrBUZAIX地中梁短期_上部主筋)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX地中梁短期_上部主筋;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX地中梁短期_上部主筋;
                 }
                 if (cadEnv.isDispAttrBUZAIX地中梁短期_下部主筋)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX地中梁短期_下部主筋;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX地中梁短期_下部主筋;
                 }
                 if (cadEnv.isDispAttrBUZAIX地中梁長期_T)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX地中梁長期_T;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX地中梁長期_T;
                 }
                 if (cadEnv.isDispAttrBUZAIX地中梁長期_梁成)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX地中梁長期_梁成;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX地中梁長期_梁成;
                 }
                 if (cadEnv.isDispAttrBUZAIX地中梁長期_梁幅)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX地中梁長期_梁幅;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX地中梁長期_梁幅;
                 }
                 if (cadEnv.isDispAttrBUZAIX地中梁長期_上部主筋)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX地中梁長期_上部主筋;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX地中梁長期_上部主筋;
                 }
                 if (cadEnv.isDispAttrBUZAIX地中梁長期_下部主筋)
                 {
-                    uiBitShowText |= (ulong)EBitYouso.M_BUZAIX地中梁長期_下部主筋;
+                    uiBitShowText |= (ulong)EBitAttr.BUZAIX地中梁長期_下部主筋;
                 }
                 cadEnv.DisplayTextMask = uiBitShowText;
                 cadEnv.DisplayTextMaskDraw3D = uiBitShowText;
@@ -891,7 +889,7 @@ namespace Main
 
                 // Scale mode places the grid lines at posWorld, every other mode at posDisp; both
                 // use the same color, 0xFF404040u (ARGB).
-                if(cadEnv.dimMode == CadOperate.CadEnv.EDimMode.Scale)
+                if(cadEnv.dimMode == CadOperate.EDimMode.可変)
                 {
                     var lstX = cadYousoDB.GridX.Select(a => ((float)a.posWorld, a.Name)).ToList();
                     var lstY = cadYousoDB.GridY.Select(a => ((float)a.posWorld, a.Name)).ToList();

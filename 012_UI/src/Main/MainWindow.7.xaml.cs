@@ -4,7 +4,6 @@ using GARROLIN.YousoUI;
 using Main;
 using Microsoft.VisualBasic;
 using Microsoft.Win32;
-using Microsoft.Xaml.Behaviors;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -153,10 +152,10 @@ namespace Main
                     // Grid positions are handed over in world or display coordinates according to
                     // the current dimMode.
                     var listGridX = mainWindow!.cadYousoDB.GridX.Select(a =>
-                        ((float)(mainWindow!.cadEnv.dimMode == GARROLIN.DimMode.WorldDim ? a.posWorld : a.posDisp), a.Name)
+                        ((float)(mainWindow!.cadEnv.dimMode == CadOperate.EDimMode.可変 ? a.posWorld : a.posDisp), a.Name)
                             ).ToList<(float, string)>();
                     var listGridY = mainWindow!.cadYousoDB.GridY.Select(a =>
-                        ((float)(mainWindow!.cadEnv.dimMode == GARROLIN.DimMode.WorldDim ? a.posWorld : a.posDisp), a.Name)
+                        ((float)(mainWindow!.cadEnv.dimMode == CadOperate.EDimMode.可変 ? a.posWorld : a.posDisp), a.Name)
                             ).ToList<(float, string)>();
 
                     mainWindow!.contrl.SetAreadGrid(mainWindow, 0xFF404040u, listGridX, listGridY);
@@ -263,7 +262,7 @@ namespace Main
                             {
                                 iFloor = 999;           // penthouse
                             }
-                            var floorDef = Common.floorsDef.FirstOrDefault(a => a.No == iFloor);
+                            var floorDef = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == iFloor);
                             if (floorDef != null)
                             {
                                 // Only the first HASHIRA on that floor whose grids match is
@@ -282,7 +281,7 @@ namespace Main
                     }
 
                     // Selection and mouse-over are cleared before DoFlocus receives the list.
-                    mainWindow!.cadEnv.SelectingItemsSet(null, false);
+                    mainWindow!.cadEnv.SelectingItemsSet(null, 0);
                     mainWindow.cadEnv.SetMouseOverItem(null);
                     mainWindow.DoFlocus(listFlocus);
 
@@ -321,13 +320,13 @@ namespace Main
                     mainWindow.CmdUndo.RaiseCanExecuteChanged();
 
                     mainWindow!.cadYousoDB.IsModified = true;
-                    mainWindow.cadEnv.SelectingItemsSet(null, false);
+                    mainWindow.cadEnv.SelectingItemsSet(null, 0);
                     mainWindow.cadEnv.SetMouseOverItem(null);
 
                     mainWindow!.OnPropertyChanged("梁/柱 計算結果");
 
                     handled = true; mainWindow!.LogReceveMsg("梁/柱 計算結果", wParam, lParam, strJDTFile);
-                    mainWindow.cadEnv.SelectingItemsSet(null, false);
+                    mainWindow.cadEnv.SelectingItemsSet(null, 0);
                     mainWindow.cadEnv.SetMouseOverItem(null);
                     mainWindow.eventServer!.DoModeInput(true);
 

@@ -1,7 +1,5 @@
 using GARROLIN;
-using KIZUKURIDB;
 using Microsoft.Win32;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;

@@ -1,4 +1,3 @@
-using Lib;
 using System;
 using System.Collections.Generic;
 

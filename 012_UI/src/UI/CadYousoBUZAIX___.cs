@@ -5,13 +5,9 @@ using System.Linq;
 using System.ComponentModel;
 using GARROLIN.YousoUI;
 using GARROLIN.JDT;
-using GARROLIN.JDT.SecKisoHojo;
-using KIZUKURI.Drawing;
-using gzCommon;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.JDTFile;
 using Xceed.Wpf.Toolkit.PropertyGrid;
 using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
-using kzCadEnv;
 
 namespace UI
 {

@@ -1,6 +1,5 @@
-using CadDataTypes;
 using CG;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.JDTFile;
 
 namespace UI
 {

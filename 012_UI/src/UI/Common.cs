@@ -1,5 +1,5 @@
 using GARROLIN;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.JDTFile;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using WallGenerator;
 using System.Xml.Serialization;
 
 namespace UI

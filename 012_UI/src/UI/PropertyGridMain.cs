@@ -1,14 +1,10 @@
-using CadDataTypes;
 using GARROLIN.YousoUI;
-using GARROLIN.YousoUI.BUZAI_Yoho;
-using KIZUKURI.ZairyoSyusei;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
-using static GARROLIN.YousoUI.I部材要素;
 
 namespace UI
 {

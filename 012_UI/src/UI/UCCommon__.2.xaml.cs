@@ -7,7 +7,7 @@ namespace UI
   using Xceed.Wpf.Toolkit.PropertyGrid;
   using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
   using GARROLIN.YousoUI;
-  using GARROLIN.JDT.SecORYOKUDO;
+  using static GARROLIN.JDT.SecORYOKUDO;
   using System.Collections.ObjectModel;
 
   public partial class UCCommon材種 : UserControl, INotifyPropertyChanged

@@ -8,7 +8,7 @@ namespace UI
   using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
   using System.Collections.Generic;
   using GARROLIN.YousoUI;
-  using GARROLIN.JDT.SecORYOKUDO;
+  using static GARROLIN.JDT.SecORYOKUDO;
 
   public partial class UCCommon寸法 : UserControl, INotifyPropertyChanged
   {

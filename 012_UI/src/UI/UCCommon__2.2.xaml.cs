@@ -7,7 +7,7 @@ namespace UI
   using Xceed.Wpf.Toolkit.PropertyGrid;
   using System.Collections.Generic;
   using GARROLIN.YousoUI;
-  using GARROLIN.JDT.SecORYOKUDO;
+  using static GARROLIN.JDT.SecORYOKUDO;
 
   public partial class UCCommon梁成2 : UserControl, INotifyPropertyChanged
   {

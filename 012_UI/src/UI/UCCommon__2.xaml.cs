@@ -8,8 +8,7 @@ namespace UI
   using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
   using System.Collections.Generic;
   using GARROLIN.YousoUI;
-  using GARROLIN.JDT.SecORYOKUDO;
-  using Xceed.Wpf.Toolkit.Core.Utilities;
+  using static GARROLIN.JDT.SecORYOKUDO;
 
   public partial class UCCommon寸法2 : UserControl, INotifyPropertyChanged
   {

@@ -1,6 +1,5 @@
-using CadDataTypes;
 using GARROLIN;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.JDTFile;
 using GARROLIN.YousoUI;
 using System;
 using System.Collections.Generic;

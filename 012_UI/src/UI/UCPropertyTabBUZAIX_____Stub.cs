@@ -425,12 +425,12 @@ namespace UI
 
 		public IEnumerable<Tuple<int, string>> lst主筋
 		{
-			get { return GARROLIN.YousoUI.CadYousoBUZAIX.Choices主筋.Select(a => new Tuple<int, string>(a.id, a.text)); }
+			get { return GARROLIN.YousoUI.CadYousoBUZAIX.Choices主筋.Select(a => new Tuple<int, string>(a.表示値, a.表示)); }
 		}
 
 		public IEnumerable<Tuple<int, string>> lstST
 		{
-			get { return GARROLIN.YousoUI.CadYousoBUZAIX.ChoicesST.Select(a => new Tuple<int, string>(a.id, a.text)); }
+			get { return GARROLIN.YousoUI.CadYousoBUZAIX.ChoicesST.Select(a => new Tuple<int, string>(a.実値, a.表示)); }
 		}
 		public IEnumerable<Tuple<int, string>> lst種別
 		{

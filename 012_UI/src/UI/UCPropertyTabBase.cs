@@ -7,7 +7,7 @@ namespace UI
     using System.Reflection;
     using System.Runtime.CompilerServices;
     using GARROLIN;
-    using GARROLIN.JDT.JDTFile;
+    using static GARROLIN.JDT.JDTFile;
     using GARROLIN.JDT;
     using GARROLIN.YousoUI;
     using System.Windows;

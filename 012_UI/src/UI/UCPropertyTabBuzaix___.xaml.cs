@@ -1,9 +1,6 @@
-using Fk_PropertyGrid;
 using System.Windows;
 using System.Windows.Controls;
 
-using static CommonUtil.gzUtil;
-using static kizInput.prop.JSonParse;
 
 namespace UI {
 	/// <summary>

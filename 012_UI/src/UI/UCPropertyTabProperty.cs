@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using GARROLIN.YousoUI;
 using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
-using KIZUKURI.JWW;
 using Xceed.Wpf.Toolkit.PropertyGrid;
 using GARROLIN.JDT;
 

@@ -12,7 +12,7 @@ namespace UI
     /// Grid base for beam property tabs; reads and writes the section type and section parameters
     /// of the selected beam elements.
     /// </summary>
-    public class UCPropertyTabPropertyGridBUZAIXBase<TYouso, TJDT> : UCPropertyTabPropertyGridBase<TYouso, TJDT> where TYouso : DrawItemBase where TJDT : JDT.JDTFile.ItemBase
+    public class UCPropertyTabPropertyGridBUZAIXBase<TYouso, TJDT> : UCPropertyTabPropertyGridBase<TYouso, TJDT> where TYouso : DrawItemBase where TJDT : GARROLIN.JDT.JDTFile.ItemBase
     {
         public UCPropertyTabPropertyGridBUZAIXBase() : base()
         {

@@ -1,4 +1,4 @@
-using GARROLIN.JDT.SecKISO_BUZAIX;
+using static GARROLIN.JDT.SecKISO_BUZAIX;
 using GARROLIN.YousoUI;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
-using JWW;
 using GARROLIN;
-using GARROLIN.JDT.SecKISO_BUZAIX;
+using static GARROLIN.JDT.SecKISO_BUZAIX;
 using GARROLIN.YousoUI;
 using System;
 using System.Linq;

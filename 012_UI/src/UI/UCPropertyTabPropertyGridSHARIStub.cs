@@ -1,8 +1,5 @@
-using KIZUKURI.APISpecFigure;
-using KIZUKURI.Figure;
 using GARROLIN.JDT;
 using GARROLIN.YousoUI;
-using KIZUKURI.util;
 using System;
 using System.Collections.Generic;
 using System.Windows;

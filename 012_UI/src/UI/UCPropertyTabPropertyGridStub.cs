@@ -8,18 +8,13 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 
 using GARROLIN.YousoUI;
-using kizCommon;
 using GARROLIN.JDT;
-using KIZUKURI.KizLib;
 
 using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.Core;
-using Xceed.Wpf.Toolkit.Primitives;
 using Xceed.Wpf.Toolkit.PropertyGrid;
 using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 
-using KIZUKURI.ZMAHA.Extensions;
 
 namespace UI
 {

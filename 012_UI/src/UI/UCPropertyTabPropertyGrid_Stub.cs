@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 using GARROLIN.YousoUI;
-using GARROLIN.JDT.SecHARI;
+using static GARROLIN.JDT.SecHARI;
 
 namespace UI
 {
@@ -632,26 +632,26 @@ namespace UI
                 // The 梁金物2 group is disabled for the kaku variants and the 梁金物1 group for the ItL
                 // variants. Each of those beam types therefore leaves only one end hardware group
                 // editable.
-                if (kind梁 == (int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Hanedashi_kaku)
+                if (kind梁 == (int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_HaneHARI1)
                 {
                     this.isEnabled梁金物2 = false;
                 }
-                if (kind梁 == (int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Hanedashi_ItL)
+                if (kind梁 == (int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_HaneHARI2)
                 {
                     this.isEnabled梁金物1 = false;
                 }
-                if (kind梁 == (int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Katamochi_Kaku)
+                if (kind梁 == (int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_kataHARI1)
                 {
                     this.isEnabled梁金物2 = false;
                 }
-                if (kind梁 == (int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Katamochi_ItL)
+                if (kind梁 == (int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_kataHARI2)
                 {
                     this.isEnabled梁金物1 = false;
                 }
                 // For 小梁, a single diagonal item in the selection disables both hardware groups.
-                if (kind梁 == (int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_KobariKogusa)
+                if (kind梁 == (int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_KOBARI)
                 {
-                    if (items.Any(a => { return a.item.IsNaname; }))
+                    if (items.Any(a => { return GARROLIN.JDT.JDTFile.ItemBase.Position.Is斜め(a.item.Pos[0], a.item.Pos[1]); }))
                     {
                         this.isEnabled梁金物1 = false;
                         this.isEnabled梁金物2 = false;
@@ -956,16 +956,16 @@ namespace UI
             this.lst梁種別_.Clear();
             if(Is基礎階)
             {
-                this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.バタッ基礎, "べた基礎立上り"));
+                this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Beta, "べた基礎立上り"));
             }
             else { 
                 if (CadYousoHARI.IsValid一般梁(cadYousoDB.cadEnv.CurFloor))
                 {
-                    this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Ippan, "一般"));
+                    this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_HARI, "一般"));
                 }
                 if (CadYousoHARI.IsValid小梁(cadYousoDB.cadEnv.CurFloor))
                 {
-                    this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_KobariKogusa, "小梁"));
+                    this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_KOBARI, "小梁"));
                 }
                 if (CadYousoHARI.IsValid丸太(cadYousoDB.cadEnv.CurFloor))
                 {
@@ -977,17 +977,17 @@ namespace UI
                     // variants, which share the same label.
                     if (IsModeInput)
                     {
-                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Hanedashi_sec, "はねだし梁"));
+                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_HaneHARI, "はねだし梁"));
                     }
                     if (IsModeInput == false)
                     {
-                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Hanedashi_kaku, "はねだし梁"));
-                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Hanedashi_ItL, "はねだし梁"));
+                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_HaneHARI1, "はねだし梁"));
+                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_HaneHARI2, "はねだし梁"));
                     }
                 }
                 if (CadYousoHARI.IsValid小屋梁(cadYousoDB.cadEnv.CurFloor))
                 {
-                    this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_KoyaSyosenDaminaga, "小屋梁(ダミー)"));
+                    this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_DUMMY, "小屋梁(ダミー)"));
                 }
                 if (CadYousoHARI.IsValid土台(cadYousoDB.cadEnv.CurFloor))
                 {
@@ -998,12 +998,12 @@ namespace UI
                     // 片持ち follows the same split between input mode and editing as はねだし.
                     if (IsModeInput)
                     {
-                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Katamochi_Sec, "片持ち梁"));
+                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_kataHARI, "片持ち梁"));
                     }
                     if (IsModeInput == false)
                     {
-                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Katamochi_Kaku, "片持ち梁"));
-                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_Katamochi_ItL, "片持ち梁"));
+                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_kataHARI1, "片持ち梁"));
+                        this.lst梁種別_.Add(new Tuple<int, string>((int)GARROLIN.YousoUI.CadYousoHARI.E種別_UI.Kn_kataHARI2, "片持ち梁"));
                     }
                 }
             }

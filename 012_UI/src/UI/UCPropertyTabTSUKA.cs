@@ -1,11 +1,7 @@
-using KIZUKURI.APISpecFigure;
-using KIZUKURI.Figure;
 using GARROLIN.JDT;
 using GARROLIN.YousoUI;
-using KIZUKURI.util;
 using System.Windows;
 using System.Windows.Controls;
-using KIZUKURI.YousoCals;
 using System.Windows.Controls.Primitives;
 
 

@@ -7,14 +7,9 @@ using System.Windows.Media;
 using CG;
 
 using jalronix;
-using static jalronix.MyStatic;
 using CadOperate;
 using GARROLIN.JDT;
 using Main;
-using Main.Global;
-using Main.Common;
-using static Main.Common.Calc;
-using Main.CommandProc;
 using Main.WallamountCheck;
 using WallamountCalc;
 
@@ -77,7 +72,7 @@ namespace UI
             }
 
             //壁量データの更新
-            WallamountCheck wallamountCheck = new WallamountCheck();
+            Main.WallamountCheck.WallamountCheck wallamountCheck = new Main.WallamountCheck.WallamountCheck();
             // This runs the whole check synchronously on every call and replaces the previous
             // result.
             CalcData = wallamountCheck.Calculation();
@@ -401,7 +396,7 @@ namespace UI
                         // side is false and selects Y, so .Value throws when that chosen value is
                         // unset.
                         double nvalue = (item.NValueData_X.NValue > item.NValueData_Y.NValue ? item.NValueData_X.NValue : item.NValueData_Y.NValue).Value;
-                        ((GARROLIN.JDT.SecHASHIRA.Item)MainWindow.jdtData.arHASHIRA.Find(hashira => hashira.Floor == 1).Items.Find(hashira => hashira.Pos[0].x.posWorld * 1000 == item.Position.X && hashira.Pos[0].y.posWorld * 1000 == item.Position.Y)).NValue = nvalue;
+                        if (MainWindow.jdtData.arHASHIRA.Find(hashira => hashira.Floor == 1)?.Items.Find(hashira => hashira.Pos[0].x.posWorld * 1000 == item.Position.X && hashira.Pos[0].y.posWorld * 1000 == item.Position.Y) is GARROLIN.JDT.SecHASHIRA.Item pillar1F) { pillar1F.NValue = nvalue; }
                     }
                     foreach (var item in CalcData.NValueCalc.NValueInfo_2F)
                     {

@@ -4,8 +4,8 @@ using jalronix;
 using Jww;
 using GARROLIN;
 using GARROLIN.CadYouso.ValidCheck;
+using ValidCheck = GARROLIN.CadYouso.ValidCheck;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile;
 using GARROLIN.YousoUI;
 using System;
 using System.Collections.Generic;
@@ -19,11 +19,9 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
 using UI;
-using UI.Extended.Displayer;
 using static CadOperate.CadEnv;
 using static GARROLIN.CadYouso.ValidCheck.Common;
 using static GARROLIN.JDT.JDTFile;
-using static GARROLIN.YousoUI.CadYousoWALL;
 using static Main.MainWindow;
 
 namespace UI
@@ -146,7 +144,7 @@ namespace UI
             // entry with that No.
             set
             {
-                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 9); }
+                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 9); }
             }
         }
         public bool selFloor0
@@ -157,7 +155,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 0); }
+                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 0); }
             }
         }
         public bool selFloor1
@@ -168,7 +166,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 1); }
+                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 1); }
             }
         }
         public bool selFloor2
@@ -181,7 +179,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 2); }
+                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 2); }
             }
         }
         public bool selFloor3
@@ -192,7 +190,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 3); }
+                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 3); }
             }
         }
         public bool selFloor11
@@ -203,7 +201,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 11); }
+                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 11); }
             }
         }
         public bool selFloor12
@@ -214,7 +212,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 12); }
+                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 12); }
             }
         }
         public bool selFloor13
@@ -225,7 +223,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 13); }
+                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 13); }
             }
         }
         public bool selFloorPH
@@ -237,7 +235,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 999); }
+                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 999); }
             }
         }
 
@@ -652,11 +650,11 @@ namespace UI
                             // Closing clears N values only for the 1F and 2F column sections and
                             // drops CalcData. It then refreshes the column property page and
                             // rebuilds every drawing, so no stale values stay visible.
-                            foreach (var item in jdtData.arHASHIRA.Find(hashira => hashira.Floor == (int)HASHIRA_FLOOR.F1).Items)
+                            foreach (SecHASHIRA.Item item in jdtData.arHASHIRA.Find(hashira => hashira.Floor == (int)HASHIRA_FLOOR.F1).Items)
                             {
                                 item.NValue = null;
                             }
-                            foreach (var item in jdtData.arHASHIRA.Find(hashira => hashira.Floor == (int)HASHIRA_FLOOR.F2).Items)
+                            foreach (SecHASHIRA.Item item in jdtData.arHASHIRA.Find(hashira => hashira.Floor == (int)HASHIRA_FLOOR.F2).Items)
                             {
                                 item.NValue = null;
                             }
@@ -929,7 +927,7 @@ namespace UI
 
                         string strMessage = "";
 
-                        List<DrawItemBase> lstHari = this.cadYousoDB.EnumYouso(this.cadEnv.CurFloor, typeof(CadYousoHARI)).Where(a => ((JDTFile.SecHARI.Item)a.jdtItem).梁せい != 0).ToList();
+                        List<DrawItemBase> lstHari = this.cadYousoDB.EnumYouso(this.cadEnv.CurFloor, typeof(CadYousoHARI)).Where(a => ((SecHARI.Item)a.jdtItem).梁せい != 0).ToList();
                         List<DrawItemBase> lstHashira = this.cadYousoDB.EnumYouso(this.cadEnv.CurFloor, typeof(CadYousoHASHIRA)).ToList();
 
                         // -999 means no floor fixed yet. The first flagged beam fixes the floor,
@@ -946,33 +944,33 @@ namespace UI
 
                                 // Only strictly deeper beams are compared, so two beams of equal
                                 // depth never flag each other.
-                                foreach (DrawItemBase HariItem in lstHari.Where(a => ((JDTFile.SecHARI.Item)a.jdtItem).梁せい > ((JDTFile.SecHARI.Item)HariData.jdtItem).梁せい).ToList())
+                                foreach (DrawItemBase HariItem in lstHari.Where(a => ((SecHARI.Item)a.jdtItem).梁せい > ((SecHARI.Item)HariData.jdtItem).梁せい).ToList())
                                 {
-                                    Common.EInterferenceType eET = Common.EInterferenceType.NONE;
+                                    GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType eET = GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.NONE;
                                     ItemBase.Position posPM = new ItemBase.Position();
 
                                     // SP and EP mark end-to-end contact and never flag anything.
                                     // Only MP flags a beam: the deeper beam's end falls on one of
                                     // the grid positions along HariData's span.
-                                    if (posS1 == ((CadYousoHARI)HariItem).item.Pos[0] || posS1 == ((CadYousoHARI)HariItem).item.Pos[1]) { eET = Common.EInterferenceType.SP; }
-                                    else if (posS2 == ((CadYousoHARI)HariItem).item.Pos[0] || posS2 == ((CadYousoHARI)HariItem).item.Pos[1]) { eET = Common.EInterferenceType.EP; }
+                                    if (posS1 == ((CadYousoHARI)HariItem).item.Pos[0] || posS1 == ((CadYousoHARI)HariItem).item.Pos[1]) { eET = GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.SP; }
+                                    else if (posS2 == ((CadYousoHARI)HariItem).item.Pos[0] || posS2 == ((CadYousoHARI)HariItem).item.Pos[1]) { eET = GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.EP; }
                                     else if (ValidCheck.Common.Positions(cadYousoDB, posS1, posS2).Any(a => a == ((CadYousoHARI)HariItem).item.Pos[0])) 
                                     {
                                         // A deeper beam whose Pos[0] is its joint end is skipped
                                         // here. At Pos[1], 大梁小梁仕口 and 大梁壁梁仕口 are skipped the same
                                         // way.
                                         if (((CadYousoHARI)HariItem).item.梁種別 == (int)HARI_GATA.小梁大梁仕口 || ((CadYousoHARI)HariItem).item.梁種別 == (int)HARI_GATA.壁梁大梁仕口) { continue; }
-                                        eET = Common.EInterferenceType.MP;
+                                        eET = GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.MP;
                                         posPM = ((CadYousoHARI)HariItem).item.Pos[0];
                                     }
                                     else if (ValidCheck.Common.Positions(cadYousoDB, posS1, posS2).Any(a => a == ((CadYousoHARI)HariItem).item.Pos[1]))
                                     {
                                         if (((CadYousoHARI)HariItem).item.梁種別 == (int)HARI_GATA.大梁小梁仕口 || ((CadYousoHARI)HariItem).item.梁種別 == (int)HARI_GATA.大梁壁梁仕口) { continue; }
-                                        eET = Common.EInterferenceType.MP;
+                                        eET = GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.MP;
                                         posPM = ((CadYousoHARI)HariItem).item.Pos[1];
                                     }
                                     //梁こぼれチェックについて調整、梁仕口の場合は、こぼれチェック不要とする
-                                    if (eET == Common.EInterferenceType.MP)
+                                    if (eET == GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.MP)
                                     {
                                         // When IsS造orRC造 holds and the current floor is F1, the
                                         // beam is flagged even if a column stands at posPM.
@@ -985,7 +983,7 @@ namespace UI
                                             if (setArea == -999 || (setArea != -999 && HariData.floorDef.No == setArea)) { HariAll.Add(HariData); }
                                             if (setArea == -999) { setArea = HariData.floorDef.No; }
                                         }
-                                        else if (lstHashira.Where(a => ((JDTFile.SecHASHIRA.Item)a.jdtItem).Pos[0] == posPM).ToList().Count == 0) 
+                                        else if (lstHashira.Where(a => ((SecHASHIRA.Item)a.jdtItem).Pos[0] == posPM).ToList().Count == 0) 
                                         { 
                                             if (setArea == -999 || (setArea != -999 && HariData.floorDef.No == setArea)) { HariAll.Add(HariData); }
                                             if (setArea == -999) { setArea = HariData.floorDef.No; }
@@ -1000,7 +998,7 @@ namespace UI
                                 // Drawing resumes before moving to the flagged floor and
                                 // selecting. The mode is left at 梁 for the selection.
                                 this.cadEnv.ResumeDraw();
-                                this.cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == setArea);
+                                this.cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == setArea);
                                 this.cadEnv.SelectItems(HariAll, 0);
                             }
                             else
@@ -1403,7 +1401,7 @@ namespace UI
                                 // Drawing resumes before the floor switch and the selection, so
                                 // neither happens while drawing is suspended. The mode stays at 梁
                                 // while the found beams are selected.
-                                this.cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == setArea);
+                                this.cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == setArea);
                                 this.cadEnv.SelectItems(lstUDHari, 0);
                             }
                             else

@@ -1,5 +1,5 @@
 using System;
-using GARROLIN.JDT.SecHARI;
+using static GARROLIN.JDT.SecHARI;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using Microsoft.Win32;
@@ -10,8 +10,7 @@ using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 using GARROLIN.YousoUI;
 using System.Linq;
 using System.Windows;
-using KIZUKURI.Common;
-using GARROLIN.YousoUI.CadYousoBUZAIXDanmen;
+using static GARROLIN.YousoUI.CadYousoBUZAIXDanmen;
 using GARROLIN.JDT;
 
 namespace UI

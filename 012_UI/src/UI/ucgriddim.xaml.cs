@@ -11,6 +11,7 @@ using System.Windows.Threading;
 using CadOperate;
 using GARROLIN.JDT;
 using GARROLIN.YousoUI;
+using CadYousoGrid = GARROLIN.YousoUI.CadYousoGrid;
 using Main;
 
 namespace UI

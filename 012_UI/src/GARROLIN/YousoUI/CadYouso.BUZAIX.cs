@@ -3,13 +3,12 @@ using CG;
 using jalronix;
 using GARROLIN;
 using GARROLIN.JDT;
-using GARROLIN.JDT.SecKISO_BUZAIX;
+using static GARROLIN.JDT.SecKISO_BUZAIX;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using xframe;
-using static KIZUKURIJwd.CommonJwd;
 
 namespace GARROLIN.YousoUI
 {
@@ -99,9 +98,9 @@ namespace GARROLIN.YousoUI
             var p2 = item.Pos[1].GetGridPos().GetReal(cadYousoDB.cadEnv.IsDimMode固定);
             // Stops after the old figure has been cleared when both ends coincide, so a
             // zero-length member draws nothing and NormalVL is never called on it.
-            if (p1.IsSame(p2)) return;
+            if (Util.IsSame(p1, p2)) return;
 
-            (((float, float) vVecTo, float length) pl, (float, float) pc) = (p1.NormalVL(p2), p1.Add(p2).Mul(0.5));
+            (((float, float) vVecTo, float length) pl, (float, float) pc) = (Util.NormalVL(p1, p2), Util.Mul(Util.Add(p1, p2), 0.5));
             drawSegment_.ARGB = Common.ColorBUZAIX布基礎;
             var rect = control.CreateRect();
             figure.AddItem(rect);
@@ -140,7 +139,7 @@ namespace GARROLIN.YousoUI
             line.PixelOffset1 = (-3, 0);
             line.PixelOffset2 = (3, 0);
             line.Thickness = 6;
-            line.ThicknessType = ESizeType.view;
+            line.ThicknessType = ESizeType.Pixel;
 
             // 属性
             Create2PAttr(control, item.タイトル, fAttr, 2, EBitAttr.BUZAIX布基礎_T, null, p1, pl);
@@ -225,9 +224,9 @@ namespace GARROLIN.YousoUI
 
             var p1 = item.Pos[0].GetGridPos().GetReal(cadYousoDB.cadEnv.IsDimMode固定);
             var p2 = item.Pos[1].GetGridPos().GetReal(cadYousoDB.cadEnv.IsDimMode固定);
-            if (p1.IsSame(p2)) return;
+            if (Util.IsSame(p1, p2)) return;
 
-            (((float, float) vVecTo, float length) pl, (float, float) pc) = (p1.NormalVL(p2), p1.Add(p2).Mul(0.5));
+            (((float, float) vVecTo, float length) pl, (float, float) pc) = (Util.NormalVL(p1, p2), Util.Mul(Util.Add(p1, p2), 0.5));
             drawSegment_.ARGB = Common.ColorBUZAIX偏芯布基礎;
             var rect = control.CreateRect();
             figure.AddItem(rect);
@@ -498,9 +497,9 @@ namespace GARROLIN.YousoUI
 
             var p1 = item.Pos[0].GetGridPos().GetReal(cadYousoDB.cadEnv.IsDimMode固定);
             var p2 = item.Pos[1].GetGridPos().GetReal(cadYousoDB.cadEnv.IsDimMode固定);
-            if (p1.IsSame(p2)) return;
+            if (Util.IsSame(p1, p2)) return;
 
-            (((float, float) vVecTo, float length) pl, (float, float) pc) = (p1.NormalVL(p2), p1.Add(p2).Mul(0.5));
+            (((float, float) vVecTo, float length) pl, (float, float) pc) = (Util.NormalVL(p1, p2), Util.Mul(Util.Add(p1, p2), 0.5));
             drawSegment_.ARGB = Common.ColorBUZAIX地中梁短期;
             var rect = control.CreateRect();
             figure.AddItem(rect);

@@ -369,7 +369,7 @@ namespace GARROLIN.YousoUI
                 return true;
             return false;
         }
-        public override (V2D, V2D) GetYousoMinMax()
+        public override (V2D min, V2D max) GetYousoMinMax()
         {
             // With no item or no points, the result is an inverted box (max corner below min
             // corner). A caller merging extents with min/max is therefore left unaffected.
@@ -422,7 +422,7 @@ namespace GARROLIN.YousoUI
             if (vl.HasValue)
                 text.AngleRad = (float)Util.AngleRad(vl.Value.Item1);
             text.hAlignment = HAlignment.Center;
-            text.vAlignment = VAlignment.Alphabetic;
+            text.vAlignment = VAlignment.Bottom;
             if (value is string)
                 text.Text = (string)value;
             else if (value is double)
@@ -453,13 +453,13 @@ namespace GARROLIN.YousoUI
             Create2PAttr(cadYousoDB, control, property.GetValue(objBody), segAttr, ID, eAttr, strFmt, pos1, vl);
         }
         internal void Create2PAttr(DrawControl1 control, object value, IDrawItemSegment segAttr, int ID, EBitAttr eAttr, string strFmt,
-            (float, float) pos1, ((float, float), float)? vl)
+            (float, float) pos1, ((float, float), float)? vl = null)
         {
             CadYousoBUZAIX.Create2PAttr(cadYousoDB, control, value, segAttr, ID, eAttr, strFmt, pos1, vl);
         }
         internal void Create2PAttr(DrawControl1 control, object objBody, IDrawItemSegment segAttr, int ID, EBitAttr eAttr,
             string propertyName, string strFmt,
-            (float, float) pos1, ((float, float), float)? vl)
+            (float, float) pos1, ((float, float), float)? vl = null)
         {
             if (objBody == null) return;
             var property = objBody.GetType().GetProperty(propertyName);

@@ -1,10 +1,7 @@
 using CadDrawControl;
 using GARROLIN.JDT;
-using GARROLIN.JDT.SecHARI;
-using GARROLIN.YousoUI.XmlEdit;
-using GARROLIN.YousoUI.XmlEdit.TypeConv;
-using KIZUKURI.Yoso;
-using MyMath;
+using static GARROLIN.JDT.SecHARI;
+using static GARROLIN.JDT.JDTFile;
 using xframe;
 
 namespace GARROLIN.YousoUI
@@ -26,7 +23,7 @@ namespace GARROLIN.YousoUI
             this.DanmenParam = new CadYousoBUZAIXDanmen.CBETA();
         }
 
-        public CadYousoBUZAIXべた基礎梁(CadYousoDB cadYousoDB, ItemBase jdtItem, FloorDef floorDef)
+        public CadYousoBUZAIXべた基礎梁(CadYousoDB cadYousoDB, JDTFile.ItemBase jdtItem, FloorDef floorDef)
             : base(cadYousoDB, jdtItem, floorDef)
         {
             // Both the new and the loaded item get fresh section parameters; the copy constructor
@@ -91,7 +88,7 @@ namespace GARROLIN.YousoUI
             line.PixelOffset1 = (-3, 0);
             line.PixelOffset2 = (3, 0);
             line.Thickness = 6;
-            line.ThicknessType = ESizeType.PIXEL;
+            line.ThicknessType = ESizeType.Pixel;
 
             // The title label reads "DanmenName" from this object, while the three size labels
             // read their named properties from DanmenParam.

@@ -1,10 +1,7 @@
 using CadDrawControl;
-using MyMath;
 using GARROLIN.JDT;
-using GARROLIN.JDT.SecKISO;
-using GARROLIN.JDT.SecKISO_BUZAIX;
-using GARROLIN.YousoUI.XmlEdit;
-using KIZUKURI.Yoso;
+using static GARROLIN.JDT.SecKISO_BUZAIX;
+using static GARROLIN.JDT.JDTFile;
 using xframe;
 
 namespace GARROLIN.YousoUI
@@ -23,7 +20,7 @@ namespace GARROLIN.YousoUI
         {
         }
 
-        public CadYousoBUZAIX地中梁長期(CadYousoDB cadYousoDB, ItemBase jdtItem, FloorDef floorDef)
+        public CadYousoBUZAIX地中梁長期(CadYousoDB cadYousoDB, JDTFile.ItemBase jdtItem, FloorDef floorDef)
             : base(cadYousoDB, jdtItem, floorDef)
         {
         }

@@ -5,20 +5,12 @@ using System.Collections.Generic;
 using System.Linq;
 using xframe;
 
-using static GARROLIN.Common;
-using static GARROLIN.JDT.SecYS003;
-using static GARROLIN.YousoUI.CadYouso;
-using static GARROLIN.YousoUI.DrawItemBase;
-using JWW;
+using static GARROLIN.YousoUI.Common;
 using PictureWriter;
-using JMAT.Utils;
 using System.Windows.Interop;
 using GARROLIN.JDT;
 using CG;
-using static GARROLIN.JDT.SecYS003.CoordSysMarking;
 using static GARROLIN.JDT.JDTFile.ItemBase.Position;
-using static GARROLIN.CutPiece.cCutData;
-using jalronix.SailingList;
 
 namespace GARROLIN.YousoUI
 {

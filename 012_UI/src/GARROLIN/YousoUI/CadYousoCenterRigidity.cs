@@ -2,13 +2,10 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using jalronix;
-using CadDataTypes;
 using CadDrawControl;
 using GARROLIN.JDT;
 using static GARROLIN.JDT.SecKISO_DANMEN;
 using WallamountCalc;
-using WallamountCalc.CenterCal;
-using static GARROLIN.YousoUI.CadYousoBUZAIXHosei;
 namespace GARROLIN.YousoUI
 {
     public class CadYousoCenterRigidity : DrawItemBase
@@ -28,7 +25,7 @@ namespace GARROLIN.YousoUI
         {
             drawSegment_.ARGB = Common.ColorCenterRigidity;
             // The marker is hidden in fixed-dimension mode.
-            drawSegment_.SetVisible(!cadYousoDB.cadEnv.IsDimMode固定);
+            drawSegment_.SetVisible(!cadYousoDB.cadEnv.IsDimMode固定, false);
 
         }
         /// <summary>
@@ -87,14 +84,14 @@ namespace GARROLIN.YousoUI
                                             // The thickness is in paper units, so the line width
                                             // stays the same at any zoom.
                                             line.Thickness = 5.0f;
-                                            line.ThicknessType = ESizeType.PaperSize;
+                                            line.ThicknessType = ESizeType.Pixel;
                                             line = control.CreateLine();
                                             drawSeg.AddItem(line);
                                             line.ID = 2;
                                             line.P1 = p21;
                                             line.P2 = p22;
                                             line.Thickness = 5.0f;
-                                            line.ThicknessType = ESizeType.PaperSize;
+                                            line.ThicknessType = ESizeType.Pixel;
 
                                             drawSegment_.SetSelectable(false, true);
                                         }

@@ -84,7 +84,7 @@ namespace GARROLIN.YousoUI
                   obj.ThicknessType = CadDrawControl.ESizeType.Pixel;
                   obj.P = xy1;
                   obj.Dist = t;
-                  obj.RType = CadDrawControl.ESizeType.Dist;
+                  obj.RType = CadDrawControl.ESizeType.MM;
                   obj.Fill = true;
                 }
                 {
@@ -97,7 +97,7 @@ namespace GARROLIN.YousoUI
                   // The radius comes straight from eX in drawing distance. A value of 0 gives a
                   // zero-radius ring at the centre.
                   obj.Dist = r_EX;
-                  obj.RType = CadDrawControl.ESizeType.Dist;
+                  obj.RType = CadDrawControl.ESizeType.MM;
                   obj.Fill = false;
                 }
                 {
@@ -108,7 +108,7 @@ namespace GARROLIN.YousoUI
                   obj.ThicknessType = CadDrawControl.ESizeType.Pixel;
                   obj.P = xy1;
                   obj.Dist = r_EY;
-                  obj.RType = CadDrawControl.ESizeType.Dist;
+                  obj.RType = CadDrawControl.ESizeType.MM;
                   obj.Fill = false;
                 }
                 {

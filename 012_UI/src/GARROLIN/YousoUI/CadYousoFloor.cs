@@ -14,7 +14,6 @@ using System.Drawing.Imaging;
 using System.Runtime.CompilerServices;
 
 using CG;
-using JWW;
 using GARROLIN.YousoUI;
 
 namespace GARROLIN.YousoUI
@@ -110,7 +109,7 @@ namespace GARROLIN.YousoUI
 
 			this.control_ = control;
 
-			this.drawSegment_ = Common.FloorSegment(this.control_, this.floorID);
+			this.drawSegment_ = Common.FloorSegment(this.control_, this.floorID, null);
 				
 			foreach(var item in Items)
             {

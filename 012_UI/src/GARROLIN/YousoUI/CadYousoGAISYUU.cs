@@ -1,11 +1,9 @@
 using CadDrawControl;
 using CG;
-using CIO;
 using System;
 using System.Windows.Controls;
 using xframe;
 using static GARROLIN.JDT.JDTFile.ItemBase.Position;
-using static GARROLIN.JDT.SecREI.Item;
 
 namespace GARROLIN.YousoUI
 {
@@ -161,7 +159,7 @@ namespace GARROLIN.YousoUI
 		/// With no item the result is inverted (min at float.MaxValue, max at float.MinValue), so
 		/// merging it into a running min/max changes nothing.
 		/// </summary>
-		public override (V2D minVec, V2D maxVec) GetYousoMinMax()
+		public override (V2D min, V2D max) GetYousoMinMax()
 		{
 			if (this.item == null)
 				return (new V2D(float.MaxValue, float.MaxValue), new V2D(float.MinValue, float.MinValue));

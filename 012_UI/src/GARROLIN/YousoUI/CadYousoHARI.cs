@@ -1,8 +1,8 @@
+using CadDrawControl;
 using CadDrawControl3D;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile;
-using GARROLIN.JDT.SecHARI;
-using kizInput.wpf.UserControlPages;
+using static GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.SecHARI;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
@@ -11,7 +11,6 @@ using System.Text;
 using System.Windows.Media;
 using xframe;
 using static CadDrawControl3D.IDrawNodeBase;
-using static kizInput.wpf.UserControlPages.FloorDef;
 
 namespace GARROLIN.YousoUI
 {
@@ -663,7 +662,7 @@ namespace GARROLIN.YousoUI
                     l.PixelOffset1 = (-3, 0);
                     l.PixelOffset2 = (+3, 0);
                     l.Thickness = 6;
-                    l.ThicknessType = CadDrawControl.ESizeType.PIXEL;
+                    l.ThicknessType = CadDrawControl.ESizeType.Pixel;
                 }
             }
             else if ((item.梁種別 & Kn_MASK) == 272 || (item.梁種別 & Kn_MASK) == 288)
@@ -759,12 +758,12 @@ namespace GARROLIN.YousoUI
                                 // own. All three centre labels use the same point and rely on
                                 // these bits to avoid overlapping.
                                 txt.DrawBitMaskText = 256;
-                                txt.HeightType = CadDrawControl.ESizeType.PIXEL;
+                                txt.HeightType = CadDrawControl.ESizeType.Pixel;
                                 txt.Height = cadYousoDB.cadEnv.TextSizeCad;
                                 txt.ARGB = Common.ColorCadText;
                                 txt.AngleRad = (float)Util.AngleRad(VL.Item1);
-                                txt.hAlignment = CadDrawControl.HAlignment.CENTER;
-                                txt.vAlignment = CadDrawControl.VAlignment.BOTTOM;
+                                txt.hAlignment = CadDrawControl.HAlignment.Center;
+                                txt.vAlignment = CadDrawControl.VAlignment.Bottom;
 
                                 txt.Text = "X";
                                 txt.P = Util.LocalToGlobal(P1, VL.Item1, ((float)(VL.Item2 * 0.5f), 0)); ;
@@ -793,12 +792,12 @@ namespace GARROLIN.YousoUI
 
                                 txt.ID = 2;
                                 txt.DrawBitMaskText = 512;
-                                txt.HeightType = CadDrawControl.ESizeType.PIXEL;
+                                txt.HeightType = CadDrawControl.ESizeType.Pixel;
                                 txt.Height = cadYousoDB.cadEnv.TextSizeCad;
                                 txt.ARGB = Common.ColorCadText;
                                 txt.AngleRad = (float)Util.AngleRad(VL.Item1);
-                                txt.hAlignment = CadDrawControl.HAlignment.CENTER;
-                                txt.vAlignment = CadDrawControl.VAlignment.BOTTOM;
+                                txt.hAlignment = CadDrawControl.HAlignment.Center;
+                                txt.vAlignment = CadDrawControl.VAlignment.Bottom;
                                 txt.P = Util.LocalToGlobal(P1, VL.Item1, ((float)(VL.Item2 * 0.5f), 0)); ;
                                 txt.PixelLever = VL.Item1;
                                 txt.PixelOffset = (0, 6);
@@ -814,12 +813,12 @@ namespace GARROLIN.YousoUI
 
                                 txt.ID = 3;
                                 txt.DrawBitMaskText = 1024;
-                                txt.HeightType = CadDrawControl.ESizeType.PIXEL;
+                                txt.HeightType = CadDrawControl.ESizeType.Pixel;
                                 txt.Height = cadYousoDB.cadEnv.TextSizeCad;
                                 txt.ARGB = Common.ColorCadText;
                                 txt.AngleRad = (float)Util.AngleRad(VL.Item1);
-                                txt.hAlignment = CadDrawControl.HAlignment.CENTER;
-                                txt.vAlignment = CadDrawControl.VAlignment.BOTTOM;
+                                txt.hAlignment = CadDrawControl.HAlignment.Center;
+                                txt.vAlignment = CadDrawControl.VAlignment.Bottom;
                                 txt.P = Util.LocalToGlobal(P1, VL.Item1, ((float)(VL.Item2 * 0.5f), 0)); ;
                                 txt.PixelLever = VL.Item1;
                                 txt.PixelOffset = (0, 6);
@@ -843,12 +842,12 @@ namespace GARROLIN.YousoUI
 
                                     txt.ID = 4;
                                     txt.DrawBitMaskText = 2048;
-                                    txt.HeightType = CadDrawControl.ESizeType.PIXEL;
+                                    txt.HeightType = CadDrawControl.ESizeType.Pixel;
                                     txt.Height = cadYousoDB.cadEnv.TextSizeCad;
                                     txt.ARGB = Common.ColorCadText;
                                     txt.AngleRad = (float)Util.AngleRad(VL.Item1);
-                                    txt.hAlignment = CadDrawControl.HAlignment.LEFT;
-                                    txt.vAlignment = CadDrawControl.VAlignment.TOP;
+                                    txt.hAlignment = CadDrawControl.HAlignment.Left;
+                                    txt.vAlignment = CadDrawControl.VAlignment.Top;
                                     txt.P = P1;
                                     txt.PixelLever = VL.Item1;
                                     txt.PixelOffset = (7, -6);
@@ -868,12 +867,12 @@ namespace GARROLIN.YousoUI
 
                                     txt.ID = 5;
                                     txt.DrawBitMaskText = 2048;
-                                    txt.HeightType = CadDrawControl.ESizeType.PIXEL;
+                                    txt.HeightType = CadDrawControl.ESizeType.Pixel;
                                     txt.Height = cadYousoDB.cadEnv.TextSizeCad;
                                     txt.ARGB = Common.ColorCadText;
                                     txt.AngleRad = (float)Util.AngleRad(VL.Item1);
-                                    txt.hAlignment = CadDrawControl.HAlignment.RIGHT;
-                                    txt.vAlignment = CadDrawControl.VAlignment.BOTTOM;
+                                    txt.hAlignment = CadDrawControl.HAlignment.Right;
+                                    txt.vAlignment = CadDrawControl.VAlignment.Bottom;
                                     txt.P = P2;
                                     txt.PixelLever = VL.Item1;
                                     txt.PixelOffset = (-7, 6);
@@ -996,7 +995,7 @@ namespace GARROLIN.YousoUI
             float kobariExpand = -0.0525f;
             float hariExpand = -0.0525f;
 
-            if (CG.算.Util.SqureDistance(p1, p2) < kobariExpand * 2 * (kobariExpand * 2))
+            if (Util.SqureDistance(p1, p2) < kobariExpand * 2 * (kobariExpand * 2))
             {
                 return false;
             }
@@ -1018,7 +1017,7 @@ namespace GARROLIN.YousoUI
             p1 = expanded.Item1;
             p2 = expanded.Item2;
 
-            (float, float) pc = CG.算.GDI平面.Util.Mul(CG.算.GDI平面.Util.Add(p1, p2), 0.5);
+            (float, float) pc = Util.Mul(Util.Add(p1, p2), 0.5);
 
             // Sizes are stored in mm and turned into model units by dividing by 1000. A missing
             // value falls back to 105 mm, which gives 0.105.

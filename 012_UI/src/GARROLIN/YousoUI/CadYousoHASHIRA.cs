@@ -1,12 +1,11 @@
 using CadDrawControl;
 using CadDrawControl3D;
 using CG;
-using JWW;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile;
-using GARROLIN.JDT.SecGENERAL11;
-using GARROLIN.JDT.SecGENERAL13;
-using GARROLIN.JDT.SecHASHIRA;
+using static GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.SecGENERAL11;
+using static GARROLIN.JDT.SecGENERAL13;
+using static GARROLIN.JDT.SecHASHIRA;
 using System.Linq;
 using xframe;
 using static GARROLIN.JDT.GRID;
@@ -17,7 +16,7 @@ namespace GARROLIN.YousoUI
     /// A column element held at a single grid point. In the plan it draws a marker circle and text
     /// labels, and in the 3D view a box spanning the floor height.
     /// </summary>
-    public class CadYousoHASHIRA : DrawItemBase
+    public partial class CadYousoHASHIRA : DrawItemBase
     {
         ////////////////////////////////////////////////////////////////////////////////
         static public CadYousoHASHIRA newItemBase = null;
@@ -28,7 +27,7 @@ namespace GARROLIN.YousoUI
 
         ////////////////////////////////////////////////////////////////////////////////
 
-        public CadYousoHASHIRA(JDT.CadYousoDB cadYousoDB, FloorDef floorDef)
+        public CadYousoHASHIRA(CadYousoDB cadYousoDB, FloorDef floorDef)
         : base(cadYousoDB, Item.CreateNew(cadYousoDB.jdtData), floorDef)
         {
             // -1 is the head and foot hardware of a new column. The label code shows "A" for a
@@ -36,7 +35,7 @@ namespace GARROLIN.YousoUI
             item.柱頭金物 = -1;
             item.柱脚金物 = -1;
         }
-        public CadYousoHASHIRA(JDT.CadYousoDB cadYousoDB, JDT.JDTFile.ItemBase jdtItem, FloorDef floorDef)
+        public CadYousoHASHIRA(CadYousoDB cadYousoDB, JDT.JDTFile.ItemBase jdtItem, FloorDef floorDef)
         : base(cadYousoDB, jdtItem, floorDef)
         {
         }
@@ -44,7 +43,7 @@ namespace GARROLIN.YousoUI
         : base(sour, floorDef, fClone)
         {
         }
-        static public CadYousoHASHIRA CreateDefault(JDT.CadYousoDB cadYousoDB, FloorDef floorDef)
+        static public CadYousoHASHIRA CreateDefault(CadYousoDB cadYousoDB, FloorDef floorDef)
         {
             var item = new CadYousoHASHIRA(cadYousoDB, floorDef);
             // With 材種 set to 1, a default column is labelled "1" in the plan.
@@ -215,8 +214,8 @@ namespace GARROLIN.YousoUI
                 text.Height = cadYousoDB.cadEnv.TextSizeCad;
                 text.ARGB = Common.ColorCadText;
                 text.AngleRad = 0;
-                text.hAlignment = CadDrawControl.HAlignment.右;
-                text.vAlignment = CadDrawControl.VAlignment.下;
+                text.hAlignment = CadDrawControl.HAlignment.Right;
+                text.vAlignment = CadDrawControl.VAlignment.Bottom;
                 text.Text = "X";
                 text.P = pos;
 
@@ -248,8 +247,8 @@ namespace GARROLIN.YousoUI
                 text.Height = cadYousoDB.cadEnv.TextSizeCad;
                 text.ARGB = Common.ColorCadText;
                 text.AngleRad = 0;
-                text.hAlignment = CadDrawControl.HAlignment.中央;
-                text.vAlignment = CadDrawControl.VAlignment.下;
+                text.hAlignment = CadDrawControl.HAlignment.Center;
+                text.vAlignment = CadDrawControl.VAlignment.Bottom;
                 text.Text = "X";
                 text.P = pos;
 
@@ -269,8 +268,8 @@ namespace GARROLIN.YousoUI
                 text.Height = cadYousoDB.cadEnv.TextSizeCad;
                 text.ARGB = Common.ColorCadText;
                 text.AngleRad = 0;
-                text.hAlignment = CadDrawControl.HAlignment.中央;
-                text.vAlignment = CadDrawControl.VAlignment.下;
+                text.hAlignment = CadDrawControl.HAlignment.Center;
+                text.vAlignment = CadDrawControl.VAlignment.Bottom;
                 text.Text = "X";
                 text.P = pos;
 
@@ -296,8 +295,8 @@ namespace GARROLIN.YousoUI
                     text.Height = cadYousoDB.cadEnv.TextSizeCad;
                     text.ARGB = Common.ColorCadText;
                     text.AngleRad = 0;
-                    text.hAlignment = CadDrawControl.HAlignment.中央;
-                    text.vAlignment = CadDrawControl.VAlignment.下;
+                    text.hAlignment = CadDrawControl.HAlignment.Center;
+                    text.vAlignment = CadDrawControl.VAlignment.Bottom;
                     text.P = pos;
 
                     text.PixelOffset = (0, 7);
@@ -321,8 +320,8 @@ namespace GARROLIN.YousoUI
                     text.Height = cadYousoDB.cadEnv.TextSizeCad;
                     text.ARGB = Common.ColorCadText;
                     text.AngleRad = 0;
-                    text.hAlignment = CadDrawControl.HAlignment.中央;
-                    text.vAlignment = CadDrawControl.VAlignment.上;
+                    text.hAlignment = CadDrawControl.HAlignment.Center;
+                    text.vAlignment = CadDrawControl.VAlignment.Top;
                     text.P = pos;
 
                     text.PixelOffset = (0, -7);
@@ -353,26 +352,26 @@ namespace GARROLIN.YousoUI
 
                     if (item.継ぎ手位置 == (int)EContPosition.上)
                     {
-                        text.hAlignment = CadDrawControl.HAlignment.中央;
-                        text.vAlignment = CadDrawControl.VAlignment.下;
+                        text.hAlignment = CadDrawControl.HAlignment.Center;
+                        text.vAlignment = CadDrawControl.VAlignment.Bottom;
                         text.PixelOffset = (0, 5);
                     }
                     if (item.継ぎ手位置 == (int)EContPosition.左)
                     {
-                        text.hAlignment = CadDrawControl.HAlignment.左;
-                        text.vAlignment = CadDrawControl.VAlignment.中央;
+                        text.hAlignment = CadDrawControl.HAlignment.Left;
+                        text.vAlignment = CadDrawControl.VAlignment.Center;
                         text.PixelOffset = (7, 0);
                     }
                     if (item.継ぎ手位置 == (int)EContPosition.右)
                     {
-                        text.hAlignment = CadDrawControl.HAlignment.右;
-                        text.vAlignment = CadDrawControl.VAlignment.中央;
+                        text.hAlignment = CadDrawControl.HAlignment.Right;
+                        text.vAlignment = CadDrawControl.VAlignment.Center;
                         text.PixelOffset = (-7, 0);
                     }
                     if (item.継ぎ手位置 == (int)EContPosition.下)
                     {
-                        text.hAlignment = CadDrawControl.HAlignment.中央;
-                        text.vAlignment = CadDrawControl.VAlignment.上;
+                        text.hAlignment = CadDrawControl.HAlignment.Center;
+                        text.vAlignment = CadDrawControl.VAlignment.Top;
                         text.PixelOffset = (0, -7);
                     }
                 }
@@ -388,8 +387,8 @@ namespace GARROLIN.YousoUI
                 text.Height = cadYousoDB.cadEnv.TextSizeCad;
                 text.ARGB = Common.ColorCadText;
                 text.AngleRad = 0;
-                text.hAlignment = CadDrawControl.HAlignment.中央;
-                text.vAlignment = CadDrawControl.VAlignment.下;
+                text.hAlignment = CadDrawControl.HAlignment.Center;
+                text.vAlignment = CadDrawControl.VAlignment.Bottom;
                 text.Text = "X";
                 text.P = pos;
 
@@ -468,7 +467,7 @@ namespace GARROLIN.YousoUI
                 return (new V2D(float.MaxValue, float.MaxValue), new V2D(float.MinValue, float.MinValue));
 
             // A column is a point, so min and max are the same point.
-            var pos = GetReal(item.Pos[0].GetGridPos(), cadYousoDB.cadEnv.IsDimMode固定);
+            (float px, float py) pos = GetReal(item.Pos[0].GetGridPos(), cadYousoDB.cadEnv.IsDimMode固定);
             float x0 = pos.px;
             float y0 = pos.py;
             float x1 = pos.px;
@@ -502,7 +501,7 @@ namespace GARROLIN.YousoUI
                 draw3DNode.RGBA = Common.ColorFromUint(Common.ColorPersToshibashira);
             }
 
-            var pos0 = GetReal(item.Pos[0].GetGridPos(), false);
+            (float px, float py) pos0 = GetReal(item.Pos[0].GetGridPos(), false);
 
             // The box runs from the level below to this level minus the smallest beam depth.
             // Dividing by 100 turns centimetres into the metres used in 3D, so 24 becomes 0.24.

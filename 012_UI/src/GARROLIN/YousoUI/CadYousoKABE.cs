@@ -1,10 +1,9 @@
 using CadDrawControl;
 using CadDrawControl3D;
 using CG;
-using JWW;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile;
-using GARROLIN.JDT.SecKABE;
+using static GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.SecKABE;
 using xframe;
 using static GARROLIN.JDT.GRID;
 
@@ -14,7 +13,7 @@ namespace GARROLIN.YousoUI
     /// A wall element running between two grid points. It draws a plan line and, in the 3D view, a
     /// thin box between the level heights.
     /// </summary>
-    public class CadYousoKABE : DrawItemBase
+    public partial class CadYousoKABE : DrawItemBase
     {
         ////////////////////////////////////////////////////////////////////////////////
         static public CadYousoKABE newItemBase = null;
@@ -25,11 +24,11 @@ namespace GARROLIN.YousoUI
 
         ////////////////////////////////////////////////////////////////////////////////
 
-        public CadYousoKABE(JDT.CadYousoDB cadYousoDB, FloorDef floorDef)
+        public CadYousoKABE(CadYousoDB cadYousoDB, FloorDef floorDef)
         : base(cadYousoDB, Item.CreateNew(cadYousoDB.jdtData), floorDef)
         {
         }
-        public CadYousoKABE(JDT.CadYousoDB cadYousoDB, JDT.JDTFile.ItemBase jdtItem, FloorDef floorDef)
+        public CadYousoKABE(CadYousoDB cadYousoDB, JDT.JDTFile.ItemBase jdtItem, FloorDef floorDef)
         : base(cadYousoDB, jdtItem, floorDef)
         {
         }
@@ -37,7 +36,7 @@ namespace GARROLIN.YousoUI
         : base(sour, floorDef, fClone)
         {
         }
-        static public CadYousoKABE CreateDefault(JDT.CadYousoDB cadYousoDB, FloorDef floorDef)
+        static public CadYousoKABE CreateDefault(CadYousoDB cadYousoDB, FloorDef floorDef)
         {
             var item = new CadYousoKABE(cadYousoDB, floorDef);
 
@@ -153,7 +152,7 @@ namespace GARROLIN.YousoUI
                 line.ID = (int)EItemId.線;
                 line.P1 = pos0;
                 line.P2 = pos1;
-                line.PixelLever = normalV.NV;
+                line.PixelLever = normalV.VL;
                 line.PixelOffset1 = (5, 0);
                 line.PixelOffset2 = (-5, 0);
             }
@@ -168,7 +167,7 @@ namespace GARROLIN.YousoUI
                 line.P2 = pos1;
                 line.Thickness = 4;
                 line.ThicknessType = CadDrawControl.ESizeType.Pixel;
-                line.PixelLever = normalV.NV;
+                line.PixelLever = normalV.VL;
                 line.PixelOffset1 = (5, 0);
                 line.PixelOffset2 = (-5, 0);
             }
@@ -183,8 +182,8 @@ namespace GARROLIN.YousoUI
             if (item == null)
                 return (new V2D(float.MaxValue, float.MaxValue), new V2D(float.MinValue, float.MinValue));
 
-            var pos0 = GetReal(item.Pos[0].GetGridPos(), cadYousoDB.cadEnv.IsDimMode固定);
-            var pos1 = GetReal(item.Pos[1].GetGridPos(), cadYousoDB.cadEnv.IsDimMode固定);
+            (float px, float py) pos0 = GetReal(item.Pos[0].GetGridPos(), cadYousoDB.cadEnv.IsDimMode固定);
+            (float px, float py) pos1 = GetReal(item.Pos[1].GetGridPos(), cadYousoDB.cadEnv.IsDimMode固定);
             float x0 = (pos0.px < pos1.px) ? pos0.px : pos1.px;
             float y0 = (pos0.py < pos1.py) ? pos0.py : pos1.py;
             float x1 = (pos0.px > pos1.px) ? pos0.px : pos1.px;
@@ -225,7 +224,7 @@ namespace GARROLIN.YousoUI
 
             // The ends have already been pulled in by takeba, so a 1.0 wall gives a 0.895 box
             // centred at this midpoint.
-            var zero = Util.Mul(Util.Add(pos0, pos1), 0.5);
+            (float px, float py) zero = Util.Mul(Util.Add(pos0, pos1), 0.5);
 
             float height0 = Common.LevelOffset(cadYousoDB, floorDef, -1);
             float height1 = Common.LevelOffset(cadYousoDB, floorDef, 0);

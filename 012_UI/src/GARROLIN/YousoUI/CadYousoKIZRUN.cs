@@ -1,11 +1,9 @@
 using CadDrawControl;
 using System;
 
-using static GARROLIN.Common;
+using static GARROLIN.YousoUI.Common;
 using static GARROLIN.JDT.JDTFile;
 using static GARROLIN.JDT.SecKIZRUN;
-using static GARROLIN.YousoUI.DrawItemBase;
-using static GARROLIN.YousoUI.CadYouso;
 
 using GARROLIN.JDT;
 

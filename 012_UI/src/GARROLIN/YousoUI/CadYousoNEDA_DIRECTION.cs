@@ -1,7 +1,7 @@
 using CadDrawControl;
 using CG;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.JDTFile;
 using System.Collections.Generic;
 using System.Linq;
 using xframe;
@@ -185,12 +185,12 @@ namespace GARROLIN.YousoUI
                 s2.AddItem(text);
                 text.ID = 1;
                 text.DrawBitMaskText = 8192ul;
-                text.HeightType = ESizeType._CAD;
+                text.HeightType = ESizeType.MM;
                 text.Height = cadYousoDB.cadEnv.TextSizeCad;
                 text.ARGB = Common.ColorCadText;
                 text.AngleRad = 0.0f;
-                text.hAlignment = HAlignment._RIGHT;
-                text.vAlignment = VAlignment._BOTTOM;
+                text.hAlignment = HAlignment.Right;
+                text.vAlignment = VAlignment.Bottom;
                 text.Text = "X";
                 text.P = pada;
                 text.PixelLever = (1f, 0f);
@@ -244,14 +244,14 @@ namespace GARROLIN.YousoUI
                 s2.AddItem(text);
                 text.ID = 2;
                 text.DrawBitMaskText = 16384ul;
-                text.HeightType = ESizeType._CAD;
+                text.HeightType = ESizeType.MM;
                 text.Height = cadYousoDB.cadEnv.TextSizeCad;
                 text.ARGB = Common.ColorCadText;
                 text.AngleRad = 0.0f;
                 // Left alignment when the low bits are 0, so this label sits on the opposite side
                 // of the midpoint from the right-aligned type label.
-                text.hAlignment = (item.床種別 & 15) == 0 ? HAlignment._LEFT : HAlignment._RIGHT;
-                text.vAlignment = VAlignment._BOTTOM;
+                text.hAlignment = (item.床種別 & 15) == 0 ? HAlignment.Left : HAlignment.Right;
+                text.vAlignment = VAlignment.Bottom;
                 text.Text = "X";
                 text.P = pada;
                 text.PixelLever = (1f, 0f);
@@ -269,7 +269,7 @@ namespace GARROLIN.YousoUI
             UpdateFigureScale(control);
         }
 
-        public override (V2D LB, V2D RT) GetYousoMinMax()
+        public override (V2D min, V2D max) GetYousoMinMax()
         {
             // Before the first draw, or with no data, returns an inverted box (max above min) so
             // it does not widen a union of extents.

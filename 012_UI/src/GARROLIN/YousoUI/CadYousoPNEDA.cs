@@ -2,7 +2,7 @@ using CadDrawControl;
 using CG;
 using jalronix;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.JDTFile;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -176,12 +176,12 @@ namespace GARROLIN.YousoUI
                     var t1 = control.CreateText();
                     s3.AddItem(t1);
                     t1.DrawBitMaskText = 32768ul;
-                    t1.HeightType = ESizeType._CAD;
+                    t1.HeightType = ESizeType.MM;
                     t1.Height = cadYousoDB.cadEnv.TextSizeCad;
                     t1.ARGB = Common.ColorCadText;
                     t1.AngleRad = 0.0f;
-                    t1.hAlignment = HAlignment._CENTER;
-                    t1.vAlignment = VAlignment._CENTER;
+                    t1.hAlignment = HAlignment.Center;
+                    t1.vAlignment = VAlignment.Center;
                     t1.Text = "X";
                     t1.IsTransparency = false;
                     // Both labels share the same position at the centroid, each shown only when
@@ -230,13 +230,13 @@ namespace GARROLIN.YousoUI
                     var t1 = control.CreateText();
                     s3.AddItem(t1);
                     t1.DrawBitMaskText = 65536ul;
-                    t1.HeightType = ESizeType._CAD;
+                    t1.HeightType = ESizeType.MM;
                     // Height is fixed at 12 rather than the environment text size, and no colour
                     // is set for this label.
                     t1.Height = 12;
                     t1.AngleRad = 0.0f;
-                    t1.hAlignment = HAlignment._CENTER;
-                    t1.vAlignment = VAlignment._CENTER;
+                    t1.hAlignment = HAlignment.Center;
+                    t1.vAlignment = VAlignment.Center;
                     t1.Text = "X";
                     t1.IsTransparency = false;
                     t1.P = Util.LocalToGlobal(rc, new ValueTuple<float, float>(1, 0), new ValueTuple<float, float>(control.SizeViewToWorld(0), control.SizeViewToWorld(5)));
@@ -248,7 +248,7 @@ namespace GARROLIN.YousoUI
             }
         }
 
-        public override (V2D LB, V2D RT) GetYousoMinMax()
+        public override (V2D min, V2D max) GetYousoMinMax()
         {
             float left = float.MaxValue;
             float bottom = float.MaxValue;

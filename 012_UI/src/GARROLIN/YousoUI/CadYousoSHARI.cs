@@ -1,7 +1,7 @@
 using CadDrawControl;
-using KIZUKURI.DESIGN;
 using GARROLIN.JDT;
-using GARROLIN.JDT.SecSHARI;
+using static GARROLIN.JDT.SecSHARI;
+using static GARROLIN.JDT.JDTFile.ItemBase;
 using System.Dynamic;
 using System.Windows;
 using xframe;
@@ -119,7 +119,7 @@ namespace GARROLIN.YousoUI
 				figSegment.AddItem(line);
 				line.ID = (int)EDrawItemSegment.MEMBER;
 				line.Thickness = 2;
-				line.ThicknessType = ESizeType.MILLIMETER;
+				line.ThicknessType = ESizeType.MM;
 				line.P1 = pst;
 				line.P2 = ped;
 				line.PixelLever = dirUnit;
@@ -140,15 +140,15 @@ namespace GARROLIN.YousoUI
 			text.ID = (int)EDrawItemSegment.MEMBER;
 			// Bit that the text display filter uses to show or hide load labels.
 			text.DrawBitMaskText = 0x20000ul;
-			text.HeightType = ESizeType.MILLIMETER;
+			text.HeightType = ESizeType.MM;
 			text.Height = cadYousoDB.cadEnv.TextSizeCad;
 			text.ARGB = Common.ColorCadText;
 
 			float roate = (float)Util.AngleRad(dirUnit);
 
 			text.AngleRad = roate;
-			text.hAlignment = HAlignment.CENTER;
-			text.vAlignment = VAlignment.BOTTOM;
+			text.hAlignment = HAlignment.Center;
+			text.vAlignment = VAlignment.Bottom;
 			text.Text = "X";
 			text.P = pct;
 			text.PixelLever = dirUnit;
@@ -166,13 +166,13 @@ namespace GARROLIN.YousoUI
 				figSegmentText.AddItem(text);
 				text.ID = (int)EDrawItemSegment.TEXT;
 				text.DrawBitMaskText = 0x20000ul;
-				text.HeightType = ESizeType.MILLIMETER;
+				text.HeightType = ESizeType.MM;
 				text.Height = cadYousoDB.cadEnv.TextSizeCad;
 
 
 				text.AngleRad = roate;
-				text.hAlignment = HAlignment.CENTER;
-				text.vAlignment = VAlignment.TOP;
+				text.hAlignment = HAlignment.Center;
+				text.vAlignment = VAlignment.Top;
 				text.Text = "X";
 				text.P = pct;
 				text.PixelLever = dirUnit;

@@ -2,8 +2,8 @@ using CadDrawControl;
 using CG;
 using jalronix;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile;
-using GARROLIN.JDT.SecSUNPOSEN;
+using static GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.SecSUNPOSEN;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -734,13 +734,13 @@ namespace GARROLIN.YousoUI {
                 text.Text = (Math.Round(Util.Length(posSS, posEE) * 10000, MidpointRounding.AwayFromZero) * 0.1).ToString();
             }
             #endregion
-            text.HeightType = ESizeType.CAD;
+            text.HeightType = ESizeType.MM;
             text.Height = cadYousoDB.cadEnv.TextSizeCad;
             text.hAlignment = HAlignment.Center;
             switch(iFlug) {
                 case 0:
                     text.AngleRad = (float)Util.AngleRad(vec1vec2.Item1);
-                    text.vAlignment = VAlignment.Baseline;
+                    text.vAlignment = VAlignment.Bottom;
                     // The text is anchored at the dimension line's position and then moved half
                     // the segment length along the lever direction, so it is centred. The small
                     // 0.01 or 0.1 nudge depends on the side of posC_.
@@ -750,7 +750,7 @@ namespace GARROLIN.YousoUI {
                     break;
                 case 1:
                     text.AngleRad = (float)Util.AngleRad(vec1vec2.Item1);
-                    text.vAlignment = VAlignment.Baseline;
+                    text.vAlignment = VAlignment.Bottom;
                     text.P = Util.LocalToGlobal((posS_.X, posS_.Y + (float)nagasaLev寸 + (nagasaLev寸 < 0 ? +0.01f : 移行キョ)), vec1vec2.Item1,
                                               (vec1vec2.Item2 * 0.5f, 0));
                     text.PixelOffset = new ValueTuple<float, float>(0, 0);
@@ -759,7 +759,7 @@ namespace GARROLIN.YousoUI {
                     if(posS_.Y < posE_.Y) {
                         if(nagasaHantenKaku <= 60) {
                             text.AngleRad = (float)Util.AngleRad(vec1vec2.Item1);
-                            text.vAlignment = VAlignment.Baseline;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((posS_.X, posS_.Y + (float)nagasaLev角度１ + (nagasaLev角度１ < 0 ? +0.01f : 移行キョ)), vec1vec2.Item1,
                                                       (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);
@@ -777,7 +777,7 @@ namespace GARROLIN.YousoUI {
                             text.AngleRad = (float)Util.AngleRad(vec1vec2.Item1);
                             // In the 60–120 band the anchor is moved 0.4 off the normal point, and
                             // Descent alignment places the text clear of the line.
-                            text.vAlignment = VAlignment.Descent;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((CC.Item1 - 0.4f, CC.Item2 + 0.4f), vec1vec2.Item1,
                                                      (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);
@@ -787,14 +787,14 @@ namespace GARROLIN.YousoUI {
                             // Text beside a vertical dimension line is rotated by the angle of
                             // (0,1) instead of following the segment direction.
                             text.AngleRad = (float)Util.AngleRad(new ValueTuple<float, float>(0, 1));
-                            text.vAlignment = VAlignment.Baseline;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((posS_.X + (float)nagasaLev始点 + (nagasaLev始点 < 0 ? -移行キョ : +0.01f), posS_.Y), vec1vec2.Item1,
                                                       (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);
                         }
                         else if(nagasaHantenKaku <= 240) {
                             text.AngleRad = (float)Util.AngleRad(vec1vec2.Item1);
-                            text.vAlignment = VAlignment.Baseline;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((posS_.X, posS_.Y + (float)nagasaLev角度１ + (nagasaLev角度１ < 0 ? +0.01f : 移行キョ)), vec1vec2.Item1,
                                                       (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);
@@ -812,14 +812,14 @@ namespace GARROLIN.YousoUI {
 
 
                             text.AngleRad = (float)Util.AngleRad(vec1vec2.Item1);
-                            text.vAlignment = VAlignment.Baseline;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((CC.Item1 + 0.1f, CC.Item2 - 0.1f), vec1vec2.Item1,
                                                                  (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);
                         }
                         else {
                             text.AngleRad = (float)Util.AngleRad(new ValueTuple<float, float>(0, 1));
-                            text.vAlignment = VAlignment.Baseline;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((posS_.X + (float)nagasaLev始点 + (nagasaLev始点 < 0 ? -移行キョ : +0.01f), posS_.Y), vec1vec2.Item1,
                                                       (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);
@@ -828,7 +828,7 @@ namespace GARROLIN.YousoUI {
                     else {
                         if(nagasaHantenKaku <= 60) {
                             text.AngleRad = (float)Util.AngleRad(new ValueTuple<float, float>(0, 1));
-                            text.vAlignment = VAlignment.Baseline;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((posS_.X + (float)nagasaLev始点 + (nagasaLev始点 < 0 ? -移行キョ : +0.01f), posS_.Y), vec1vec2.Item1,
                                                       (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);
@@ -845,21 +845,21 @@ namespace GARROLIN.YousoUI {
                             var CC = ((float)cyouten.X * 0.000001f, (float)cyouten.Y * 0.000001f);
 
                             text.AngleRad = (float)Util.AngleRad(vec1vec2.Item1);
-                            text.vAlignment = VAlignment.Descent;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((CC.Item1 + 0.4f, CC.Item2 + 0.4f), vec1vec2.Item1,
                                                      (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);
                         }
                         else if(nagasaHantenKaku <= 180) {
                             text.AngleRad = (float)Util.AngleRad(vec1vec2.Item1);
-                            text.vAlignment = VAlignment.Baseline;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((posS_.X, posS_.Y + (float)nagasaLev角度１ + (nagasaLev角度１ < 0 ? +0.01f : 移行キョ)), vec1vec2.Item1,
                                                       (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);
                         }
                         else if(nagasaHantenKaku <= 240) {
                             text.AngleRad = (float)Util.AngleRad(new ValueTuple<float, float>(0, 1));
-                            text.vAlignment = VAlignment.Baseline;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((posS_.X + (float)nagasaLev始点 + (nagasaLev始点 < 0 ? -移行キョ : +0.01f), posS_.Y), vec1vec2.Item1,
                                                       (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);
@@ -877,14 +877,14 @@ namespace GARROLIN.YousoUI {
 
 
                             text.AngleRad = (float)Util.AngleRad(vec1vec2.Item1);
-                            text.vAlignment = VAlignment.Baseline;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((CC.Item1 - 0.1f, CC.Item2 - 0.1f), vec1vec2.Item1,
                                                                  (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);
                         }
                         else {
                             text.AngleRad = (float)Util.AngleRad(vec1vec2.Item1);
-                            text.vAlignment = VAlignment.Baseline;
+                            text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((posS_.X, posS_.Y + (float)nagasaLev角度１ + (nagasaLev角度１ < 0 ? +0.01f : 移行キョ)), vec1vec2.Item1,
                                                       (vec1vec2.Item2 * 0.5f, 0));
                             text.PixelOffset = new ValueTuple<float, float>(0, 0);

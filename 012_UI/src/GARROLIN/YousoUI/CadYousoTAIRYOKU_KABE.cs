@@ -1,9 +1,9 @@
 using CadDrawControl;
 using CadDrawControl3D;
 using CG;
-using KIZUKURI.DESIGN;
 using GARROLIN.JDT;
-using GARROLIN.JDT.SecTAIRYOKU_KABE;
+using static GARROLIN.JDT.SecTAIRYOKU_KABE;
+using static GARROLIN.JDT.JDTFile.ItemBase;
 using System.Drawing;
 using System.Dynamic;
 using System.Windows;
@@ -164,7 +164,7 @@ namespace GARROLIN.YousoUI
 				xx.IsSelectable = false;
 				xx.P = pct;
 				xx.R = 7.05f;
-				xx.RType = ESizeType.MILLIMETER;
+				xx.RType = ESizeType.MM;
 			}
 			// Brace mark: a bar 17 pixels from the wall, plus two lines rising from 10 to 17
 			// pixels for each side that has a brace.
@@ -228,15 +228,15 @@ namespace GARROLIN.YousoUI
 				figSegmentText.AddItem(text);
 				text.ID = (int)EDrawItemSegment.MEMBER;
 				text.DrawBitMaskText = 0x40ul;
-				text.HeightType = ESizeType.MILLIMETER;
+				text.HeightType = ESizeType.MM;
 				text.Height = cadYousoDB.cadEnv.TextSizeCad;
 				text.ARGB = Common.ColorCadText;
 
 				float roate = (float)Util.AngleRad(dirUnit);
 
 				text.AngleRad = roate;
-				text.hAlignment = HAlignment.CENTER;
-				text.vAlignment = VAlignment.BOTTOM;
+				text.hAlignment = HAlignment.Center;
+				text.vAlignment = VAlignment.Bottom;
 				text.Text = "X";
 				text.P = pct;
 				text.PixelLever = dirUnit;
@@ -256,12 +256,12 @@ namespace GARROLIN.YousoUI
 				figSegmentText.AddItem(text);
 				text.ID = (int)EDrawItemSegment.TEXT;
 				text.DrawBitMaskText = 0x80ul;
-				text.HeightType = ESizeType.MILLIMETER;
+				text.HeightType = ESizeType.MM;
 				text.Height = cadYousoDB.cadEnv.TextSizeCad;
 				text.ARGB = Common.ColorCadText;
 				text.AngleRad = roate;
-				text.hAlignment = HAlignment.CENTER;
-				text.vAlignment = VAlignment.BOTTOM;
+				text.hAlignment = HAlignment.Center;
+				text.vAlignment = VAlignment.Bottom;
 				text.P = pct;
 				text.PixelLever = dirUnit;
 				text.PixelOffset = (0, 5);

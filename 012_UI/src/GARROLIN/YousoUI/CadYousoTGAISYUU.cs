@@ -74,7 +74,7 @@ namespace GARROLIN.YousoUI
             // Grid positions are converted to real coordinates and scaled by 1000 so the offset
             // and hatch routines work in integer-like units; every drawn point is divided by 1000
             // again.
-            var centers = new XV2D(item.EnumPositions().Select(a => a.GetGridPos()).GetReal(cadYousoDB.cadEnv.IsDimMode固定).Select(a => new CG.V2D(a.x * 1000, a.y * 1000)));
+            var centers = new XV2D(item.EnumPositions().Select(a => a.GetGridPos()).GetReal(cadYousoDB.cadEnv.IsDimMode固定).Select(a => new CG.V2D(a.X * 1000, a.Y * 1000)));
             // A separate copy is kept because offAcst writes the inset outline into src while
             // centers stays unoffset for the diagonal hatch below.
             XV2D src = new XV2D();
@@ -91,8 +91,8 @@ namespace GARROLIN.YousoUI
                 // Types 0 and 3 draw solid, type 1 thin dots, and every other value falls through
                 // to Dot_Inv.
                 if (item.種別 == 0 || item.種別 == 3) line.lineDashStyle = CadDrawControl.DashStyle.Solid;
-                else if (item.種別 == 1) line.lineDashStyle = CadDrawControl.DashStyle.ThinDot;
-                else line.lineDashStyle = CadDrawControl.DashStyle.Dot_Inv;
+                else if (item.種別 == 1) line.lineDashStyle = CadDrawControl.DashStyle.Dot;
+                else line.lineDashStyle = CadDrawControl.DashStyle.Dash;
             }
             //対角線を描く
             if (item.種別 == 3)

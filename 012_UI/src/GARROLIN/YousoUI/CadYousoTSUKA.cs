@@ -1,8 +1,8 @@
 using CadDrawControl;
 using CG;
 using GARROLIN.JDT;
-using GARROLIN.JDT.SecTSUKA;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.SecTSUKA;
+using static GARROLIN.JDT.JDTFile;
 using xframe;
 
 namespace GARROLIN.YousoUI

@@ -1,15 +1,11 @@
-using CadDataTypes;
 using CadDrawControl;
 using CadDrawControl3D;
 using CG;
-using JWDraw;
 using GARROLIN.JDT;
-using GARROLIN.JDT.SecHARI;
-using GARROLIN.JDT.SecKIZRUN;
-using GARROLIN.JDT.SecKISO_BUZAIX;
-using GARROLIN.UI.Behavior;
+using static GARROLIN.JDT.SecHARI;
+using static GARROLIN.JDT.SecKIZRUN;
+using static GARROLIN.JDT.SecKISO_BUZAIX;
 using GARROLIN.YousoUI;
-using GARROLIN.YousoUI.NEDA07;
 using System;
 using System.CodeDom;
 using System.Collections.Generic;
@@ -17,7 +13,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Media.Animation;
 using xframe;
-using static JWDraw.WpfStructPropertyGrid;
 
 
 namespace GARROLIN.YousoUI
@@ -322,7 +317,7 @@ namespace GARROLIN.YousoUI
         /// (float.MinValue, float.MinValue), so min is greater than max. Values are narrowed to
         /// float.
         /// </summary>
-        public (V2D mimMin, V2D max) GetYousoMinMax()
+        public (V2D min, V2D max) GetYousoMinMax()
         {
             float minX = float.MaxValue;
             float minY = float.MaxValue;
@@ -361,7 +356,7 @@ namespace GARROLIN.YousoUI
             // During undo/redo the given item itself is inserted; otherwise a copy is added and
             // the caller's item stays outside this collection.
             DrawItemBase itemCopy = pDB.IsDoUndo() ? item : item.CreateCopy(FloorID, false);
-            jdtData.Add(FloorID.No, itemCopy.jdtItem);
+            jdtData.Add(FloorID.isPH ? jdtData.階数 + 1 : FloorID.No, itemCopy.jdtItem);
 
             cadYousoDB.mapObject[itemCopy.guid] = Tuple.Create((XObject)itemCopy, FloorID);
 
@@ -415,7 +410,7 @@ namespace GARROLIN.YousoUI
         /// </summary>
         public bool DeleteYouso(FloorDef FloorID, DrawItemBase item)
         {
-            jdtData.Remove(FloorID.No, item.jdtItem);
+            jdtData.Remove(FloorID.isPH ? jdtData.階数 + 1 : FloorID.No, item.jdtItem);
             drawSegment_.RemoveItem(item.drawSegment);
 
             if (item.drawSegmentOneBelow != null && drawSegmentOneBelow != null)

@@ -1,10 +1,11 @@
+using CadDrawControl;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace GARROLIN.YousoUI
 {
-    public class Common
+    public partial class Common
     {
         public static uint ColorHARI = 0XFF_FF_00_00;
         public static uint ColorHARI_DODAI = 0XFF_FF_00_00;
@@ -389,8 +390,8 @@ namespace GARROLIN.YousoUI
         ) ExpandPoint((float x, float y) P1, (float x, float y) P2, float expand1, float expand2)
         {
             var T = Util.NormalVL(P1, P2);
-            var Pmin = Util.Add(P1, Util.Mul(T.normal, -expand1));
-            var Pmax = Util.Add(P1, Util.Mul(T.normal, T.val + expand2));
+            var Pmin = Util.Add(P1, Util.Mul(T.VL, -expand1));
+            var Pmax = Util.Add(P1, Util.Mul(T.VL, T.L + expand2));
             return (Pmin, Pmax);
         }
         /// <summary>

@@ -1,5 +1,3 @@
-using RoomList;
-using RScompo;
 using System;
 using System.Collections.Generic;
 using System.Linq;

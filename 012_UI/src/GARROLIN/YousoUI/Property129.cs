@@ -1,7 +1,6 @@
-using CadDataTypes;
 using CG;
 using GARROLIN.JDT;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.JDTFile;
 using GARROLIN.YousoUI;
 
 namespace GARROLIN.YousoUI

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using Xceed.Wpf.AvalonDock.Properties;
 
 namespace Main.Toolbar
 {

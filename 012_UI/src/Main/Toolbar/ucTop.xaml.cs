@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Controls.Primitives;
 using WallamountCalc;
 using CadOperate;
-using KIZUKURI.Utility;
 
 namespace Main.Toolbar
 {

@@ -1,9 +1,7 @@
 using CG;
 using jalronix;
 using GARROLIN.JDT;
-using GARROLIN.JDT.CADInterface;
-using GARROLIN.JDT.JDTFile;
-using GARROLIN.JDT.JDTFile.Youso;
+using static GARROLIN.JDT.JDTFile;
 using GARROLIN.YousoUI;
 using System;
 using System.Collections.Generic;
@@ -219,7 +217,7 @@ namespace GARROLIN.CadYouso.ValidCheck
         /// <summary>
         /// Keeps an item when either side reports a contact, extension types included.
         /// </summary>
-        public static IEnumerable<(Type, DrawItemBase, ELineCrossType, EInterferenceType, EInterferenceType, JDTFile.ItemBase.Position)> EnumInterference(CadYousoDB cadYousoDB, JDTFile.ItemBase.Position Pos1, JDTFile.ItemBase.Position Pos2, IEnumerable<DrawItemBase> items)
+        public static IEnumerable<(Type, DrawItemBase DrawItem, ELineCrossType, EInterferenceType intereference始点, EInterferenceType intereference終点, JDTFile.ItemBase.Position 交点座標)> EnumInterference(CadYousoDB cadYousoDB, JDTFile.ItemBase.Position Pos1, JDTFile.ItemBase.Position Pos2, IEnumerable<DrawItemBase> items)
         {
             foreach (var item in items)
             {
@@ -232,7 +230,7 @@ namespace GARROLIN.CadYouso.ValidCheck
             }
         }
 
-        public static IEnumerable<(Type, DrawItemBase, ELineCrossType, EInterferenceType, EInterferenceType, JDTFile.ItemBase.Position)> EnumInterference(CadYousoDB cadYousoDB, FloorDef floor, JDTFile.ItemBase.Position Pos1, JDTFile.ItemBase.Position Pos2, IEnumerable<Type> eYousoType)
+        public static IEnumerable<(Type, DrawItemBase DrawItem, ELineCrossType, EInterferenceType intereference始点, EInterferenceType intereference終点, JDTFile.ItemBase.Position 交点座標)> EnumInterference(CadYousoDB cadYousoDB, FloorDef floor, JDTFile.ItemBase.Position Pos1, JDTFile.ItemBase.Position Pos2, IEnumerable<Type> eYousoType)
         {
             return EnumInterference(cadYousoDB, Pos1, Pos2, eYousoType.SelectMany(t => cadYousoDB.EnumYouso(floor, t)));
         }

@@ -1,5 +1,5 @@
 using GARROLIN.YousoUI;
-using GARROLIN.JDT.JDTFile.ItemBase;
+using static GARROLIN.JDT.JDTFile.ItemBase;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Media.TextFormatting;
-using GARROLIN.JDT.JDTFile;
+using static GARROLIN.JDT.JDTFile;
 
 namespace GARROLIN.CadYouso.ValidCheck
 {

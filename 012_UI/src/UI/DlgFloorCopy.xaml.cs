@@ -1,0 +1,79 @@
+using GARROLIN.YousoUI;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows;
+
+namespace UI
+{
+    /// <summary>
+    /// 階のコピー：コピー元の階の要素をコピー先の階に複写する
+    /// </summary>
+    public partial class DlgFloorCopy : Window, INotifyPropertyChanged
+    {
+        /// <summary>
+        /// 選択肢の階
+        /// </summary>
+        public class FloorItem
+        {
+            public CadYousoFloor yousoFloor { get; set; }
+            public string Name { get; set; }
+        }
+
+        private readonly CadYousoDB cadYousoDB;
+
+        public List<FloorItem> lstFloors { get; }
+
+        private FloorItem srcFloor_;
+        public FloorItem srcFloor
+        {
+            get => srcFloor_;
+            set { srcFloor_ = value; OnPropertyChanged(); OnPropertyChanged(nameof(IsValid)); OnPropertyChanged(nameof(strInfo)); }
+        }
+
+        private FloorItem destFloor_;
+        public FloorItem destFloor
+        {
+            get => destFloor_;
+            set { destFloor_ = value; OnPropertyChanged(); OnPropertyChanged(nameof(IsValid)); OnPropertyChanged(nameof(strInfo)); }
+        }
+
+        /// <summary>
+        /// 別々の階が選ばれている時だけ実行できる
+        /// </summary>
+        public bool IsValid => srcFloor != null && destFloor != null && srcFloor != destFloor;
+
+        public string strInfo => srcFloor == null ? "" : string.Format("コピーする要素: {0}", srcFloor.yousoFloor.Items.Sum(a => a.Items.Count));
+
+        public DlgFloorCopy(CadYousoDB cadYousoDB)
+        {
+            this.cadYousoDB = cadYousoDB;
+            lstFloors = cadYousoDB.EnumFloor(false).Select(a => new FloorItem { yousoFloor = a, Name = a.floorID.Name }).ToList();
+            // 現在の階からその上の階へ、を初期値にする
+            var cur = cadYousoDB.cadEnv?.CurFloor;
+            srcFloor = lstFloors.FirstOrDefault(a => a.yousoFloor.floorID == cur) ?? lstFloors.FirstOrDefault();
+            var idx = lstFloors.IndexOf(srcFloor);
+            destFloor = idx >= 0 && idx + 1 < lstFloors.Count ? lstFloors[idx + 1] : null;
+
+            DataContext = this;
+            InitializeComponent();
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            if (!IsValid)
+            {
+                return;
+            }
+            FloorCopy.CopyYouso(cadYousoDB, srcFloor.yousoFloor, destFloor.yousoFloor.floorID);
+            DialogResult = true;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}
