@@ -1,35 +1,6 @@
 namespace CedxmCommon
 {
     /// <summary>
-    /// グリッドの通り芯名前保存用クラス（通り芯の符号と座標）
-    /// </summary>
-    public class GridPosData
-    {
-        public string PosName;
-        public double value;
-
-        /// <summary>
-        /// コンストラクタ
-        /// </summary>
-        /// <param name="NameData">名称</param>
-        /// <param name="x">座標</param>
-        public GridPosData(string NameData, double x)
-        {
-            this.PosName = NameData;
-            this.value = x;
-        }
-    }
-
-    /// <summary>
-    /// 出力先の種類（WallStat は部材なし・梁サイズAutoを不可とする）
-    /// </summary>
-    public enum OutPutFileType
-    {
-        Normal,
-        WallStat
-    }
-
-    /// <summary>
     /// xmlデータの種類（XmlExpItem.eKind）。値は EllatiaCommon.XmlItemKind に揃える。
     /// NONE はタグだけの親要素（XmlExpItem.enmKind.PAREMTS）、それ以外は値を持つ要素。
     /// </summary>

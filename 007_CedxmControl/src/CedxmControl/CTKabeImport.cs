@@ -1,4 +1,5 @@
 using CedxmCommon;
+using static EllatiaCommon;
 using CG;
 using System;
 using System.Collections.Generic;

@@ -6,6 +6,7 @@ using System.Xml;
 using CG;
 using JDT = GARROLIN.JDT;
 using CedxmCommon;
+using static EllatiaCommon;
 
 namespace CedxmControl
 {

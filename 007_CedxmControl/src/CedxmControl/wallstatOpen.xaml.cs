@@ -107,7 +107,7 @@ namespace CedxmControl
             try
             {
                 //出力データ作成
-                cedxmExport.outPutType = CedxmCommon.OutPutFileType.WallStat;
+                cedxmExport.outPutType = EllatiaCommon.OutPutFileType.WallStat;
                 cedxmExport.CreateOutPutDataList(this.jdtData);
                 //出力データを変換して保存
                 cedxmExport.CreateCEDXMXML(outputXmlFullName);
