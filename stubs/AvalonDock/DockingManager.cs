@@ -65,15 +65,26 @@ namespace Xceed.Wpf.AvalonDock
                 var tabs = new TabControl { TabStripPlacement = Dock.Bottom };
                 foreach (var anchorable in pane.Children)
                 {
-                    var tab = new TabItem { Content = anchorable.Content, DataContext = anchorable };
+                    // No DataContext of its own: as in AvalonDock, the content inherits the DockingManager's.
+                    var tab = new TabItem { Content = anchorable.Content };
                     tab.SetBinding(HeaderedContentControl.HeaderProperty, new Binding(nameof(LayoutAnchorable.Title)) { Source = anchorable });
                     tab.SetBinding(TabItem.IsSelectedProperty, new Binding(nameof(LayoutAnchorable.IsSelected)) { Source = anchorable, Mode = BindingMode.TwoWay });
                     tab.SetBinding(UIElement.VisibilityProperty, new Binding(nameof(LayoutAnchorable.IsVisible)) { Source = anchorable, Converter = new BooleanToVisibilityConverter() });
                     tabs.Items.Add(tab);
+                    anchorable.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(LayoutAnchorable.IsVisible)) ShowVisible(pane, tabs); };
                 }
+                ShowVisible(pane, tabs);
                 return tabs;
             }
             return new ContentControl { Content = element };
+        }
+
+        /// <summary>A hidden anchorable leaves its pane: a visible one is selected instead, and a pane with none collapses.</summary>
+        static void ShowVisible(LayoutAnchorablePane pane, TabControl tabs)
+        {
+            var shown = pane.Children.Where(a => a.IsVisible).ToList();
+            tabs.Visibility = shown.Any() ? Visibility.Visible : Visibility.Collapsed;
+            if (shown.Any() && !shown.Any(a => a.IsSelected)) shown[0].IsSelected = true;
         }
 
         static GridLength DockWidthOf(object e) => e is LayoutPanel p ? p.DockWidth : e is LayoutAnchorablePane a ? a.DockWidth : new GridLength(1, GridUnitType.Star);

@@ -177,7 +177,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                 string lastCategory = null;
                 foreach (var pd in ShownProperties(obj))
                 {
-                    if (AutoGenerateProperties && pd.Category != lastCategory)
+                    if (pd.Category != lastCategory)
                     {
                         lastCategory = pd.Category;
                         panel.Children.Add(new TextBlock

@@ -102,7 +102,20 @@ namespace CadOperate
         #region 描画コントロール
 
         public DrawControl1 drawControl2D { get; set; }
-        public CadDrawControl3D1 drawControl3D { get; set; }
+        private CadDrawControl3D1 drawControl3D_;
+        public CadDrawControl3D1 drawControl3D { get => drawControl3D_; set { drawControl3D_ = value; Apply3D(); } }
+
+        /// <summary>
+        /// The 3D view's masks and colours (CadDrawControl3D1 has no dependency properties to bind).
+        /// </summary>
+        private void Apply3D()
+        {
+            if (drawControl3D == null) return;
+            drawControl3D.DisplayMask = DisplayMaskDraw3D;
+            drawControl3D.DisplayTextMask = DisplayTextMaskDraw3D;
+            drawControl3D.CadBackground = CadBackground3D;
+            drawControl3D.ColorSelected = ColorSelected3D;
+        }
 
         /// <summary>
         /// 入力中の仮図形用セグメント
@@ -371,10 +384,10 @@ namespace CadOperate
         public ulong DisplayMaskBackDraw1 { get => DisplayMaskBackDraw1_; set => SetProperty(ref DisplayMaskBackDraw1_, value); }
 
         private ulong DisplayMaskDraw3D_ = ulong.MaxValue;
-        public ulong DisplayMaskDraw3D { get => DisplayMaskDraw3D_; set => SetProperty(ref DisplayMaskDraw3D_, value); }
+        public ulong DisplayMaskDraw3D { get => DisplayMaskDraw3D_; set { if (SetProperty(ref DisplayMaskDraw3D_, value)) Apply3D(); } }
 
         private ulong DisplayTextMaskDraw3D_ = ulong.MaxValue;
-        public ulong DisplayTextMaskDraw3D { get => DisplayTextMaskDraw3D_; set => SetProperty(ref DisplayTextMaskDraw3D_, value); }
+        public ulong DisplayTextMaskDraw3D { get => DisplayTextMaskDraw3D_; set { if (SetProperty(ref DisplayTextMaskDraw3D_, value)) Apply3D(); } }
 
         private ulong uiSelectMask_ = ulong.MaxValue;
         public ulong uiSelectMask { get => uiSelectMask_; set => SetProperty(ref uiSelectMask_, value); }
@@ -476,7 +489,7 @@ namespace CadOperate
         public Brush CadBackground { get => CadBackground_; set => SetProperty(ref CadBackground_, value); }
 
         private Brush CadBackground3D_ = new SolidColorBrush(Colors.White);
-        public Brush CadBackground3D { get => CadBackground3D_; set => SetProperty(ref CadBackground3D_, value); }
+        public Brush CadBackground3D { get => CadBackground3D_; set { if (SetProperty(ref CadBackground3D_, value)) Apply3D(); } }
 
         private Brush CadColorBackDraw1_ = new SolidColorBrush(Colors.Gray);
         public Brush CadColorBackDraw1 { get => CadColorBackDraw1_; set => SetProperty(ref CadColorBackDraw1_, value); }
@@ -488,7 +501,7 @@ namespace CadOperate
         public Brush ColorSelected { get => ColorSelected_; set => SetProperty(ref ColorSelected_, value); }
 
         private Brush ColorSelected3D_ = new SolidColorBrush(Colors.Magenta);
-        public Brush ColorSelected3D { get => ColorSelected3D_; set => SetProperty(ref ColorSelected3D_, value); }
+        public Brush ColorSelected3D { get => ColorSelected3D_; set { if (SetProperty(ref ColorSelected3D_, value)) Apply3D(); } }
 
         private Brush ColorSelecting_ = new SolidColorBrush(Colors.Yellow);
         public Brush ColorSelecting { get => ColorSelecting_; set => SetProperty(ref ColorSelecting_, value); }

@@ -181,7 +181,7 @@ namespace GARROLIN
             }
 
             cadYousoDB = sour.cadYousoDB;
-            this.floorDef = sour.floorDef;
+            this.floorDef = floorDef ?? sour.floorDef;
 
             if (fClone)
             {

@@ -747,6 +747,7 @@ namespace Main
             // all use it.
             cadEnv = new CadEnv(contrl);
             cadEnv.drawControl3D = cadDrawControl3D0;
+            OnPropertyChanged(nameof(cadEnv));  // MainWindow.xaml binds the 2D view's masks and colours through cadEnv
 
             cadEnv.LoadConfig();
             cadEnv.LoadDanmenMaster();

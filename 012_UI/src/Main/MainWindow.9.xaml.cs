@@ -281,7 +281,7 @@ namespace Main
             get
             {
                 return CmdSetup_ ?? (CmdSetup_ = new UI.CommandBase(
-                    parameter => cadYousoDB != null,
+                    parameter => true,  // nothing re-queries it; cadYousoDB exists once the window is shown
                     parameter =>
                     {
                         var dlg = new UI.DlgConfig(cadEnv, cadYousoDB) { Owner = this };
@@ -341,7 +341,7 @@ namespace Main
             get
             {
                 return CmdFile_ ?? (CmdFile_ = new UI.CommandBase(
-                    parameter => cadYousoDB != null,
+                    parameter => true,  // nothing re-queries it; cadYousoDB exists once the window is shown
                     parameter =>
                     {
                         if ((string)parameter == "Open")

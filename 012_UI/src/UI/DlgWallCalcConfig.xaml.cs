@@ -89,6 +89,8 @@ namespace UI
                 sec.柱直下率閾値 = 柱直下率閾値;
                 sec.壁直下率閾値 = 壁直下率閾値;
                 sec.耐力壁直下率閾値 = 耐力壁直下率閾値;
+                // 要素以外の JDT の変更も保存の対象にする（グリッド名変更などと同じ）
+                cadYousoDB.IsModified = true;
             }
             DialogResult = true;
         }

@@ -271,12 +271,45 @@ namespace UI
             var tb = new FrameworkElementFactory(typeof(TextBox));
             tb.SetBinding(TextBox.TextProperty, new Binding(path) { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.LostFocus });
             tb.SetBinding(TextBoxBase_IsReadOnly, new Binding("IsReadOnly") { Mode = BindingMode.OneWay });
+            tb.AddHandler(UIElement.GotKeyboardFocusEvent, new System.Windows.Input.KeyboardFocusChangedEventHandler(Editor_GotKeyboardFocus));
+            tb.AddHandler(UIElement.LostKeyboardFocusEvent, new System.Windows.Input.KeyboardFocusChangedEventHandler(Editor_LostKeyboardFocus));
             var def = new EditorTemplateDefinition { EditingTemplate = new DataTemplate { VisualTree = tb } };
             def.TargetProperties.Add(new TargetPropertyType { Type = type });
             return def;
         }
 
         private static readonly DependencyProperty TextBoxBase_IsReadOnly = System.Windows.Controls.Primitives.TextBoxBase.IsReadOnlyProperty;
+
+        // 編集中のテキストボックスは、項目の DoExplicitPropertyUpdate（UCPropertyTabBase）で入力中の文字を確定する
+        // （キャンバスのクリックではフォーカスが移らず LostFocus の確定が起きないため）
+        private TextBox focusedEditor;
+        private IDoExplicitPropertyUpdate focusedItem;
+
+        private void Editor_GotKeyboardFocus(object sender, System.Windows.Input.KeyboardFocusChangedEventArgs e)
+        {
+            Editor_LostKeyboardFocus(sender, e);
+            focusedEditor = sender as TextBox;
+            focusedItem = (focusedEditor?.DataContext as PropertyItem)?.Value as IDoExplicitPropertyUpdate;
+            if (focusedItem != null)
+            {
+                focusedItem.EventDoExplicitPropertyUpdate += FocusedItem_EventDoExplicitPropertyUpdate;
+            }
+        }
+
+        private void Editor_LostKeyboardFocus(object sender, System.Windows.Input.KeyboardFocusChangedEventArgs e)
+        {
+            if (focusedItem != null)
+            {
+                focusedItem.EventDoExplicitPropertyUpdate -= FocusedItem_EventDoExplicitPropertyUpdate;
+            }
+            focusedItem = null;
+            focusedEditor = null;
+        }
+
+        private void FocusedItem_EventDoExplicitPropertyUpdate(object sender, EventArgs e)
+        {
+            focusedEditor?.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
+        }
 
         /// <summary>
         /// 編集用テキストボックスの変更（XAML のテンプレートから）：行が表示済みなら項目の変更を通知する

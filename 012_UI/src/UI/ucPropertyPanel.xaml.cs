@@ -71,10 +71,8 @@ namespace UI
                 }
                 count += n;
             }
-            if (first != null)
-            {
-                tabProperty.SelectedItem = first;
-            }
+            // 該当するタブが無ければ選択を外す（隠したタブの中身を残さない）
+            tabProperty.SelectedItem = first;
             return count;
         }
 

@@ -520,6 +520,11 @@ namespace GARROLIN.YousoUI
             {
                 return base.Rep(item, false);
             }
+            // The input mode's template is not in the database: nothing to redraw or to save.
+            if (!IsObject(item))
+            {
+                return false;
+            }
             var control = cadEnv?.drawControl2D;
             if (control != null)
             {
