@@ -47,7 +47,7 @@ namespace CadOperate
 			// Reads newItemBase directly, so YousoForInputMode must have created it first. The
 			// body runs only when enumerated and makes a new copy each time.
 			CadYousoGAISYUU youso = (CadYousoGAISYUU)CadYousoGAISYUU.newItemBase.CreateCopy(this.cadEnv.CurFloor, false);
-			(youso.jdtItem as Item).階 = this.cadEnv.CurFloor.No;
+			(youso.jdtItem as Item).階 = this.cadEnv.CurFloor.isPH ? cadYousoDB.jdtData.階数 + 1 : this.cadEnv.CurFloor.No;
 			youso.Validation();
 			yield return youso;
 		}

@@ -57,7 +57,7 @@ namespace CadOperate
 				((ItemBase)(youso.jdtItem as Item)).Pos[vertexIndex] = position;
 			}
 			(youso.jdtItem as Item).図形の頂点数 = Pos.Count;
-			(youso.jdtItem as Item).階 = this.cadEnv.CurFloor.No;
+			(youso.jdtItem as Item).階 = this.cadEnv.CurFloor.isPH ? cadYousoDB.jdtData.階数 + 1 : this.cadEnv.CurFloor.No;
 			youso.Validation();
 			yield return youso;
 		}

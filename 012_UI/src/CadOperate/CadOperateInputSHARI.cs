@@ -46,7 +46,7 @@ namespace CadOperate
 			// Relies on YousoForInputMode having created newItemBase. Each enumeration yields a
 			// fresh copy.
 			CadYousoSHARI youso = (CadYousoSHARI)CadYousoSHARI.newItemBase.CreateCopy(this.cadEnv.CurFloor, false);
-			(youso.jdtItem as Item).階 = this.cadEnv.CurFloor.No;
+			(youso.jdtItem as Item).階 = this.cadEnv.CurFloor.isPH ? cadYousoDB.jdtData.階数 + 1 : this.cadEnv.CurFloor.No;
 			youso.Validation();
 			yield return youso;
 		}

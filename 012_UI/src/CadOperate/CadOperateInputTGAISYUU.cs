@@ -49,7 +49,7 @@ namespace CadOperate
                 (td.jdtItem as GARROLIN.JDT.SecTGAISYUU.Item).Pos[de] = pos;
             }
             (td.jdtItem as GARROLIN.JDT.SecTGAISYUU.Item).グリッド数 = Pos.Count;
-            (td.jdtItem as GARROLIN.JDT.SecTGAISYUU.Item).階 = cadEnv.CurFloor.No;
+            (td.jdtItem as GARROLIN.JDT.SecTGAISYUU.Item).階 = cadEnv.CurFloor.isPH ? cadYousoDB.jdtData.階数 + 1 : cadEnv.CurFloor.No;
             // Validation runs only after every field of the copied item is filled in.
             td.Validation();
             yield return td;
