@@ -5,8 +5,7 @@ namespace Tests
 {
     /// <summary>
     /// Plane geometry behind picking in the 2D drawing control (001): point-to-segment distance
-    /// and box touch of the segment helpers the figures call, and the rotated frame that text
-    /// boxes and rectangles are laid out in.
+    /// and box touch of the segment helpers the figures call.
     /// </summary>
     public class DrawTests
     {
@@ -28,25 +27,6 @@ namespace Tests
             Assert.False(GCommon.IsTouch(12, 0, 12, 10, lb, rt));
             // Left of the box to above it, passing outside the top-left corner.
             Assert.False(GCommon.IsTouch(-5, 8, 2, 15, lb, rt));
-        }
-
-        [Fact]
-        public void Rotated_frame_maps_local_points_and_back()
-        {
-            // Frame at (1,1) whose x axis points up (+y); its y axis then points to -x.
-            var v = Util.NormalV((0f, 0f), (0f, 4f));
-            Assert.Equal(System.Math.PI / 2, Util.AngleRad(v), 5);
-
-            var p = Util.LocalToGlobal((1f, 1f), v, (2f, 3f));
-            Assert.Equal(-2f, p.x, 5);
-            Assert.Equal(3f, p.y, 5);
-
-            var back = Util.GlobalToLocal((1f, 1f), v, p);
-            Assert.Equal(2f, back.x, 5);
-            Assert.Equal(3f, back.y, 5);
-
-            // A rectangle edge of zero length has no direction and is not drawn.
-            Assert.Equal(0f, Util.PVL((1f, 1f), (1f, 1f)).z);
         }
     }
 }

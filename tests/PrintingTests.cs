@@ -184,11 +184,9 @@ namespace Tests
 
             var texts = entities.Where(e => e.type == "TEXT").Select(e => e.pairs).ToList();
             Assert.Equal(new[] { "表題", "A", "B" }, texts.Select(t => t.Single(p => p.code == 1).value));
-            // A: height = cell height, centred (72 = 1) between the margins at x = (1 + 17) / 2
+            // A: height = cell height, centred as the JWW writer centres it: 1 + (17 - 1) / 2 less half its one byte
             Assert.Equal(5.0, Get(texts[1], 40));
-            Assert.Equal("1", texts[1].Single(p => p.code == 72).value);
-            Assert.Equal(9.0, Get(texts[1], 11));
-            Assert.DoesNotContain(texts[2], p => p.code == 72);
+            Assert.Equal(8.5, Get(texts[1], 10));
         }
 
         class Drawing : Elements

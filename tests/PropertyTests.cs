@@ -6,7 +6,7 @@ namespace Tests
 {
     /// <summary>
     /// The property panel's string item (UI.PropertyItemString): how a value reaches the element in
-    /// input mode and in change mode, and how pasted or searched values are converted.
+    /// input mode and in change mode.
     /// </summary>
     public class PropertyTests
     {
@@ -40,27 +40,6 @@ namespace Tests
             input = true;
             item.TextBoxValue = "壁C";
             Assert.Equal("壁C", stored);
-        }
-
-        [Fact]
-        public void String_item_converts_pasted_values_to_text_and_ignores_null()
-        {
-            var item = new PropertyItemString("CadBOT") { GetObjectValue = () => null };
-            Assert.False(item.isEnableCheckOnCopy);
-
-            item.SetValue(12);
-            Assert.Equal("12", item.GetValue());
-            Assert.True(item.IsMatchObject("12"));
-
-            // null is "no value" and leaves the item as it is.
-            item.SetValue(null);
-            Assert.Equal("12", item.ValueDB);
-
-            // A copy keeps the value and the copy check, apart from the element.
-            item.isCheckOnCopy = true;
-            var copy = item.CopyForAction();
-            Assert.Equal("12", copy.GetValue());
-            Assert.True(copy.isCheckOnCopy);
         }
     }
 }

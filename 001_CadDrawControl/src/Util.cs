@@ -44,7 +44,7 @@ namespace CadDrawControl
 		}
 
 		/// <summary>
-		/// Two points closer than this are the same point (no direction between them).
+		/// Two points closer than this are the same point (no direction between them); the value is guessed.
 		/// </summary>
 		const float SameTolerance = 1e-6f;
 

@@ -15,6 +15,7 @@ namespace ObdaTro
       /// Fills driverTypes and featureLevels, which every view walks when it creates its device.
       /// 0: the graphics card only; 1 (default): the graphics card, and WARP (software) when it
       /// fails; 2: WARP only. Feature levels 11.0 down to 10.0 are asked for in every case.
+      /// Nothing in the code names the levels: this mapping is guessed.
       /// </summary>
       public static void SetDeviceLevel(int deviceLevel)
       {

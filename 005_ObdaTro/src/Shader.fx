@@ -59,13 +59,13 @@ VS_CUBE_OUT VS_Cube(VS_CUBE_IN input)
     return output;
 }
 
-// Shade of a face: a quarter of ambient light plus the light falling on it.
+// Shade of a face: a quarter of ambient light plus the light falling on it (guessed mix).
 float Shade(float lit)
 {
     return 0.25f + 0.75f * saturate(lit);
 }
 
-// P0: both sides lit alike (the far faces of a see-through body, drawn first).
+// P0: both sides lit alike (the far faces of a see-through body, drawn first); guessed, the code only names P0/P1.
 float4 PS_CubeBothSides(VS_CUBE_OUT input) : SV_Target
 {
     float lit = abs(dot(normalize(input.normal), -normalize(vLHLight.xyz)));

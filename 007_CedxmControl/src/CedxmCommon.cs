@@ -1,8 +1,9 @@
 namespace CedxmCommon
 {
     /// <summary>
-    /// xmlデータの種類（XmlExpItem.eKind）。値は EllatiaCommon.XmlItemKind に揃える。
+    /// xmlデータの種類（XmlExpItem.eKind）。
     /// NONE はタグだけの親要素（XmlExpItem.enmKind.PAREMTS）、それ以外は値を持つ要素。
+    /// 0/2/3/4 は CHariImport の数値どおり、5 以降は EllatiaCommon.XmlItemKind の並びからの推定（書込み側が見るのは NONE だけ）。
     /// </summary>
     public static class XmlElementKind
     {
@@ -27,7 +28,7 @@ namespace CedxmCommon
     }
 
     /// <summary>
-    /// xmlデータの出力区分（XmlExpItem.eProc）
+    /// xmlデータの出力区分（XmlExpItem.eProc）。値は推定（eProc を読む側はない）。
     /// </summary>
     public static class XmlElementProcIndex
     {

@@ -22,7 +22,6 @@ namespace CG
 
         public static V3D operator +(V3D a, V3D b) => new V3D(a.x + b.x, a.y + b.y, a.z + b.z);
         public static V3D operator -(V3D a, V3D b) => new V3D(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static V3D operator -(V3D a) => new V3D(-a.x, -a.y, -a.z);
         public static V3D operator *(V3D a, double s) => new V3D(a.x * s, a.y * s, a.z * s);
         public static V3D operator *(double s, V3D a) => new V3D(a.x * s, a.y * s, a.z * s);
         public static V3D operator /(V3D a, double s) => new V3D(a.x / s, a.y / s, a.z / s);

@@ -514,13 +514,12 @@ namespace GARROLIN.JDT
         /// <summary>
         /// セクションの基底。行の内容 (lines) と要素 (Items) を持つ
         /// </summary>
-        public abstract class _SecBase : INotifyPropertyChanged
+        public abstract class _SecBase : NotifyBase
         {
             public JDTFile jdtFile { get; }
             public string Name { get; }
             public int Floor { get; }
             protected List<string> lines = new List<string>();
-            protected bool IsModified_;
 
             protected _SecBase(JDTFile jdtFile, string SectionName, int iFloor = 0)
             {
@@ -558,6 +557,37 @@ namespace GARROLIN.JDT
                 return true;
             }
 
+            /// <summary>
+            /// Common.GetFieldLineStraddleValues の書き込み側：iLineIdx から iLength 文字（改行込み）の
+            /// 行を value の行で置き換える
+            /// </summary>
+            protected bool SetFieldLineStraddleValues(List<string> lines, int iLineIdx, int iLength, string value)
+            {
+                int nOld = 0;
+                for (int len = 0; len < iLength && iLineIdx + nOld < lines.Count; nOld++)
+                    len += lines[iLineIdx + nOld].Length + Environment.NewLine.Length;
+                Common.SetFieldNewLineValues(lines, iLineIdx, nOld, value ?? "");
+                IsModified_ = true;
+                return true;
+            }
+
+            /// <summary>
+            /// SecGENERAL2 などが使う
+            /// </summary>
+            protected static class Util
+            {
+                public static IEnumerable<T> Replace<T>(IEnumerable<T> source, int index, int count, IEnumerable<T> items)
+                    => source.Replace(index, count, items);
+            }
+        }
+
+        /// <summary>
+        /// セクションと要素の共通：変更フラグと値の書き込み
+        /// </summary>
+        public abstract class NotifyBase : INotifyPropertyChanged
+        {
+            protected bool IsModified_;
+
             public event PropertyChangedEventHandler PropertyChanged;
             protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
                 => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
@@ -590,40 +620,16 @@ namespace GARROLIN.JDT
                 IsModified_ = true;
                 OnPropertyChanged(propertyName);
             }
-
-            /// <summary>
-            /// Common.GetFieldLineStraddleValues の書き込み側：iLineIdx から iLength 文字（改行込み）の
-            /// 行を value の行で置き換える
-            /// </summary>
-            protected bool SetFieldLineStraddleValues(List<string> lines, int iLineIdx, int iLength, string value)
-            {
-                int nOld = 0;
-                for (int len = 0; len < iLength && iLineIdx + nOld < lines.Count; nOld++)
-                    len += lines[iLineIdx + nOld].Length + Environment.NewLine.Length;
-                Common.SetFieldNewLineValues(lines, iLineIdx, nOld, value ?? "");
-                IsModified_ = true;
-                return true;
-            }
-
-            /// <summary>
-            /// SecGENERAL2 などが使う
-            /// </summary>
-            protected static class Util
-            {
-                public static IEnumerable<T> Replace<T>(IEnumerable<T> source, int index, int count, IEnumerable<T> items)
-                    => source.Replace(index, count, items);
-            }
         }
 
         /// <summary>
         /// 要素の基底。グリッド上の位置 (Pos) を持つ
         /// </summary>
-        public abstract class ItemBase : INotifyPropertyChanged
+        public abstract class ItemBase : NotifyBase
         {
             public JDTFile jdtFile;
             public Position[] Pos = new Position[0];
             public Guid strGuid { get; protected set; } = Guid.NewGuid();
-            protected bool IsModified_;
 
             protected ItemBase(JDTFile jdtFile)
             {
@@ -720,33 +726,6 @@ namespace GARROLIN.JDT
                     if (p.x != null && p.x.idx >= 1 && p.x.idx <= jdtFile.GridX.Count) p.x = jdtFile.GridX[p.x.idx - 1];
                     if (p.y != null && p.y.idx >= 1 && p.y.idx <= jdtFile.GridY.Count) p.y = jdtFile.GridY[p.y.idx - 1];
                 }
-            }
-
-            public event PropertyChangedEventHandler PropertyChanged;
-            protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
-                => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-
-            protected bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
-            {
-                if (EqualityComparer<T>.Default.Equals(field, value)) return false;
-                field = value;
-                IsModified_ = true;
-                OnPropertyChanged(propertyName);
-                return true;
-            }
-
-            protected void SetField<T>(List<string> lines, int iLineIdx, int iColIdx, T value, [CallerMemberName] string propertyName = null)
-            {
-                Common.SetField(lines, iLineIdx, iColIdx, value, propertyName);
-                IsModified_ = true;
-                OnPropertyChanged(propertyName);
-            }
-
-            protected void SetFieldsValue(List<string> lines, int iLineIdx, string value, [CallerMemberName] string propertyName = null)
-            {
-                Common.SetFieldValue(lines, iLineIdx, value);
-                IsModified_ = true;
-                OnPropertyChanged(propertyName);
             }
 
             /// <summary>

@@ -21,7 +21,7 @@ namespace GARROLIN.JDT
     /// </summary>
     public static class KisoCommon
     {
-        static int KeyIndex(char c) => char.IsDigit(c) ? c - '0' : char.ToUpperInvariant(c) - 'A' + 10;
+        static int KeyIndex(char c) => char.IsDigit(c) ? c - '0' : c - 'A' + 10;
 
         static (int row, int col) Key(string key) => (KeyIndex(key[0]), key.Length > 1 ? KeyIndex(key[1]) : 0);
 
@@ -32,34 +32,19 @@ namespace GARROLIN.JDT
         }
 
         /// <summary>
-        /// row 行目（空白区切り）の col 番目の値。行が無いか読めなければ defValue。
+        /// row 行目（空白区切り）の col 番目の値。行が無いか列が無ければ defValue。
         /// 文字列は、行があれば列が無くても空文字。
         /// </summary>
         public static T FieldsValue<T>(this List<string> lines, int row, int col, T defValue)
         {
             if (row < 0 || row >= lines.Count) return defValue;
-            var flds = lines[row].Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            if (typeof(T) == typeof(string))
-                return (T)(object)(col < flds.Length ? flds[col] : "");
-            if (col >= flds.Length) return defValue;
-            var s = flds[col];
-            object v = null;
-            if (typeof(T) == typeof(int))
-            {
-                if (int.TryParse(s, out var i)) v = i;
-                else if (double.TryParse(s, out var d)) v = (int)d;
-            }
-            else if (typeof(T) == typeof(double))
-            {
-                if (double.TryParse(s, out var d)) v = d;
-            }
-            else if (typeof(T) == typeof(bool))
-            {
-                // 0 以外は true
-                if (int.TryParse(s, out var i)) v = i != 0;
-                else if (bool.TryParse(s, out var b)) v = b;
-            }
-            return v != null ? (T)v : defValue;
+            var s = Common.GetField(lines[row], col);
+            if (typeof(T) == typeof(string)) return (T)(object)s;
+            if (s.Length == 0) return defValue;
+            if (typeof(T) == typeof(int)) return (T)(object)Common.StringToInt(s);
+            if (typeof(T) == typeof(double)) return (T)(object)Common.StringToReal(s);
+            if (typeof(T) == typeof(bool)) return (T)(object)Common.StringToBool(s);
+            return defValue;
         }
 
         public static void SetField<T>(this List<List<string>> fields, string key, T value, [CallerMemberName] string propertyName = null)

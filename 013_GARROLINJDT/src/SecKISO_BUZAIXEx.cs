@@ -22,12 +22,11 @@ namespace GARROLIN.JDT
         public partial class BUZAIX地中梁短期
         {
             /// <summary>
-            /// 入力の向き（入力順の値）：2 点入力で始点・終点を入れ替えたとき -1、そのままなら 1
+            /// 入力の向き（入力順の値）：2 点入力で始点・終点を入れ替えたとき -1
             /// （CadOperateInputBase2P が書く）。スパン L1, L2 は入力した始点から測る
             /// </summary>
             public enum EDirection
             {
-                順方向 = 1,
                 逆方向 = -1,
             }
 

@@ -12,6 +12,7 @@ namespace WallamountCalc
         {
             if (floor == 2)
                 return dtWallamountBaseInput.WeightingFactor_2F;
+            // 平屋部分の係数（必要壁量の比を掛ける）は推測
             if (singleStory && dtWallamountBaseInput.FloorNumber > 1)
                 return dtWallamountBaseInput.WeightingFactor_1F
                     * WCMath.Infinity2Zero(dtWallamountBaseInput.SeismicForceRequiredWallamount_SingleStory / dtWallamountBaseInput.SeismicForceRequiredWallamount_1F);

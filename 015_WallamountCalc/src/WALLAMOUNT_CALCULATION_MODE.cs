@@ -26,7 +26,7 @@ namespace WallamountCalc
         // 旧基準（延べ面積500㎡・高さ制限なし、壁倍率上限5、N値の階高補正なし）
         METHOD_M = OLD2025,
 
-        // 画面・印刷が使う名前（同じビット）
+        // 画面・印刷が使う名前（同じビット）。対応は推測：WAL から NVC までのビットの順に当てた
         WALLAMOUNT_GENERAL_METHOD = WAL,
         FLOOR_AREA = QRT,
         BUILDING_HEIGHT = ECC,
@@ -35,7 +35,7 @@ namespace WallamountCalc
         EVALUATE_NVALUE = NVC,
         LEGACY_MODE = OLD2025,
 
-        // 耐力壁自動配置の確認計算：充足率と偏心率（柱・壁のデータを持たない）
+        // 耐力壁自動配置の確認計算：充足率と偏心率（柱・壁のデータを持たない）。ビットの組は推測
         CAL = WAL | ECC,
     }
 }

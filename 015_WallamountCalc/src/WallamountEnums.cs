@@ -4,6 +4,7 @@ namespace WallamountCalc
     /// 床面積の算定方法（DtWallamountBaseInput.CalcMode）
     /// 自動計算のときだけ CalcOverHang 等に設定した値が使われる
     /// </summary>
+    // 値は推測（既定の CalcMode 1 は CALC_MODE_APPRAISAL_USING_PLY_METHOD になる）
     public enum CALC_MODE
     {
         CALC_MODE_AUTOMATIC_CALC = -1,
@@ -25,6 +26,7 @@ namespace WallamountCalc
     /// <summary>
     /// N値計算で柱に取りつく壁とみなす耐力壁の種類（BearingWallInfo.WallType 1:面材 2:片筋かい 3:たすき掛け筋かい）
     /// </summary>
+    // 値は推測（JDTImplement がこの番号で耐力壁を作る）
     public enum EnumWallType
     {
         Longside1 = 1,

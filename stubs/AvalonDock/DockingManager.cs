@@ -50,9 +50,8 @@ namespace Xceed.Wpf.AvalonDock
                         else { splitter.Height = 4; splitter.VerticalAlignment = VerticalAlignment.Stretch; grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto }); Grid.SetRow(splitter, i++); }
                         grid.Children.Add(splitter);
                     }
-                    var size = horizontal ? DockWidthOf(child) : DockHeightOf(child);
-                    if (horizontal) grid.ColumnDefinitions.Add(new ColumnDefinition { Width = size });
-                    else grid.RowDefinitions.Add(new RowDefinition { Height = size });
+                    if (horizontal) grid.ColumnDefinitions.Add(new ColumnDefinition { Width = DockWidthOf(child) });
+                    else grid.RowDefinitions.Add(new RowDefinition());
                     var ui = Build(child);
                     if (horizontal) Grid.SetColumn(ui, i); else Grid.SetRow(ui, i);
                     grid.Children.Add(ui);
@@ -88,6 +87,5 @@ namespace Xceed.Wpf.AvalonDock
         }
 
         static GridLength DockWidthOf(object e) => e is LayoutPanel p ? p.DockWidth : e is LayoutAnchorablePane a ? a.DockWidth : new GridLength(1, GridUnitType.Star);
-        static GridLength DockHeightOf(object e) => e is LayoutPanel p ? p.DockHeight : e is LayoutAnchorablePane a ? a.DockHeight : new GridLength(1, GridUnitType.Star);
     }
 }

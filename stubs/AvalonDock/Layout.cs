@@ -36,7 +36,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
     {
         public Orientation Orientation { get; set; } = Orientation.Horizontal;
         public GridLength DockWidth { get; set; } = new GridLength(1, GridUnitType.Star);
-        public GridLength DockHeight { get; set; } = new GridLength(1, GridUnitType.Star);
         public ObservableCollection<object> Children { get; } = new ObservableCollection<object>();
     }
 
@@ -45,7 +44,6 @@ namespace Xceed.Wpf.AvalonDock.Layout
     public class LayoutAnchorablePane : LayoutElement
     {
         public GridLength DockWidth { get; set; } = new GridLength(1, GridUnitType.Star);
-        public GridLength DockHeight { get; set; } = new GridLength(1, GridUnitType.Star);
         public ObservableCollection<LayoutAnchorable> Children { get; } = new ObservableCollection<LayoutAnchorable>();
     }
 
@@ -66,13 +64,10 @@ namespace Xceed.Wpf.AvalonDock.Layout
         bool isSelected_;
         public bool IsSelected { get => isSelected_; set => Set(ref isSelected_, value); }
 
-        bool canAutoHide_ = true;
-        public bool CanAutoHide { get => canAutoHide_; set => Set(ref canAutoHide_, value); }
+        public bool CanAutoHide { get; set; } = true;
 
-        bool canClose_ = true;
-        public bool CanClose { get => canClose_; set => Set(ref canClose_, value); }
+        public bool CanClose { get; set; } = true;
 
-        bool canHide_ = true;
-        public bool CanHide { get => canHide_; set => Set(ref canHide_, value); }
+        public bool CanHide { get; set; } = true;
     }
 }

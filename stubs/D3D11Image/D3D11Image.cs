@@ -22,7 +22,5 @@ namespace Microsoft.Wpf.Interop.DirectX
         public void RequestRender()
         {
         }
-
-        protected override System.Windows.Freezable CreateInstanceCore() => new D3D11Image();
     }
 }

@@ -104,7 +104,7 @@ namespace SharpDX.Direct3D11
                     p += 12 + (int)cAssign * 16;
                 }
                 if (passes.Count == cPasses)
-                    return new EffectTechnique(name, passes);
+                    return new EffectTechnique(passes);
             }
             throw new ArgumentException("technique not found: " + name, nameof(name));
         }
@@ -143,10 +143,10 @@ namespace SharpDX.Direct3D11
     {
         readonly List<EffectPass> passes;
 
-        internal EffectTechnique(string name, List<EffectPass> passes)
+        internal EffectTechnique(List<EffectPass> passes)
         {
             this.passes = passes;
-            Description = new EffectTechniqueDescription { Name = name, PassCount = passes.Count };
+            Description = new EffectTechniqueDescription { PassCount = passes.Count };
         }
 
         public EffectTechniqueDescription Description { get; }
@@ -167,7 +167,6 @@ namespace SharpDX.Direct3D11
 
     public struct EffectTechniqueDescription
     {
-        public string Name;
         public int PassCount;
     }
 

@@ -46,7 +46,6 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
             {
                 if (t is string name && name == pd.Name) return true;
                 if (t is TargetPropertyType tt && tt.Type != null && tt.Type.IsAssignableFrom(pd.PropertyType)) return true;
-                if (t is Type type && type.IsAssignableFrom(pd.PropertyType)) return true;
             }
             return false;
         }

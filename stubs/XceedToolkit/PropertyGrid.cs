@@ -3,8 +3,7 @@
 // implementing ICustomTypeDescriptor chooses its own rows), grouped by category in the order of the
 // object's [CategoryOrder] attributes and sorted by [PropertyOrder]. With AutoGenerateProperties
 // false only the properties named by PropertyDefinitions are shown, in their order. The editor of a
-// row is the first matching EditorDefinition, else an ITypeEditor named by an [Editor] attribute,
-// else a plain editor for the property's type. Rows follow the object's PropertyChanged.
+// row is the first matching EditorDefinition, else a text box. Rows follow the object's PropertyChanged.
 // Content given in XAML stays on top of the rows. Search box, sort options and title are not drawn.
 using System;
 using System.Collections.Generic;
@@ -13,9 +12,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
-using System.Windows.Media;
 using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
-using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 
 namespace Xceed.Wpf.Toolkit.PropertyGrid
 {
@@ -199,11 +196,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                         ToolTip = string.IsNullOrEmpty(pd.Description) ? null : pd.Description,
                     };
                     row.Children.Add(label);
-                    var editor = ResolveEditor(item, pd);
-                    if (editor != null)
-                    {
-                        row.Children.Add(editor);
-                    }
+                    row.Children.Add(ResolveEditor(item, pd));
                     item.Content = row;
                     rows.Add(item);
                     panel.Children.Add(item);
@@ -219,47 +212,10 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
             {
                 return def.CreateEditor(item);
             }
-            var editorAttr = pd.Attributes.OfType<EditorAttribute>().FirstOrDefault();
-            if (editorAttr != null)
-            {
-                var editorType = Type.GetType(editorAttr.EditorTypeName);
-                if (editorType != null && typeof(ITypeEditor).IsAssignableFrom(editorType))
-                {
-                    return ((ITypeEditor)Activator.CreateInstance(editorType)).ResolveEditor(item);
-                }
-            }
-
-            var type = Nullable.GetUnderlyingType(pd.PropertyType) ?? pd.PropertyType;
-            var mode = pd.IsReadOnly ? BindingMode.OneWay : BindingMode.TwoWay;
-            if (type == typeof(bool))
-            {
-                var cb = new CheckBox { IsEnabled = !pd.IsReadOnly, VerticalAlignment = VerticalAlignment.Center };
-                cb.SetBinding(ToggleButton_IsChecked, new Binding("Value") { Mode = mode });
-                return cb;
-            }
-            if (type.IsEnum)
-            {
-                var combo = new ComboBox { ItemsSource = Enum.GetValues(type), IsEnabled = !pd.IsReadOnly };
-                combo.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedItemProperty, new Binding("Value") { Mode = mode });
-                return combo;
-            }
-            if (type == typeof(Color))
-            {
-                var picker = new ColorPicker { IsEnabled = !pd.IsReadOnly };
-                picker.SetBinding(ColorPicker.SelectedColorProperty, new Binding("Value") { Mode = mode });
-                return picker;
-            }
-            if (type == typeof(string) || type.IsPrimitive || type == typeof(decimal))
-            {
-                var tb = new TextBox { IsReadOnly = pd.IsReadOnly };
-                tb.SetBinding(TextBox.TextProperty, new Binding("Value") { Mode = mode });
-                return tb;
-            }
-            var text = new TextBlock { VerticalAlignment = VerticalAlignment.Center };
-            text.SetBinding(TextBlock.TextProperty, new Binding("Value") { Mode = BindingMode.OneWay });
-            return text;
+            // The properties the program shows without an editor definition are numbers.
+            var tb = new TextBox { IsReadOnly = pd.IsReadOnly };
+            tb.SetBinding(TextBox.TextProperty, new Binding("Value") { Mode = pd.IsReadOnly ? BindingMode.OneWay : BindingMode.TwoWay });
+            return tb;
         }
-
-        private static readonly DependencyProperty ToggleButton_IsChecked = System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty;
     }
 }

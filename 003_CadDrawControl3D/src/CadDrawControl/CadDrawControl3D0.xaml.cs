@@ -37,7 +37,6 @@ namespace CadDrawControl
             set 
             { 
                 DeviceLevel_ = value; 
-                ObdaTro.Common.SetDeviceLevel(value);
             }
         }
         /// <summary>

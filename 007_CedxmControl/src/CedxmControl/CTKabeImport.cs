@@ -1,5 +1,4 @@
 using CedxmCommon;
-using static EllatiaCommon;
 using CG;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using CG;
 using GARROLIN.JDT;
 using jalronix;
@@ -116,36 +115,6 @@ namespace GARROLIN
                 }
             }
             return sign != 0;
-        }
-
-        /// <summary>
-        /// True when p lies strictly inside the closed polygon (points on an edge are outside).
-        /// </summary>
-        public static bool IsInside(IList<(float x, float y)> polygon, (float x, float y) p, double tol = 1e-5)
-        {
-            foreach (var (a, b) in GetLines(polygon))
-            {
-                var ab = new V2D(b.x - a.x, b.y - a.y);
-                var ap = new V2D(p.x - a.x, p.y - a.y);
-                var len = V2D.Length(ab);
-                if (len > 0 && Math.Abs(V2D.Cross(ab, ap)) / len <= tol && V2D.Dot(ab, ap) >= -tol && V2D.Dot(ab, ap) <= len * len + tol)
-                {
-                    return false;
-                }
-            }
-            bool inside = false;
-            foreach (var (a, b) in GetLines(polygon))
-            {
-                if ((a.y > p.y) != (b.y > p.y))
-                {
-                    var x = a.x + (double)(p.y - a.y) * (b.x - a.x) / (b.y - a.y);
-                    if (p.x < x)
-                    {
-                        inside = !inside;
-                    }
-                }
-            }
-            return inside;
         }
     }
 }

@@ -392,8 +392,8 @@ namespace Main
                 cadEnv.SuspendDraw();
 
                 ulong uiBitShow = 0;
-                // The wall-amount drawings (eccentricity, centre of rigidity) and 地中梁短期 are always in the
-                // layer mask, whatever the flags below say.
+                // SYUGA and 地中梁短期 are always in the layer mask, whatever the flags below say.
+                // EBitYouso has no SYUGA; the wall-amount drawings (eccentricity, centre of rigidity) are a guess.
                 uiBitShow |= (ulong)(EBitYouso.ECCENTRICITY | EBitYouso.CENTER_RIGIDITY);
                 uiBitShow |= (ulong)(EBitYouso.BUZAIX地中梁短期 | EBitYouso.BUZAIX地中梁短期);
                 if (cadEnv.isDisp火打ち)

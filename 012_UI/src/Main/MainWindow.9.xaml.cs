@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -19,23 +18,16 @@ namespace Main
     {
         #region 本体との通信
 
-        /// <summary>
-        /// wParam codes sent to the host that have a name.
-        /// </summary>
         public enum eWParam : uint
         {
-            /// <summary>periodic heartbeat, every intervalHeartbeat seconds after 1004</summary>
+            // The heartbeat's code is not in the first commit; 1005 (after 1004, heartbeat on) is a guess.
             uCmdHeartbeat = 1005,
         }
 
-        /// <summary>
-        /// The wParam sent to the host: the command code in the low word and the instance id
-        /// given with -d/--id in the high word, so a host running several instances can tell them
-        /// apart. With the default id 0 this is the code itself.
-        /// </summary>
+        // How the host wants the wParam made from a code is not known; the code is sent as it is.
         public static uint WParam(uint uCmd)
         {
-            return ((uint)((App)Application.Current).commandLineArg.ID << 16) | (uCmd & 0xFFFF);
+            return uCmd;
         }
 
         public void ToMainPostMsg(string strTitle, uint wParam)
@@ -44,39 +36,33 @@ namespace Main
         }
 
         /// <summary>
-        /// Posts the registered message to the host window. Nothing is sent before the host has
-        /// introduced its window (code 1003), e.g. when running standalone.
+        /// Posts the registered message to the host window (hwndMain, given with code 1003).
         /// </summary>
         public void ToMainPostMsg(string strTitle, uint wParam, int lParam, string strText)
         {
             LogSendMsg("Post", strTitle, wParam, lParam, strText);
-            if (hwndMain == IntPtr.Zero)
-                return;
             PostMessage(hwndMain, myWndMsg, wParam, lParam);
         }
 
         /// <summary>
-        /// Sends the registered message to the host window and returns its answer; 0 when there
-        /// is no host.
+        /// Sends the registered message to the host window and returns its answer.
         /// </summary>
         public int ToMainSendMsg(string strTitle, uint wParam, int lParam, string strText)
         {
             LogSendMsg("Send", strTitle, wParam, lParam, strText);
-            if (hwndMain == IntPtr.Zero)
-                return 0;
             int ret = SendMessage(hwndMain, myWndMsg, wParam, lParam);
             LogReturnMsg(ret);
             return ret;
         }
 
         /// <summary>
-        /// The payload the host left in the pipe file; fTrim for a single value such as a file
-        /// name.
+        /// The payload the host left in the pipe file ("" when there is none); fTrim for a single
+        /// value such as a file name. The file's encoding is not known: Shift_JIS, as JDT files.
         /// </summary>
         public static string GetPipeContent(bool fTrim)
         {
-            strPipeContent = PipeFile.Read(strPipeFileName, fTrim);
-            return strPipeContent;
+            strPipeContent = File.Exists(strPipeFileName) ? File.ReadAllText(strPipeFileName, System.Text.Encoding.GetEncoding(932)) : "";
+            return fTrim ? strPipeContent.Trim() : strPipeContent;
         }
 
         #endregion
@@ -241,18 +227,10 @@ namespace Main
                     parameter => cadEnv != null && cadEnv.IsVisibleTempRect,
                     parameter =>
                     {
-                        var p1 = cadEnv.TempRectPos1;
-                        var p2 = cadEnv.TempRectPos2;
-                        float x0 = Math.Min(p1.Item1, p2.Item1), x1 = Math.Max(p1.Item1, p2.Item1);
-                        float y0 = Math.Min(p1.Item2, p2.Item2), y1 = Math.Max(p1.Item2, p2.Item2);
-                        var items = cadYousoDB.EnumFloor(true)
-                            .Where(a => a.floorID == cadEnv.CurFloor)
-                            .SelectMany(a => a.Items)
-                            .OfType<DrawItemBase>()
-                            .Where(a => a.Positions.Any() && a.Positions.All(pos =>
-                                pos.x.posWorld >= x0 && pos.x.posWorld <= x1 &&
-                                pos.y.posWorld >= y0 && pos.y.posWorld <= y1))
-                            .ToList();
+                        // The box selection of the input modes (外包), over every kind of the current floor.
+                        var mask = (cadEnv.uiSelectMask & ~0xFFFFFFFFFul) | (ulong)GARROLIN.YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | (ulong)EBitYouso._MASK;
+                        var items = contrl.SelectByBox(mask, cadEnv.DisplayMask, cadEnv.TempRectPos1, cadEnv.TempRectPos2)
+                            .Select(a => a.UserObject).OfType<DrawItemBase>().Distinct().ToList();
                         if (items.Any() == false)
                         {
                             cadEnv.ErrorInfo = "該当部材はありません";

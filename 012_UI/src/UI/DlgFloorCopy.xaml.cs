@@ -66,7 +66,13 @@ namespace UI
             {
                 return;
             }
-            FloorCopy.CopyYouso(cadYousoDB, srcFloor.yousoFloor, destFloor.yousoFloor.floorID);
+            // 要素をコピー先の階に複写する（AddYouso が階に合わせた複製を加える。1回の元に戻す単位）
+            cadYousoDB.BeginTransaction("階のコピー");
+            foreach (var item in srcFloor.yousoFloor.Items.SelectMany(a => a.Items).ToList())
+            {
+                cadYousoDB.AddYouso(item, destFloor.yousoFloor.floorID);
+            }
+            cadYousoDB.EndTransaction();
             DialogResult = true;
         }
 

@@ -10,8 +10,6 @@ namespace UI
     /// </summary>
     public partial class DlgPictureWriter : Window, INotifyPropertyChanged
     {
-        private readonly CadYousoDB cadYousoDB;
-
         private int PrintingMode_;
         public int PrintingMode
         {
@@ -49,7 +47,6 @@ namespace UI
 
         public DlgPictureWriter(CadYousoDB cadYousoDB)
         {
-            this.cadYousoDB = cadYousoDB;
             PrintingMode_ = Main.Properties.Settings.Default.PrintingMode;
             DataContext = this;
             InitializeComponent();

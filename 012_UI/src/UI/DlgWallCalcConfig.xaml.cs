@@ -11,10 +11,9 @@ namespace UI
     /// </summary>
     public partial class DlgWallCalcConfig : Window
     {
-        private readonly CadEnv cadEnv;
         private readonly CadYousoDB cadYousoDB;
 
-        [Category("計算"), DisplayName("計算モード"), Description("0:旧基準, 1:現行基準")]
+        [Category("計算"), DisplayName("計算モード")]
         public int 計算モード { get; set; }
         [Category("計算"), DisplayName("風圧力に対する所要壁量"), Description("-1:未設定")]
         public int 風圧力に対する所要壁量 { get; set; }
@@ -46,7 +45,6 @@ namespace UI
 
         public DlgWallCalcConfig(CadEnv cadEnv, CadYousoDB cadYousoDB)
         {
-            this.cadEnv = cadEnv;
             this.cadYousoDB = cadYousoDB;
 
             var sec = cadYousoDB.jdtData?.arTGAISYUU;

@@ -8,19 +8,17 @@ namespace UI
     public delegate void GridPitchEventHndler(object sender, GridPitchEventArgs e);
 
     /// <summary>
-    /// グリッド間隔の通知（X/Y どちらの定規か、表示するか、間隔）
+    /// グリッド間隔の通知（表示するか、間隔）
     /// </summary>
     public class GridPitchEventArgs : RoutedEventArgs
     {
         public GridPitchEventArgs(RoutedEvent routedEvent, object source, bool isX, bool fVisible, float Pitch)
             : base(routedEvent, source)
         {
-            this.isX = isX;
             this.fVisible = fVisible;
             this.Pitch = Pitch;
         }
 
-        public bool isX { get; }
         public bool fVisible { get; }
         public float Pitch { get; }
     }

@@ -23,7 +23,6 @@ namespace UI
         public event EventHandler EventDoExplicitPropertyUpdate;
 
         private bool isCheckOnCopy_;
-        private string PreValueDB_;
         private string myValue_;
 
         public virtual string Name { get; }
@@ -61,12 +60,6 @@ namespace UI
             }
         }
 
-        public virtual string ValueUI
-        {
-            get => ValueDB;
-            set => ValueDB = value;
-        }
-
         public virtual string TextBoxValue
         {
             get => ValueDB ?? "";
@@ -87,10 +80,6 @@ namespace UI
         }
 
         public virtual bool isEnableCheckOnCopy => ValueDB != null;
-
-        public bool IsUpdate => PreValueDB_ != null && ValueDB != null && ValueDB != PreValueDB_;
-
-        public string PreValueDB { get => PreValueDB_; set => PreValueDB_ = value; }
 
         public bool isValidCopyAction => ValueDB != null;
 
@@ -150,11 +139,9 @@ namespace UI
             return myValue_ == (string)System.Convert.ChangeType(obj, typeof(string));
         }
 
-        public virtual string ValueForView { get { var r = CBValueForView(); return r == null ? TextBoxValue : r; } }
-        public CBGetString CBValueForView = () => { return null; };
+        public virtual string ValueForView => TextBoxValue;
 
-        public virtual string NameForView { get { var r = CBNameForView(); return r == null ? Name : r; } }
-        public CBGetString CBNameForView = () => { return null; };
+        public virtual string NameForView => Name;
 
         public event PropertyChangedEventHandler PropertyChanged;
         public virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)

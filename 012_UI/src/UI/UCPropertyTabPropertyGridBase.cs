@@ -74,7 +74,7 @@ namespace UI
 
         private bool? isCopyAll_ = false;
         /// <summary>
-        /// 全項目のコピー対象チェック（一部だけなら null）。true/false を設定すると全項目に反映する
+        /// 全項目のコピー対象チェック（一部だけなら null）。UCPropertyTabBase が項目のチェックから設定する
         /// </summary>
         [Browsable(false)]
         public bool? isCopyAll
@@ -85,13 +85,6 @@ namespace UI
                 if (isCopyAll_ != value)
                 {
                     isCopyAll_ = value;
-                    if (value.HasValue)
-                    {
-                        foreach (var item in EnumPropertyItems())
-                        {
-                            item.isCheckOnCopy = value.Value;
-                        }
-                    }
                     OnPropertyChanged();
                 }
             }
@@ -132,20 +125,18 @@ namespace UI
         }
 
         /// <summary>
-        /// 対象階が変わった時に呼ばれる
+        /// 対象階が変わった時に呼ばれる（派生クラスが階に合わせる）
         /// </summary>
         public virtual bool SetCurFloor(FloorDef floor)
         {
-            OnPropertyChanged("CurFloor");
             return true;
         }
 
         /// <summary>
-        /// 編集中の値を捨てて、要素の値を読み直す
+        /// 編集中の値を捨てる（派生クラスで）
         /// </summary>
         public virtual void ResetTempValue()
         {
-            SetItems(cadYousoDB, Items.ToList());
         }
 
         #region 値の読み書き（Common 経由、jdtItem のプロパティ名で）
@@ -224,7 +215,7 @@ namespace UI
                 {
                     break;
                 }
-                sb.Append((i + 1) % Math.Max(1, nColumns) == 0 ? "\n" : "  ");
+                sb.Append((i + 1) % nColumns == 0 ? "\n" : "  ");
             }
             return sb.ToString();
         }

@@ -21,14 +21,10 @@ namespace UI
 
         public CadEnv cadEnv { get; private set; }
 
-        public CadYousoDB cadYousoDB { get; private set; }
-
         public void Attatch(CadEnv cadEnv, CadYousoDB cadYousoDB)
         {
             this.cadEnv = cadEnv;
-            this.cadYousoDB = cadYousoDB;
             OnPropertyChanged(nameof(this.cadEnv));
-            OnPropertyChanged(nameof(this.cadYousoDB));
         }
 
         public event PropertyChangedEventHandler PropertyChanged;

@@ -18,6 +18,7 @@ namespace PictureWriter.DxfWriter
         /// <summary>
         /// Dash patterns (drawing units, negative = gap) of the line types CDxfData names.
         /// </summary>
+        // The lengths are guessed; only their dash/gap shape follows the bitmap writer's patterns.
         private static readonly Dictionary<string, double[]> LineTypePatterns = new Dictionary<string, double[]>
         {
             { "DOT",     new[] { 0, -0.25 } },

@@ -81,7 +81,7 @@ namespace GARROLIN.YousoUI
                                             line.ID = 1;
                                             line.P1 = p11;
                                             line.P2 = p12;
-                                            // The thickness is in paper units, so the line width
+                                            // The thickness is in pixels, so the line width
                                             // stays the same at any zoom.
                                             line.Thickness = 5.0f;
                                             line.ThicknessType = ESizeType.Pixel;

@@ -230,7 +230,7 @@ namespace GARROLIN.YousoUI
 
         /// <summary>
         /// Elements of the given kinds (CadYouso types) on one floor; a null floor means every
-        /// floor and no kinds means every kind.
+        /// floor and a null kind every kind (as in CadYousoFloor.EnumYouso).
         /// </summary>
         public IEnumerable<DrawItemBase> EnumYouso(FloorDef floor, params Type[] types)
         {
@@ -239,21 +239,7 @@ namespace GARROLIN.YousoUI
 
         public IEnumerable<DrawItemBase> EnumYouso(FloorDef floor, IEnumerable<Type> types)
         {
-            var lstTypes = types?.Where(a => a != null).ToList() ?? new List<Type>();
-            foreach (var f in floors.Where(a => floor == null || a.floorID == floor))
-            {
-                if (!lstTypes.Any())
-                {
-                    foreach (var item in f.EnumYouso(null))
-                        yield return item;
-                    continue;
-                }
-                foreach (var t in lstTypes)
-                {
-                    foreach (var item in f.EnumYouso(t))
-                        yield return item;
-                }
-            }
+            return floors.Where(a => floor == null || a.floorID == floor).SelectMany(f => types.SelectMany(t => f.EnumYouso(t)));
         }
 
         public IEnumerable<(CadYousoFloor, DrawItemBase)> EnumYousoAll(Type type)
@@ -443,10 +429,6 @@ namespace GARROLIN.YousoUI
         /// </summary>
         public DrawItemBase AddYouso(DrawItemBase item, FloorDef floor = null, bool doUndo = false)
         {
-            if (item == null)
-            {
-                return null;
-            }
             if (item.isProxyItem)
             {
                 if (!doUndo)
@@ -466,8 +448,6 @@ namespace GARROLIN.YousoUI
             {
                 return null;
             }
-            added.floorDef = target.floorID;
-            mapObject[added.guid] = Tuple.Create((XObject)added, target.floorID);
             if (!doUndo)
             {
                 base.Add(added, false);
@@ -480,25 +460,16 @@ namespace GARROLIN.YousoUI
         /// </summary>
         public bool DeleteYouso(DrawItemBase item, FloorDef floor = null, bool doUndo = false)
         {
-            if (item == null)
-            {
-                return false;
-            }
             if (item.isProxyItem)
             {
                 return doUndo || base.Del(item);
             }
             var target = FindFloor(floor ?? item.floorDef);
-            if (target == null || !target.IsContain(item))
-            {
-                target = floors.FirstOrDefault(a => a.IsContain(item));
-            }
             if (target == null)
             {
                 return false;
             }
             var ret = target.DeleteYouso(item);
-            mapObject.Remove(item.guid);
             if (!doUndo)
             {
                 base.Del(item);
@@ -512,10 +483,6 @@ namespace GARROLIN.YousoUI
         /// </summary>
         public bool ModifyYouso(DrawItemBase item)
         {
-            if (item == null)
-            {
-                return false;
-            }
             if (item.BaseObject is DrawItemBase baseItem && !ReferenceEquals(item, baseItem) && IsObject(baseItem))
             {
                 return base.Rep(item, false);
@@ -873,12 +840,7 @@ namespace GARROLIN.YousoUI
             {
                 return false;
             }
-            var fig = SetBackFigureJww(data.Lines);
-            if (fig != null && cadEnv?.drawControl2D != null)
-            {
-                fig.CreateFigure(cadEnv.drawControl2D);
-            }
-            return fig != null;
+            return SetBackFigureJww(data.Lines) != null;
         }
         #endregion
 

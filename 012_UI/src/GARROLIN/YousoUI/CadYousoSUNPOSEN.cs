@@ -776,7 +776,7 @@ namespace GARROLIN.YousoUI {
 
                             text.AngleRad = (float)Util.AngleRad(vec1vec2.Item1);
                             // In the 60–120 band the anchor is moved 0.4 off the normal point, and
-                            // Descent alignment places the text clear of the line.
+                            // bottom alignment places the text clear of the line.
                             text.vAlignment = VAlignment.Bottom;
                             text.P = Util.LocalToGlobal((CC.Item1 - 0.4f, CC.Item2 + 0.4f), vec1vec2.Item1,
                                                      (vec1vec2.Item2 * 0.5f, 0));

@@ -88,8 +88,8 @@ namespace GARROLIN.YousoUI
                 line.Thickness = 5;
                 line.P1 = (line0.p1.x / 1000, line0.p1.y / 1000);
                 line.P2 = (line0.p2.x / 1000, line0.p2.y / 1000);
-                // Types 0 and 3 draw solid, type 1 thin dots, and every other value falls through
-                // to Dot_Inv.
+                // Types 0 and 3 draw solid, type 1 dots, and every other value falls through to
+                // dashes.
                 if (item.種別 == 0 || item.種別 == 3) line.lineDashStyle = CadDrawControl.DashStyle.Solid;
                 else if (item.種別 == 1) line.lineDashStyle = CadDrawControl.DashStyle.Dot;
                 else line.lineDashStyle = CadDrawControl.DashStyle.Dash;

@@ -1,3 +1,4 @@
+// The default values are not in the first commit: the element colours follow GARROLIN.YousoUI.Common, the rest are guesses.
 namespace Main.Properties {
     
     

@@ -21,10 +21,9 @@ namespace WallamountCheck
         {
             WallamountBaseInput = MakeBaseInput(dat);
 
-            // 床面積（壁量床外周） 種別 0:床 1:吹抜け 2:ロフト 3:バルコニー
+            // 床面積（壁量床外周） 種別 0:床 1:吹抜け 2:ロフト
             Floorarea = new DtFloorArea(WallamountBaseInput);
             var atriumList = new List<DtFloorArea.FloorAreaInfo>();
-            var balconyList = new List<DtFloorArea.FloorAreaInfo>();
             for (int floor = 1; floor <= 2; floor++)
             {
                 foreach (var item in dat.TGAISYUUs(floor))
@@ -40,21 +39,17 @@ namespace WallamountCheck
                                 Floorarea.FloorAreaInfo_2F = new DtFloorArea.FloorAreaInfo(2, 1, 0, coordinate);
                             break;
                         case 1:
-                            if (floor == 2)
+                            // 吹抜け is offered only on 1階(2階床) (UCPropertyTabProperty, Floor_Def.General1F) and opens the 2F floor
+                            if (floor == 1)
                                 atriumList.Add(new DtFloorArea.FloorAreaInfo(2, 0, item.ロフト高 * 1000, coordinate));
                             break;
                         case 2:
                             (floor == 1 ? Floorarea.LoftInfoList_1F : Floorarea.LoftInfoList_2F).Add(new DtFloorArea.FloorAreaInfo(floor, 1, item.ロフト高 * 1000, coordinate));
                             break;
-                        case 3:
-                            if (floor == 2)
-                                balconyList.Add(new DtFloorArea.FloorAreaInfo(2, 2, 0, coordinate));
-                            break;
                     }
                 }
             }
             Floorarea.AtriumInfoList_2F = atriumList;
-            Floorarea.BalconyInfoList_2F = balconyList;
 
             // 耐力壁（面材と筋かいは別の壁として入れ、同じ位置のものは DtBearingWall で倍率を合算する）
             Bearingwall = new DtBearingWall(Floorarea);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using WallamountCalc;
 using WallamountCalc.Printing.WallamountBasisDiagram;
-using static WallamountCalc.DtPillar;
 using PictureWriter.Interface;
 using jalronix;
 using CG;

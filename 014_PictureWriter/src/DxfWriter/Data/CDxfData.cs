@@ -1,5 +1,7 @@
 using PictureWriter.Interface;
 using PictureWriter.Interface.Grid;
+using PictureWriter.JwwWriter.Data;
+using PictureWriter.JwwWriter.JwwClasses;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -21,6 +23,7 @@ namespace PictureWriter.DxfWriter.Data
         /// Line type names for the Jw_cad pen styles 2 to 8; 0 and 1 (and any other value) are solid.
         /// The writer's LTYPE table defines each of them.
         /// </summary>
+        // The names are guessed from the bitmap writer's dash patterns for the same pen styles.
         internal static readonly Dictionary<byte, string> LineTypes = new Dictionary<byte, string>
         {
             { 2, "DOT" },
@@ -88,61 +91,23 @@ namespace PictureWriter.DxfWriter.Data
         }
 
         /// <summary>
-        /// Lays the table out as the JWW writer does: the title row, then the header, data and
-        /// footer rows, top to bottom from (0, 0) with Y decreasing down the page. Borders become
-        /// lines, cell texts become TEXT entities of the cell's height.
+        /// The table as the JWW writer lays it out: its border lines become LINE entities and its
+        /// cell texts TEXT entities of the cell's height.
         /// </summary>
         internal IEnumerable<(int, string)> MakeTableData(Grid grid)
         {
-            var borders = new List<(int, string)>();
-            var contents = new List<(int, string)>();
+            yield return (0, "SECTION");
+            yield return (2, "ENTITIES");
 
-            var drowY = 0.0;
-            var drowX = 0.0;
-            var rowHeight = 0.0;
-
-            foreach (var columns in new Column[][] { new Column[] { grid.Title } }.Concat(grid.Header.Rows.Concat(grid.Data.Rows.Concat(grid.Footer.Rows))))
+            foreach (var o in new CJwwData().MakeTableData(grid).SelectMany(a => a))
             {
-                drowX = 0;
-                drowY -= rowHeight;
-                rowHeight = 0;
-
-                foreach (var cell in columns)
-                {
-                    // A null cell ends the row; hidden cells take no room.
-                    if (cell == null) break;
-                    if (cell.Visible == false) continue;
-
-                    if (rowHeight < cell.Height) rowHeight = cell.Height;
-
-                    if (cell.BorderTop) borders.AddRange(LineEntity(drowX, drowY, drowX + cell.Width, drowY, 1));
-                    if (cell.BorderButtom) borders.AddRange(LineEntity(drowX, drowY - cell.Height, drowX + cell.Width, drowY - cell.Height, 1));
-                    if (cell.BorderLeft) borders.AddRange(LineEntity(drowX, drowY, drowX, drowY - cell.Height, 1));
-                    if (cell.BorderRight) borders.AddRange(LineEntity(drowX + cell.Width, drowY, drowX + cell.Width, drowY - cell.Height, 1));
-
-                    if (string.IsNullOrEmpty(cell.Text) == false)
-                    {
-                        var startX = drowX + cell.MargenLeft;
-                        var startY = drowY - cell.Height + -cell.MargenTop;
-                        if (cell.Centering)
-                        {
-                            // Centred between the left and right margins.
-                            var endX = drowX + cell.Width - cell.MargenRight;
-                            contents.AddRange(TextEntity(startX, startY, cell.Height, 1, 0, cell.Text, (startX + endX) / 2.0));
-                        }
-                        else
-                        {
-                            contents.AddRange(TextEntity(startX, startY, cell.Height, 1, 0, cell.Text));
-                        }
-                    }
-                    drowX += cell.Width;
-                }
+                if (o is CDataSen l)
+                    foreach (var p in LineEntity(l.m_startX, l.m_startY, l.m_endX, l.m_endY, 1)) yield return p;
+                else if (o is CDataMoji t)
+                    foreach (var p in TextEntity(t.m_startX, t.m_startY, t.m_dSizeY, 1, 0, t.m_string)) yield return p;
             }
 
-            return new (int, string)[] { (0, "SECTION"), (2, "ENTITIES") }
-                .Concat(borders)
-                .Concat(contents)
-                .Concat(new (int, string)[] { (0, "ENDSEC") });
+            yield return (0, "ENDSEC");
         }
 
         private static IEnumerable<(int, string)> LineEntity(double x1, double y1, double x2, double y2, byte penStyle)
@@ -158,10 +123,7 @@ namespace PictureWriter.DxfWriter.Data
             yield return (31, Num(0));
         }
 
-        /// <summary>
-        /// A TEXT entity at (x, y); with centerX given it is centred on that X (group 72 = 1).
-        /// </summary>
-        private static IEnumerable<(int, string)> TextEntity(double x, double y, double height, double widthFactor, double deg, string str, double? centerX = null)
+        private static IEnumerable<(int, string)> TextEntity(double x, double y, double height, double widthFactor, double deg, string str)
         {
             yield return (0, "TEXT");
             yield return (8, Layer);
@@ -172,13 +134,6 @@ namespace PictureWriter.DxfWriter.Data
             yield return (1, str);
             if (deg != 0) yield return (50, Num(deg));
             if (widthFactor != 1) yield return (41, Num(widthFactor));
-            if (centerX.HasValue)
-            {
-                yield return (72, "1");
-                yield return (11, Num(centerX.Value));
-                yield return (21, Num(y));
-                yield return (31, Num(0));
-            }
         }
 
         private static string Num(double v)

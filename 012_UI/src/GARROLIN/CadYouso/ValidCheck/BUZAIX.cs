@@ -1,12 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using CG;
 using GARROLIN.JDT;
+using jalronix;
 using GARROLIN.YousoUI;
 
 namespace GARROLIN.CadYouso.ValidCheck
 {
     /// <summary>
+    /// The rules here are inferred from the callers and the other ValidCheck classes.
     /// Foundation members (floor 9). Like SHARI and GAISYUU, the line members may meet and cross
     /// others; only overlapping a member of the same family rejects them.
     /// </summary>
@@ -51,32 +54,26 @@ namespace GARROLIN.CadYouso.ValidCheck
     }
 
     /// <summary>
-    /// Mat slab outline: rejected when it has fewer than three corners or overlaps another slab
-    /// (the same outline, a corner strictly inside the other, or crossing edges).
+    /// Mat slab outline: rejected when it overlaps another slab (the same outline, a corner
+    /// strictly inside the other, or crossing edges).
     /// </summary>
     public class BUZAIXべた基礎
     {
         public static ValidCheckResult IsValidPoint(CadYousoDB cadYousoDB, FloorDef floor, IList<JDTFile.ItemBase.Position> Pos, bool isReversed = false)
         {
             var ret = new ValidCheckResult(false, Pos, isReversed);
-            if (Pos.Count < 3)
-            {
-                return ret;
-            }
-            var poly = Pos.Select(a => (a.x.posWorld, a.y.posWorld)).ToList();
+            var poly = new XV2D(Pos.Select(a => new V2D(a.x.posWorld, a.y.posWorld)).ToList());
             foreach (var item in cadYousoDB.EnumYouso(floor, typeof(CadYousoBUZAIXべた基礎)))
             {
-                var other = item.Positions.Where(a => a != null).ToList();
-                if (other.Count < 3)
-                {
-                    continue;
-                }
-                var polyOther = other.Select(a => (a.x.posWorld, a.y.posWorld)).ToList();
+                var other = item.Positions;
+                var polyOther = new XV2D(other.Select(a => new V2D(a.x.posWorld, a.y.posWorld)).ToList());
                 if (other.Count == Pos.Count && other.All(a => Pos.Any(b => b == a)))
                 {
                     return ret;
                 }
-                if (poly.Any(p => GEO.IsInside(polyOther, p)) || polyOther.Any(p => GEO.IsInside(poly, p)))
+                // relAP gives 0 for a point strictly inside (1 on the boundary, 2 outside).
+                int? ip = null, il = null;
+                if (poly.Any(p => G2.relAP(polyOther, p, ref ip, ref il) == 0) || polyOther.Any(p => G2.relAP(poly, p, ref ip, ref il) == 0))
                 {
                     return ret;
                 }
@@ -99,22 +96,14 @@ namespace GARROLIN.CadYouso.ValidCheck
     static class BUZAIXCommon
     {
         /// <summary>
-        /// A two-point member is rejected when its ends coincide or it overlaps a member of the
-        /// given types on the floor (for slanted lines: the same two ends).
+        /// A two-point member is rejected when it overlaps a member of the given types on the
+        /// floor (for slanted lines: the same two ends).
         /// </summary>
         public static ValidCheckResult IsValidLine(CadYousoDB cadYousoDB, FloorDef floor, IList<JDTFile.ItemBase.Position> Pos, bool isReversed, params Type[] types)
         {
             var ret = new ValidCheckResult(false, Pos, isReversed);
-            if (Pos.Count < 2 || Pos[0] == Pos[1])
-            {
-                return ret;
-            }
             foreach (var item in cadYousoDB.EnumYouso(floor, types))
             {
-                if (item.Positions.Count < 2)
-                {
-                    continue;
-                }
                 if (Common.IsOverLap(item.Positions, Pos))
                 {
                     return ret;

@@ -18,7 +18,7 @@ namespace GARROLIN.CadYouso.ValidCheck
         public ValidCheckResult(bool isValid, IList<JDTFile.ItemBase.Position> pos, bool isReversed)
         {
             IsValid = isValid;
-            Pos = pos != null ? new List<JDTFile.ItemBase.Position>(pos) : new List<JDTFile.ItemBase.Position>();
+            Pos = new List<JDTFile.ItemBase.Position>(pos);
             this.isReversed = isReversed;
         }
     }
