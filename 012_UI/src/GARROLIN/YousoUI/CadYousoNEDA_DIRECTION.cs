@@ -185,7 +185,7 @@ namespace GARROLIN.YousoUI
                 s2.AddItem(text);
                 text.ID = 1;
                 text.DrawBitMaskText = 8192ul;
-                text.HeightType = ESizeType.MM;
+                text.HeightType = ESizeType.Pixel;
                 text.Height = cadYousoDB.cadEnv.TextSizeCad;
                 text.ARGB = Common.ColorCadText;
                 text.AngleRad = 0.0f;
@@ -244,7 +244,7 @@ namespace GARROLIN.YousoUI
                 s2.AddItem(text);
                 text.ID = 2;
                 text.DrawBitMaskText = 16384ul;
-                text.HeightType = ESizeType.MM;
+                text.HeightType = ESizeType.Pixel;
                 text.Height = cadYousoDB.cadEnv.TextSizeCad;
                 text.ARGB = Common.ColorCadText;
                 text.AngleRad = 0.0f;

@@ -176,7 +176,7 @@ namespace GARROLIN.YousoUI
                     var t1 = control.CreateText();
                     s3.AddItem(t1);
                     t1.DrawBitMaskText = 32768ul;
-                    t1.HeightType = ESizeType.MM;
+                    t1.HeightType = ESizeType.Pixel;
                     t1.Height = cadYousoDB.cadEnv.TextSizeCad;
                     t1.ARGB = Common.ColorCadText;
                     t1.AngleRad = 0.0f;
@@ -230,7 +230,7 @@ namespace GARROLIN.YousoUI
                     var t1 = control.CreateText();
                     s3.AddItem(t1);
                     t1.DrawBitMaskText = 65536ul;
-                    t1.HeightType = ESizeType.MM;
+                    t1.HeightType = ESizeType.Pixel;
                     // Height is fixed at 12 rather than the environment text size, and no colour
                     // is set for this label.
                     t1.Height = 12;

@@ -119,7 +119,7 @@ namespace GARROLIN.YousoUI
 				figSegment.AddItem(line);
 				line.ID = (int)EDrawItemSegment.MEMBER;
 				line.Thickness = 2;
-				line.ThicknessType = ESizeType.MM;
+				line.ThicknessType = ESizeType.Pixel;
 				line.P1 = pst;
 				line.P2 = ped;
 				line.PixelLever = dirUnit;
@@ -140,7 +140,7 @@ namespace GARROLIN.YousoUI
 			text.ID = (int)EDrawItemSegment.MEMBER;
 			// Bit that the text display filter uses to show or hide load labels.
 			text.DrawBitMaskText = 0x20000ul;
-			text.HeightType = ESizeType.MM;
+			text.HeightType = ESizeType.Pixel;
 			text.Height = cadYousoDB.cadEnv.TextSizeCad;
 			text.ARGB = Common.ColorCadText;
 
@@ -166,7 +166,7 @@ namespace GARROLIN.YousoUI
 				figSegmentText.AddItem(text);
 				text.ID = (int)EDrawItemSegment.TEXT;
 				text.DrawBitMaskText = 0x20000ul;
-				text.HeightType = ESizeType.MM;
+				text.HeightType = ESizeType.Pixel;
 				text.Height = cadYousoDB.cadEnv.TextSizeCad;
 
 

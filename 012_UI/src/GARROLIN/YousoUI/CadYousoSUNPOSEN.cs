@@ -734,7 +734,7 @@ namespace GARROLIN.YousoUI {
                 text.Text = (Math.Round(Util.Length(posSS, posEE) * 10000, MidpointRounding.AwayFromZero) * 0.1).ToString();
             }
             #endregion
-            text.HeightType = ESizeType.MM;
+            text.HeightType = ESizeType.Pixel;
             text.Height = cadYousoDB.cadEnv.TextSizeCad;
             text.hAlignment = HAlignment.Center;
             switch(iFlug) {

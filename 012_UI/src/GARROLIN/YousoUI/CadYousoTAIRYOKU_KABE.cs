@@ -164,7 +164,7 @@ namespace GARROLIN.YousoUI
 				xx.IsSelectable = false;
 				xx.P = pct;
 				xx.R = 7.05f;
-				xx.RType = ESizeType.MM;
+				xx.RType = ESizeType.Pixel;
 			}
 			// Brace mark: a bar 17 pixels from the wall, plus two lines rising from 10 to 17
 			// pixels for each side that has a brace.
@@ -228,7 +228,7 @@ namespace GARROLIN.YousoUI
 				figSegmentText.AddItem(text);
 				text.ID = (int)EDrawItemSegment.MEMBER;
 				text.DrawBitMaskText = 0x40ul;
-				text.HeightType = ESizeType.MM;
+				text.HeightType = ESizeType.Pixel;
 				text.Height = cadYousoDB.cadEnv.TextSizeCad;
 				text.ARGB = Common.ColorCadText;
 
@@ -256,7 +256,7 @@ namespace GARROLIN.YousoUI
 				figSegmentText.AddItem(text);
 				text.ID = (int)EDrawItemSegment.TEXT;
 				text.DrawBitMaskText = 0x80ul;
-				text.HeightType = ESizeType.MM;
+				text.HeightType = ESizeType.Pixel;
 				text.Height = cadYousoDB.cadEnv.TextSizeCad;
 				text.ARGB = Common.ColorCadText;
 				text.AngleRad = roate;
