@@ -176,13 +176,20 @@ namespace GARROLIN.JDT
             return jdt;
         }
 
+        /// <summary>
+        /// JDT テキストの行：改行は '\n' にそろえ、最後の改行一つは取り除く。';' で始まる行はコメントとして除く
+        /// </summary>
+        internal static IEnumerable<string> TextLines(string text)
+        {
+            text = (text ?? "").Replace("\r\n", "\n");
+            if (text.Length > 0 && text[text.Length - 1] == '\n') text = text.Substring(0, text.Length - 1);
+            return text.Split('\n').Where(a => !a.StartsWith(";"));
+        }
+
         void Parse(string text)
         {
-            // 改行は '\n' にそろえ、最後の改行一つは取り除く。';' で始まる行はコメント
-            text = text.Replace("\r\n", "\n");
-            if (text.Length > 0 && text[text.Length - 1] == '\n') text = text.Substring(0, text.Length - 1);
             SectionRaw cur = null;
-            foreach (var line in text.Split('\n').Where(a => !a.StartsWith(";")))
+            foreach (var line in TextLines(text))
             {
                 if (rxSection.IsMatch(line))
                 {
@@ -448,12 +455,7 @@ namespace GARROLIN.JDT
         /// 親プログラムがパイプで渡すセクションの文字列を行に分ける（読み込みと同じく改行をそろえ、
         /// 最後の改行一つと ';' のコメント行を除き、最初の ':' の行から）
         /// </summary>
-        static List<string> SectionLines(string text)
-        {
-            text = (text ?? "").Replace("\r\n", "\n");
-            if (text.Length > 0 && text[text.Length - 1] == '\n') text = text.Substring(0, text.Length - 1);
-            return text.Split('\n').Where(a => !a.StartsWith(";")).SkipWhile(a => !a.StartsWith(":")).ToList();
-        }
+        static List<string> SectionLines(string text) => TextLines(text).SkipWhile(a => !a.StartsWith(":")).ToList();
 
         /// <summary>
         /// グリッド修正：":GENERAL2" のグリッドの名前とピッチを取り込み、座標を計算し直す

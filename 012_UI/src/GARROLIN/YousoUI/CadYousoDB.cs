@@ -857,7 +857,7 @@ namespace GARROLIN.YousoUI
                 return false;
             }
             bool hasAdd = false;
-            var lines = strText.Replace("\r", "").Split('\n').Where(a => !a.StartsWith(";")).ToList();
+            var lines = JDTFile.TextLines(strText).ToList();
             for (int i = 0; i < lines.Count; i++)
             {
                 var m = Regex.Match(lines[i].Trim(), @"^:(HARI|HASHIRA)(\d+)$");
@@ -885,7 +885,6 @@ namespace GARROLIN.YousoUI
                     }
                 }
             }
-            IsModified = true;
             return hasAdd;
         }
         #endregion
