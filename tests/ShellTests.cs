@@ -1,12 +1,16 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Resources;
 using Main.Setting;
 using Xunit;
 
 namespace Tests
 {
     /// <summary>
-    /// Application shell parts that run without WPF: the per-PC and per-file settings.
+    /// Application shell parts that run without WPF: the start's resources and the per-PC and
+    /// per-file settings.
     /// </summary>
     public class ShellTests : IDisposable
     {
@@ -14,6 +18,17 @@ namespace Tests
 
         public ShellTests() => Directory.CreateDirectory(dir);
         public void Dispose() => Directory.Delete(dir, true);
+
+        [Fact]
+        public void The_start_window_is_compiled_where_StartupUri_looks_for_it()
+        {
+            // App.xaml's StartupUri="MainWindow.xaml" resolves against the application root of
+            // App.exe's BAML resources (read as data; no WPF type is loaded).
+            var app = Assembly.Load(new AssemblyName("App"));
+            using var reader = new ResourceReader(app.GetManifestResourceStream("App.g.resources"));
+            var names = reader.Cast<System.Collections.DictionaryEntry>().Select(e => (string)e.Key).ToList();
+            Assert.Contains("mainwindow.baml", names);
+        }
 
         [Fact]
         public void Settings_are_saved_and_loaded_and_fall_back_to_defaults()

@@ -87,10 +87,12 @@ VS_SEAL_OUT VS_Seal(VS_SEAL_IN input)
     return output;
 }
 
-// The text bitmap carries its own colour, with a clear background.
+// The text bitmap carries its own colour, with a clear background. DrawGeoTextSeal uploads the
+// GDI+ 32bpp ARGB bytes (B, G, R, A in memory) into an R8G8B8A8 texture, so red and blue are
+// swapped back here.
 float4 PS_Seal(VS_SEAL_OUT input) : SV_Target
 {
-    return texSeal.Sample(samplerSeal, input.tex);
+    return texSeal.Sample(samplerSeal, input.tex).bgra;
 }
 
 technique11 TechniqueCube

@@ -26,6 +26,7 @@ using Brushes = System.Windows.Media.Brushes;
 using Button = System.Windows.Controls.Button;
 using CheckBox = System.Windows.Controls.CheckBox;
 using Color = System.Windows.Media.Color;
+using Common = GARROLIN.YousoUI.Common;
 using ContextMenu = System.Windows.Controls.ContextMenu;
 using DataGrid = System.Windows.Controls.DataGrid;
 using DataGridCell = System.Windows.Controls.DataGridCell;
@@ -262,7 +263,7 @@ namespace Main
                             {
                                 iFloor = 999;           // penthouse
                             }
-                            var floorDef = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == iFloor);
+                            var floorDef = Common.floorsDef.FirstOrDefault(a => a.No == iFloor);
                             if (floorDef != null)
                             {
                                 // Only the first HASHIRA on that floor whose grids match is

@@ -19,6 +19,10 @@ using Convert = System.Convert;
 
 public partial class DlgConfig : Window, INotifyPropertyChanged
 {
+    // Common here is GARROLIN.YousoUI.Common; namespace UI's own Common class would hide (and
+    // conflict with, CS0576) a using alias of that name.
+    private class Common : GARROLIN.YousoUI.Common { }
+
     private CadEnv cadEnv;
     private CadYousoDB cadYousoDB;
 
@@ -102,33 +106,33 @@ public partial class DlgConfig : Window, INotifyPropertyChanged
         this.Col選択中 = ((SolidColorBrush)cadEnv.ColorSelecting).Color;
         this.Col背景要素 = ((SolidColorBrush)cadEnv.CadColorBackDraw1).Color;
         ColGRID = ((SolidColorBrush)cadEnv.CadColorGrid).Color;
-        this.Col柱 = FromInt32(GARROLIN.YousoUI.Common.ColorHASHIRA);
-        this.Col束 = FromInt32(GARROLIN.YousoUI.Common.ColorTSUKA);
-        this.Col耐力壁 = FromInt32(GARROLIN.YousoUI.Common.ColorTAIRYOKUKABE);
-        this.Col壁 = FromInt32(GARROLIN.YousoUI.Common.ColorKABE);
-        this.Col梁 = FromInt32(GARROLIN.YousoUI.Common.ColorHARI);
-        this.Col梁_土台 = FromInt32(GARROLIN.YousoUI.Common.ColorHARI_DODAI);
-        this.Col床 = FromInt32(GARROLIN.YousoUI.Common.ColorNEDA_DIRECTION);
-        this.Col線荷重 = FromInt32(GARROLIN.YousoUI.Common.ColorSHARI);
-        this.Col床面外周 = FromInt32(GARROLIN.YousoUI.Common.ColorGAISYUU);
-        this.Col壁量床外周 = FromInt32(GARROLIN.YousoUI.Common.ColorTGAISYUU);
-        this.Col寸法線 = FromInt32(GARROLIN.YousoUI.Common.ColorSUNPOSEN);
-        this.Col火打ち = FromInt32(GARROLIN.YousoUI.Common.Color火打ち);
-        ColPNEDA = FromInt32(GARROLIN.YousoUI.Common.ColorPNEDA);
-        ColJWW = FromInt32(GARROLIN.YousoUI.Common.ColorBackFigure);
-        ColCadText = FromInt32(GARROLIN.YousoUI.Common.ColorCadText);
-        ColCenterRigidity = FromInt32(GARROLIN.YousoUI.Common.ColorCenterRigidity);
-        ColEccentricity = FromInt32(GARROLIN.YousoUI.Common.ColorEccentricity);
-        ColPersHashira = FromInt32(GARROLIN.YousoUI.Common.ColorPersHashira); ;
-        ColPersToshibashira = FromInt32(GARROLIN.YousoUI.Common.ColorPersToshibashira);
-        ColPersMenzai = FromInt32(GARROLIN.YousoUI.Common.ColorPersMenzai);
-        ColPersSuzitigai = FromInt32(GARROLIN.YousoUI.Common.ColorPersSuzitigai);
-        ColPersKabe = FromInt32(GARROLIN.YousoUI.Common.ColorPersKabe);
-        ColPersHari = FromInt32(GARROLIN.YousoUI.Common.ColorPersHari);
-        ColPersDodai = FromInt32(GARROLIN.YousoUI.Common.ColorPersDodai);
-        ColPersText = FromInt32(GARROLIN.YousoUI.Common.ColorPersText);
-        ColPersSelect = FromInt32(GARROLIN.YousoUI.Common.ColorPersSelect);
-        ColPersBackGround = FromInt32(GARROLIN.YousoUI.Common.ColorPersBackGround);
+        this.Col柱 = FromInt32(Common.ColorHASHIRA);
+        this.Col束 = FromInt32(Common.ColorTSUKA);
+        this.Col耐力壁 = FromInt32(Common.ColorTAIRYOKUKABE);
+        this.Col壁 = FromInt32(Common.ColorKABE);
+        this.Col梁 = FromInt32(Common.ColorHARI);
+        this.Col梁_土台 = FromInt32(Common.ColorHARI_DODAI);
+        this.Col床 = FromInt32(Common.ColorNEDA_DIRECTION);
+        this.Col線荷重 = FromInt32(Common.ColorSHARI);
+        this.Col床面外周 = FromInt32(Common.ColorGAISYUU);
+        this.Col壁量床外周 = FromInt32(Common.ColorTGAISYUU);
+        this.Col寸法線 = FromInt32(Common.ColorSUNPOSEN);
+        this.Col火打ち = FromInt32(Common.Color火打ち);
+        ColPNEDA = FromInt32(Common.ColorPNEDA);
+        ColJWW = FromInt32(Common.ColorBackFigure);
+        ColCadText = FromInt32(Common.ColorCadText);
+        ColCenterRigidity = FromInt32(Common.ColorCenterRigidity);
+        ColEccentricity = FromInt32(Common.ColorEccentricity);
+        ColPersHashira = FromInt32(Common.ColorPersHashira); ;
+        ColPersToshibashira = FromInt32(Common.ColorPersToshibashira);
+        ColPersMenzai = FromInt32(Common.ColorPersMenzai);
+        ColPersSuzitigai = FromInt32(Common.ColorPersSuzitigai);
+        ColPersKabe = FromInt32(Common.ColorPersKabe);
+        ColPersHari = FromInt32(Common.ColorPersHari);
+        ColPersDodai = FromInt32(Common.ColorPersDodai);
+        ColPersText = FromInt32(Common.ColorPersText);
+        ColPersSelect = FromInt32(Common.ColorPersSelect);
+        ColPersBackGround = FromInt32(Common.ColorPersBackGround);
 
         // Going through the string keeps the float's short decimal form, so 10.1f arrives as 10.1
         // rather than the widened 10.100000381….
@@ -148,12 +152,12 @@ public partial class DlgConfig : Window, INotifyPropertyChanged
         this.VisibleMouseTooltip = Convert.ToInt32(Main.Properties.Settings.Default.IsVisibleMouseTooltip);
 
         //べた基礎構造一覧表
-        ColBUZAIX布基礎           = FromInt32(GARROLIN.YousoUI.Common.ColorBUZAIX布基礎);
-        ColBUZAIX偏芯布基礎 = FromInt32(GARROLIN.YousoUI.Common.ColorBUZAIX偏芯布基礎);
-        ColBUZAIXべた基礎スラブ = FromInt32(GARROLIN.YousoUI.Common.ColorBUZAIXべた基礎スラブ);
-        ColBUZAIXべた基礎梁        = FromInt32(GARROLIN.YousoUI.Common.ColorBUZAIXべた基礎梁);
-        ColBUZAIX地中梁短期       = FromInt32(GARROLIN.YousoUI.Common.ColorBUZAIX地中梁短期);
-        ColBUZAIX地中梁長期       = FromInt32(GARROLIN.YousoUI.Common.ColorBUZAIX地中梁長期);
+        ColBUZAIX布基礎           = FromInt32(Common.ColorBUZAIX布基礎);
+        ColBUZAIX偏芯布基礎 = FromInt32(Common.ColorBUZAIX偏芯布基礎);
+        ColBUZAIXべた基礎スラブ = FromInt32(Common.ColorBUZAIXべた基礎スラブ);
+        ColBUZAIXべた基礎梁        = FromInt32(Common.ColorBUZAIXべた基礎梁);
+        ColBUZAIX地中梁短期       = FromInt32(Common.ColorBUZAIX地中梁短期);
+        ColBUZAIX地中梁長期       = FromInt32(Common.ColorBUZAIX地中梁長期);
 
         // DataContext is set before InitializeComponent so the bindings see this object when the
         // XAML is built.
@@ -209,39 +213,39 @@ public partial class DlgConfig : Window, INotifyPropertyChanged
         cadEnv.ColorSelecting = new SolidColorBrush(Col選択中);
         cadEnv.CadColorBackDraw1 = new SolidColorBrush(Col背景要素);
         cadEnv.CadColorGrid = new SolidColorBrush(ColGRID);
-        GARROLIN.YousoUI.Common.ColorHASHIRA = FromColor(Col柱);
-        GARROLIN.YousoUI.Common.ColorTSUKA = FromColor(Col束);
-        GARROLIN.YousoUI.Common.ColorTAIRYOKUKABE = FromColor(Col耐力壁);
-        GARROLIN.YousoUI.Common.ColorKABE = FromColor(Col壁);
-        GARROLIN.YousoUI.Common.ColorHARI = FromColor(Col梁);
-        GARROLIN.YousoUI.Common.ColorHARI_DODAI = FromColor(Col梁_土台);
-        GARROLIN.YousoUI.Common.ColorNEDA_DIRECTION = FromColor(Col床);
-        GARROLIN.YousoUI.Common.ColorSHARI = FromColor(Col線荷重);
-        GARROLIN.YousoUI.Common.ColorGAISYUU = FromColor(Col床面外周);
-        GARROLIN.YousoUI.Common.ColorTGAISYUU = FromColor(Col壁量床外周);
-        GARROLIN.YousoUI.Common.ColorSUNPOSEN = FromColor(Col寸法線);
-        GARROLIN.YousoUI.Common.ColorPNEDA = FromColor(ColPNEDA);
-        GARROLIN.YousoUI.Common.ColorCadText = FromColor(ColCadText);
-        GARROLIN.YousoUI.Common.ColorBackFigure = FromColor(ColJWW);
-        GARROLIN.YousoUI.Common.Color火打ち = FromColor(Col火打ち);
-        GARROLIN.YousoUI.Common.ColorCenterRigidity = FromColor(ColCenterRigidity);
-        GARROLIN.YousoUI.Common.ColorEccentricity = FromColor(ColEccentricity);
-        GARROLIN.YousoUI.Common.ColorPersHashira = FromColor(ColPersHashira);
-        GARROLIN.YousoUI.Common.ColorPersToshibashira = FromColor(ColPersToshibashira);
-        GARROLIN.YousoUI.Common.ColorPersMenzai = FromColor(ColPersMenzai);
-        GARROLIN.YousoUI.Common.ColorPersSuzitigai = FromColor(ColPersSuzitigai);
-        GARROLIN.YousoUI.Common.ColorPersKabe = FromColor(ColPersKabe);
-        GARROLIN.YousoUI.Common.ColorPersHari = FromColor(ColPersHari);
-        GARROLIN.YousoUI.Common.ColorPersDodai = FromColor(ColPersDodai);
-        GARROLIN.YousoUI.Common.ColorPersText = FromColor(ColPersText);
-        GARROLIN.YousoUI.Common.ColorPersSelect = FromColor(ColPersSelect);
-        GARROLIN.YousoUI.Common.ColorPersBackGround = FromColor(ColPersBackGround);
-        GARROLIN.YousoUI.Common.ColorBUZAIX布基礎 = FromColor(ColBUZAIX布基礎);
-        GARROLIN.YousoUI.Common.ColorBUZAIX偏芯布基礎 = FromColor(ColBUZAIX偏芯布基礎);
-        GARROLIN.YousoUI.Common.ColorBUZAIXべた基礎スラブ = FromColor(ColBUZAIXべた基礎スラブ);
-        GARROLIN.YousoUI.Common.ColorBUZAIXべた基礎梁 = FromColor(ColBUZAIXべた基礎梁);
-        GARROLIN.YousoUI.Common.ColorBUZAIX地中梁短期 = FromColor(ColBUZAIX地中梁短期);
-        GARROLIN.YousoUI.Common.ColorBUZAIX地中梁長期 = FromColor(ColBUZAIX地中梁長期);
+        Common.ColorHASHIRA = FromColor(Col柱);
+        Common.ColorTSUKA = FromColor(Col束);
+        Common.ColorTAIRYOKUKABE = FromColor(Col耐力壁);
+        Common.ColorKABE = FromColor(Col壁);
+        Common.ColorHARI = FromColor(Col梁);
+        Common.ColorHARI_DODAI = FromColor(Col梁_土台);
+        Common.ColorNEDA_DIRECTION = FromColor(Col床);
+        Common.ColorSHARI = FromColor(Col線荷重);
+        Common.ColorGAISYUU = FromColor(Col床面外周);
+        Common.ColorTGAISYUU = FromColor(Col壁量床外周);
+        Common.ColorSUNPOSEN = FromColor(Col寸法線);
+        Common.ColorPNEDA = FromColor(ColPNEDA);
+        Common.ColorCadText = FromColor(ColCadText);
+        Common.ColorBackFigure = FromColor(ColJWW);
+        Common.Color火打ち = FromColor(Col火打ち);
+        Common.ColorCenterRigidity = FromColor(ColCenterRigidity);
+        Common.ColorEccentricity = FromColor(ColEccentricity);
+        Common.ColorPersHashira = FromColor(ColPersHashira);
+        Common.ColorPersToshibashira = FromColor(ColPersToshibashira);
+        Common.ColorPersMenzai = FromColor(ColPersMenzai);
+        Common.ColorPersSuzitigai = FromColor(ColPersSuzitigai);
+        Common.ColorPersKabe = FromColor(ColPersKabe);
+        Common.ColorPersHari = FromColor(ColPersHari);
+        Common.ColorPersDodai = FromColor(ColPersDodai);
+        Common.ColorPersText = FromColor(ColPersText);
+        Common.ColorPersSelect = FromColor(ColPersSelect);
+        Common.ColorPersBackGround = FromColor(ColPersBackGround);
+        Common.ColorBUZAIX布基礎 = FromColor(ColBUZAIX布基礎);
+        Common.ColorBUZAIX偏芯布基礎 = FromColor(ColBUZAIX偏芯布基礎);
+        Common.ColorBUZAIXべた基礎スラブ = FromColor(ColBUZAIXべた基礎スラブ);
+        Common.ColorBUZAIXべた基礎梁 = FromColor(ColBUZAIXべた基礎梁);
+        Common.ColorBUZAIX地中梁短期 = FromColor(ColBUZAIX地中梁短期);
+        Common.ColorBUZAIX地中梁長期 = FromColor(ColBUZAIX地中梁長期);
         // The double is narrowed back to the float that cadEnv stores.
         cadEnv.TextSizeCad = (float)TextSizeCad;
 
@@ -320,6 +324,7 @@ public partial class DlgConfig : Window, INotifyPropertyChanged
             SetDefValue("TimeErrorMessage", nameof(TimeErrorMessage));
             SetDefValue("MouseScrollType", nameof(MouseScrollType));
             SetDefValue("GraphicMode", nameof(GraphicMode));
+            GraphicMode -= 1; // shown as the setting less one, as the constructor loads it
             SetDefValue("GridNameDispSize", nameof(GridNameDispSize));
             SetDefValue("GridNameSize", nameof(GridNameSize));
             // The setting names differ from the property names here, so they are passed as

@@ -31,6 +31,10 @@ namespace UI
     /// </summary>
     public partial class UC階選択 : UserControl, INotifyPropertyChanged
     {
+        // Common here is GARROLIN.YousoUI.Common; namespace UI's own Common class would hide (and
+        // conflict with, CS0576) a using alias of that name.
+        private class Common : GARROLIN.YousoUI.Common { }
+
         public CadEventServer eventSvr;
         public CadEnv cadEnv = new CadEnv();
         public CadYousoDB cadYousoDB = new CadYousoDB(null);
@@ -144,7 +148,7 @@ namespace UI
             // entry with that No.
             set
             {
-                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 9); }
+                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 9); }
             }
         }
         public bool selFloor0
@@ -155,7 +159,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 0); }
+                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 0); }
             }
         }
         public bool selFloor1
@@ -166,7 +170,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 1); }
+                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 1); }
             }
         }
         public bool selFloor2
@@ -179,7 +183,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 2); }
+                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 2); }
             }
         }
         public bool selFloor3
@@ -190,7 +194,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 3); }
+                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 3); }
             }
         }
         public bool selFloor11
@@ -201,7 +205,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 11); }
+                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 11); }
             }
         }
         public bool selFloor12
@@ -212,7 +216,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 12); }
+                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 12); }
             }
         }
         public bool selFloor13
@@ -223,7 +227,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 13); }
+                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 13); }
             }
         }
         public bool selFloorPH
@@ -235,7 +239,7 @@ namespace UI
             }
             set
             {
-                if (value) { cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == 999); }
+                if (value) { cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == 999); }
             }
         }
 
@@ -998,7 +1002,7 @@ namespace UI
                                 // Drawing resumes before moving to the flagged floor and
                                 // selecting. The mode is left at 梁 for the selection.
                                 this.cadEnv.ResumeDraw();
-                                this.cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == setArea);
+                                this.cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == setArea);
                                 this.cadEnv.SelectItems(HariAll, 0);
                             }
                             else
@@ -1401,7 +1405,7 @@ namespace UI
                                 // Drawing resumes before the floor switch and the selection, so
                                 // neither happens while drawing is suspended. The mode stays at 梁
                                 // while the found beams are selected.
-                                this.cadEnv.CurFloor = GARROLIN.YousoUI.Common.floorsDef.FirstOrDefault(a => a.No == setArea);
+                                this.cadEnv.CurFloor = Common.floorsDef.FirstOrDefault(a => a.No == setArea);
                                 this.cadEnv.SelectItems(lstUDHari, 0);
                             }
                             else
