@@ -50,11 +50,12 @@ namespace GARROLIN.YousoUI
         #region 状態
         bool IsModified_ = false;
         /// <summary>
-        /// True when this database or any element on any floor is modified.
+        /// True when this database (including the undo database's own flag, set by every logged
+        /// add/replace/delete) or any element on any floor is modified.
         /// </summary>
         public new bool IsModified
         {
-            get => IsModified_ || floors.Any(a => a.IsModified);
+            get => IsModified_ || base.IsModified() || floors.Any(a => a.IsModified);
             set
             {
                 if (IsModified_ != value)
