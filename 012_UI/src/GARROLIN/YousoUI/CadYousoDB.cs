@@ -324,7 +324,8 @@ namespace GARROLIN.YousoUI
         /// intervalFront and the new grid's pitch intervalBack (by default the rest of gridFront's
         /// old pitch, or intervalFront at the end). With fCallIsValid only the check is made.
         /// Returns (ok, the new grid, gridFront's new pitch, the new grid's pitch, gridFront's old
-        /// pitch), which CadYousoGrid.AddGrid records for undo.
+        /// pitch), which CadYousoGrid.AddGrid records for undo. An insertion raises "GridModifid"
+        /// (the redraw), as the grid proxies do.
         /// </summary>
         public (bool, GRID, double, double, double) AddGrid(bool fCallIsValid, bool isX, GRID gridFront, GRID gridBack, string strNewName, double intervalFront, double intervalBack = 0)
         {
@@ -377,6 +378,7 @@ namespace GARROLIN.YousoUI
                 gridFront.Pitch = newFront;
             }
             jdtData.GridPositionReset();
+            OnPropertyChanged("GridModifid");
             return (true, grid, newFront, newPitch, oldFront);
         }
 
@@ -384,6 +386,7 @@ namespace GARROLIN.YousoUI
         /// Removes a grid; its span joins the grid before it, so later grids keep their positions.
         /// Returns (ok, grid before, grid after, the pitch the grid before had), which
         /// CadYousoGrid.DelGrid records for undo. fTail marks the removal of the surplus last grid.
+        /// A removal raises "GridModifid".
         /// </summary>
         public (bool, GRID, GRID, double) DelGrid(bool isX, GRID grid, bool fTail = false)
         {
@@ -402,6 +405,7 @@ namespace GARROLIN.YousoUI
                 gridFront.Pitch += grid.Pitch;
             }
             jdtData.GridPositionReset();
+            OnPropertyChanged("GridModifid");
             return (true, gridFront, gridBack, svPitch);
         }
 
