@@ -342,6 +342,8 @@ namespace Main
 			switch (newOperate)
 			{
 				case CadOperate.CadEnv.EOpeMode.Select:
+					// The input modes narrow uiSelectMask to their own kind: rebuild it from the 選択可 flags.
+					CadEnv_PropertyChanged(this, new PropertyChangedEventArgs("isSelectable"));
 					// Each operation object is built and not stored. Its constructor has to hook
 					// itself into eventServer, or it would have no effect.
 					var opesel = new CadOperate.CadOperateSelect(cadEnv, cadYousoDB, eventServer);
