@@ -342,6 +342,8 @@ namespace Main
 			switch (newOperate)
 			{
 				case CadOperate.CadEnv.EOpeMode.Select:
+					// The input modes narrow uiSelectMask to their own kind: rebuild it from the 選択可 flags.
+					CadEnv_PropertyChanged(this, new PropertyChangedEventArgs("isSelectable"));
 					// Each operation object is built and not stored. Its constructor has to hook
 					// itself into eventServer, or it would have no effect.
 					var opesel = new CadOperate.CadOperateSelect(cadEnv, cadYousoDB, eventServer);
@@ -500,6 +502,13 @@ namespace Main
 			// its constructor may have drawn some.
 			cadEnv.DrawTempSegment.RemoveAlllItem();
 			cadEnv.ResumeDraw();
+			// An input mode goes through the floor rule of MainWindow.5 as on a floor change: a mode
+			// whose element this floor does not allow gives way to one it does.
+			if (newOperate != EOpeMode._None && newOperate != EOpeMode.Select)
+			{
+				CadEnv_PropertyChanged(this, new PropertyChangedEventArgs("CurFloor"));
+				lastOperate = cadEnv.CurOpeMode;
+			}
 			CmdDoInput.OnCanExecuteChanged();
 		}
 
