@@ -40,14 +40,25 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
         [TypeConverter(typeof(TargetPropertiesConverter))]
         public IList TargetProperties { get; set; } = new List<object>();
 
-        internal bool Matches(PropertyDescriptor pd)
+        internal bool Matches(PropertyDescriptor pd) => Distance(pd) < int.MaxValue;
+
+        /// <summary>How closely the definition targets the property, as the toolkit ranks them: 0 by
+        /// name, then by type the property's own type (1), each base type one more, an interface last;
+        /// int.MaxValue when it does not target it.</summary>
+        internal int Distance(PropertyDescriptor pd)
         {
+            var best = int.MaxValue;
             foreach (var t in TargetProperties)
             {
-                if (t is string name && name == pd.Name) return true;
-                if (t is TargetPropertyType tt && tt.Type != null && tt.Type.IsAssignableFrom(pd.PropertyType)) return true;
+                if (t is string name && name == pd.Name) return 0;
+                if (t is TargetPropertyType tt && tt.Type != null && tt.Type.IsAssignableFrom(pd.PropertyType))
+                {
+                    var d = 1;
+                    for (var b = pd.PropertyType; b != null && b != tt.Type; b = b.BaseType) d++;
+                    best = Math.Min(best, tt.Type.IsInterface ? int.MaxValue - 1 : d);
+                }
             }
-            return false;
+            return best;
         }
     }
 

@@ -3,7 +3,8 @@
 // implementing ICustomTypeDescriptor chooses its own rows), grouped by category in the order of the
 // object's [CategoryOrder] attributes and sorted by [PropertyOrder]. With AutoGenerateProperties
 // false only the properties named by PropertyDefinitions are shown, in their order. The editor of a
-// row is the first matching EditorDefinition, else a text box. Rows follow the object's PropertyChanged.
+// row is the EditorDefinition that targets it most closely (by name, then by its type or the
+// nearest base type), else a text box. Rows follow the object's PropertyChanged.
 // Content given in XAML stays on top of the rows. Search box, sort options and title are not drawn.
 using System;
 using System.Collections.Generic;
@@ -207,7 +208,7 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
 
         private FrameworkElement ResolveEditor(PropertyItem item, PropertyDescriptor pd)
         {
-            var def = EditorDefinitions.FirstOrDefault(a => a.Matches(pd));
+            var def = EditorDefinitions.Where(a => a.Matches(pd)).OrderBy(a => a.Distance(pd)).FirstOrDefault();
             if (def != null)
             {
                 return def.CreateEditor(item);

@@ -26,6 +26,13 @@ namespace UI
         {
             // PropertyItem 型の行は、その表示用文字列（TextBoxValue）を直接編集する
             EditorDefinitions.Add(CreateEditor(typeof(IPropertyItem), "Value.TextBoxValue"));
+            // 真偽の行はチェックボックスで値（ValueUI）を切り替える
+            var check = new FrameworkElementFactory(typeof(CheckBox));
+            check.SetBinding(CheckBox.IsCheckedProperty, new Binding("Value.ValueUI"));
+            var checkEditor = new EditorTemplateDefinition { EditingTemplate = new DataTemplate { VisualTree = check } };
+            checkEditor.TargetProperties.Add(new TargetPropertyType { Type = typeof(PropertyItemBoolBool) });
+            checkEditor.TargetProperties.Add(new TargetPropertyType { Type = typeof(PropertyItemIntBool) });
+            EditorDefinitions.Add(checkEditor);
         }
 
         /// <summary>
@@ -42,7 +49,7 @@ namespace UI
                 if (cadYousoDB_ != value)
                 {
                     cadYousoDB_ = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged("cadYousoDB");
                 }
             }
         }
@@ -85,7 +92,7 @@ namespace UI
                 if (isCopyAll_ != value)
                 {
                     isCopyAll_ = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged("isCopyAll");
                 }
             }
         }
