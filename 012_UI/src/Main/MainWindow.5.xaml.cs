@@ -361,6 +361,11 @@ namespace Main
             }
             if (e.PropertyName == "DrawFloor3D")
             {
+                // UC階選択's 3D ticks show the same set through IsCheck3D表示_*.
+                foreach (var floor in new[] { "0F", "1F", "2F", "3F", "11F", "12F", "13F", "PH" })
+                {
+                    OnPropertyChanged("IsCheck3D表示_" + floor);
+                }
                 if (lstFloorTabs != null)
                 {
                     cadDrawControl3D0.Suspend();

@@ -98,6 +98,18 @@ namespace UI
         public static readonly DependencyProperty IsVisibleTextProperty =
             DependencyProperty.Register("IsVisibleText", typeof(bool), typeof(UC階), new FrameworkPropertyMetadata(true));
 
+        public bool IsVisible3D
+        {
+            get { return (bool)GetValue(IsVisible3DProperty); }
+            set { SetValue(IsVisible3DProperty, value); }
+        }
+
+        /// <summary>
+        /// False hides the 3D tick, for a floor that has no 3D switch.
+        /// </summary>
+        public static readonly DependencyProperty IsVisible3DProperty =
+            DependencyProperty.Register("IsVisible3D", typeof(bool), typeof(UC階), new FrameworkPropertyMetadata(true));
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         protected virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
