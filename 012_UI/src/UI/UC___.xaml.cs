@@ -126,6 +126,7 @@ namespace UI
                     OnPropertyChanged(nameof(IsCheck表示_JWW));
                 }
                 if (e.PropertyName == "isDispJWW") { OnPropertyChanged(nameof(IsCheck表示_JWW)); }
+                if (e.PropertyName == nameof(isDisp柱N値) || e.PropertyName == nameof(isEnable柱N値)) { OnPropertyChanged(e.PropertyName); }
                 // isEnableDisp寸法線 is derived from isSel寸法線, so both are raised when the mode
                 // changes.
                 if (e.PropertyName == "CurOpeMode") { OnPropertyChanged(nameof(isSel寸法線)); OnPropertyChanged(nameof(isEnableDisp寸法線)); }
@@ -366,6 +367,12 @@ namespace UI
                 if (cadEnv.isDispJWW != value) { cadEnv.isDispJWW = value; }
             }
         }
+        public bool isDisp柱N値
+        {
+            get => cadEnv.isDisp柱N値;
+            set => cadEnv.isDisp柱N値 = value;
+        }
+        public bool isEnable柱N値 => cadEnv.isEnable柱N値;
         public bool isEnable1FLBTM => FloorDef.ByNo(0).isEnable;
 
         public bool isEnable1FLRoof => FloorDef.ByNo(11).isEnable;
