@@ -234,9 +234,16 @@ namespace Main
 				cadEnv.SuspendDraw();
 				DoLoadJDT(strJDTFileName);
 				RestoreJWW();
-				// The wall-amount panel is refreshed only when its window is shown.
+				// The wall-amount panel is refreshed only when its window is shown, and its marks
+				// are redrawn from the new results as Cmdwnd壁量表示 does.
 				if (mainWindow.wnd壁量表示_.IsVisible)
+				{
 					mainWindow.ucWallamountCheck.UpdateData();
+					cadYousoDB.DelEccentricity();
+					cadYousoDB.DelCenterRigidity();
+					if (mainWindow.ucWallamountCheck.viewData.CalcStats)
+						cadYousoDB.CreateWallCalcDraw(mainWindow.ucWallamountCheck.viewData);
+				}
 				cadEnv.ResumeDraw();
 				contrl.DoDraw();
 				OperateInfo = "";

@@ -620,6 +620,16 @@ namespace GARROLIN.YousoUI
                 backFigureJww.CreateFigure(control);
                 drawSegment_.AddItem(backFigureJww.drawSegment);
             }
+            // The wall-amount marks hang on their floor's segment, so they move to the new one.
+            foreach (var mark in new DrawItemBase[] { eccentricity, centerRigidity })
+            {
+                if (mark != null && FindFloor(mark.floorDef)?.drawSegment is IDrawItemSegment floorSegment)
+                {
+                    mark.ClearDrawSegment();
+                    mark.CreateFigure(control);
+                    floorSegment.AddItem(mark.drawSegment);
+                }
+            }
             control.RootSegment?.AddItem(drawSegment_);
             return drawSegment_;
         }
