@@ -268,6 +268,9 @@ namespace GARROLIN.JDT
                     case "SUNPOSEN": AddFloorSection(arSUNPOSEN, SecSUNPOSEN.Read(this, raw, iFloor), raw); break;
                 }
             }
+            // 1階・2階の柱のセクションは呼び出し側が Find でそのまま使うので、無ければ空で作る
+            // （件数 0 のセクションは無いのと同じ。要素が加えられるまで Write は書き出さない）
+            for (int floor = 1; floor <= 2; floor++) FloorSection(arHASHIRA, floor, n => new SecHASHIRA(this, n, floor), "HASHIRA");
 
             KisoGENERAL1 = Load(SecKISO_GENERAL1.Read, "KISO_GENERAL1");
             KisoGENERAL2 = Load(SecKISO_GENERAL2.Read, "KISO_GENERAL2");
