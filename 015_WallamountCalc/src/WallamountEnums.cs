@@ -4,12 +4,13 @@ namespace WallamountCalc
     /// 床面積の算定方法（DtWallamountBaseInput.CalcMode）
     /// 自動計算のときだけ CalcOverHang 等に設定した値が使われる
     /// </summary>
-    // 値は推測（既定の CalcMode 1 は CALC_MODE_APPRAISAL_USING_PLY_METHOD になる）
+    // -1 は DtFloorArea.GetCenterGravity が吹抜けを数えるために入れる値。自動計算の既定値（オーバーハング・バルコニー無し、
+    // 吹抜け・偏心あり）は芯長さ方式の結果と同じなので、既定の CalcMode 1 は芯長さ方式、残る 0 を PLY とする
     public enum CALC_MODE
     {
         CALC_MODE_AUTOMATIC_CALC = -1,
-        CALC_MODE_APPRAISAL_USING_CORE_LENGTH_METHOD = 0,
-        CALC_MODE_APPRAISAL_USING_PLY_METHOD = 1,
+        CALC_MODE_APPRAISAL_USING_CORE_LENGTH_METHOD = 1,
+        CALC_MODE_APPRAISAL_USING_PLY_METHOD = 0,
     }
 
     /// <summary>
