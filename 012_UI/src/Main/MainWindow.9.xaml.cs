@@ -124,11 +124,11 @@ namespace Main
         }
 
         /// <summary>
-        /// Shows the background drawing kept with the loaded project, if any.
+        /// Shows the background drawing the last SaveJWW kept (settingCurrentJdt.Jww), if any.
         /// </summary>
         public void RestoreJWW()
         {
-            DoLoadJWW(JwwKeepFileName);
+            DoLoadJWW(settingCurrentJdt.Jww);
         }
 
         #endregion
