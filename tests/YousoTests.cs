@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using GARROLIN.CadYouso.ValidCheck;
 using GARROLIN.JDT;
 using Xunit;
 using static GARROLIN.CadYouso.ValidCheck.Common;
@@ -69,6 +70,17 @@ namespace Tests
             Assert.False(IsGeomSimpleCrossing(P(1, 2), P(3, 2), P(2, 2), P(2, 4)));
             Assert.False(IsGeomSimpleCrossing(P(1, 1), P(2, 1), P(3, 1), P(3, 3)));
             Assert.False(IsGeomSimpleCrossing(new List<Position> { P(1, 1) }, new List<Position> { P(1, 1), P(2, 2) }));
+        }
+
+        [Fact]
+        public void SlabsMayShareAnEdgeButNotAnArea()
+        {
+            // The geometry of BUZAIXべた基礎.IsValidPoint against each slab on the floor (the DB
+            // holds elements whose type needs WPF).
+            var slab = new List<Position> { P(1, 1), P(3, 1), P(3, 3), P(1, 3) };
+            Assert.True(BUZAIXべた基礎.IsOverlap(new List<Position> { P(2, 1), P(4, 1), P(4, 3), P(2, 3) }, slab));
+            Assert.True(BUZAIXべた基礎.IsOverlap(new List<Position> { P(1, 1), P(3, 1), P(3, 2), P(1, 2) }, slab));
+            Assert.False(BUZAIXべた基礎.IsOverlap(new List<Position> { P(3, 1), P(5, 1), P(5, 3), P(3, 3) }, slab));
         }
     }
 }

@@ -54,42 +54,69 @@ namespace GARROLIN.CadYouso.ValidCheck
     }
 
     /// <summary>
-    /// Mat slab outline: rejected when it overlaps another slab (the same outline, a corner
-    /// strictly inside the other, or crossing edges).
+    /// Mat slab outline: rejected when it overlaps another slab.
     /// </summary>
     public class BUZAIXべた基礎
     {
         public static ValidCheckResult IsValidPoint(CadYousoDB cadYousoDB, FloorDef floor, IList<JDTFile.ItemBase.Position> Pos, bool isReversed = false)
         {
             var ret = new ValidCheckResult(false, Pos, isReversed);
-            var poly = new XV2D(Pos.Select(a => new V2D(a.x.posWorld, a.y.posWorld)).ToList());
             foreach (var item in cadYousoDB.EnumYouso(floor, typeof(CadYousoBUZAIXべた基礎)))
             {
-                var other = item.Positions;
-                var polyOther = new XV2D(other.Select(a => new V2D(a.x.posWorld, a.y.posWorld)).ToList());
-                if (other.Count == Pos.Count && other.All(a => Pos.Any(b => b == a)))
+                if (IsOverlap(Pos, item.Positions))
                 {
                     return ret;
-                }
-                // relAP gives 0 for a point strictly inside (1 on the boundary, 2 outside).
-                int? ip = null, il = null;
-                if (poly.Any(p => G2.relAP(polyOther, p, ref ip, ref il) == 0) || polyOther.Any(p => G2.relAP(poly, p, ref ip, ref il) == 0))
-                {
-                    return ret;
-                }
-                for (int i = 0; i < Pos.Count; i++)
-                {
-                    for (int j = 0; j < other.Count; j++)
-                    {
-                        if (Common.IsGeomSimpleCrossing(Pos[i], Pos[(i + 1) % Pos.Count], other[j], other[(j + 1) % other.Count]))
-                        {
-                            return ret;
-                        }
-                    }
                 }
             }
             ret.IsValid = true;
             return ret;
+        }
+
+        /// <summary>
+        /// Two outlines overlap when their interiors share an area: the same outline, crossing
+        /// edges, or a point of one outline strictly inside the other. Outlines that only share
+        /// an edge or a corner do not overlap.
+        /// </summary>
+        public static bool IsOverlap(IList<JDTFile.ItemBase.Position> Pos, IList<JDTFile.ItemBase.Position> other)
+        {
+            if (other.Count == Pos.Count && other.All(a => Pos.Any(b => b == a)))
+            {
+                return true;
+            }
+            for (int i = 0; i < Pos.Count; i++)
+            {
+                for (int j = 0; j < other.Count; j++)
+                {
+                    if (Common.IsGeomSimpleCrossing(Pos[i], Pos[(i + 1) % Pos.Count], other[j], other[(j + 1) % other.Count]))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return HasPointInside(Pos, other) || HasPointInside(other, Pos);
+        }
+
+        /// <summary>
+        /// With no crossing edges, each edge of Pos split at the corners of other that lie on it
+        /// runs wholly inside, on or outside other: its corners and the middles between those
+        /// points are tested.
+        /// </summary>
+        static bool HasPointInside(IList<JDTFile.ItemBase.Position> Pos, IList<JDTFile.ItemBase.Position> other)
+        {
+            var polyOther = new XV2D(other.Select(GEO.ToV2D).ToList());
+            for (int i = 0; i < Pos.Count; i++)
+            {
+                var p1 = Pos[i];
+                var p2 = Pos[(i + 1) % Pos.Count];
+                var pts = other.Where(a => Common.GetGeomInterference(a, p1, p2) == Common.EInterferenceType.MP).Append(p1).Append(p2).Select(GEO.ToV2D).ToList();
+                // relAP gives 0 for a point strictly inside (1 on the boundary, 2 outside).
+                int? ip = null, il = null;
+                if (pts.Any(a => pts.Any(b => G2.relAP(polyOther, G2.ppm(a, b), ref ip, ref il) == 0)))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
     }
 
