@@ -44,7 +44,12 @@ namespace UI
         /// </summary>
         public bool IsValid => srcFloor != null && destFloor != null && srcFloor != destFloor;
 
-        public string strInfo => srcFloor == null ? "" : string.Format("コピーする要素: {0}", srcFloor.yousoFloor.Items.Sum(a => a.Items.Count));
+        /// <summary>
+        /// コピー元の要素のうち、コピー先の階に置けるもの（要素の IsValid）
+        /// </summary>
+        IEnumerable<GARROLIN.DrawItemBase> CopyItems => srcFloor.yousoFloor.Items.SelectMany(a => a.Items).Where(a => a.IsValid(destFloor.yousoFloor.floorID));
+
+        public string strInfo => srcFloor == null || destFloor == null ? "" : string.Format("コピーする要素: {0}", CopyItems.Count());
 
         public DlgFloorCopy(CadYousoDB cadYousoDB)
         {
@@ -68,7 +73,7 @@ namespace UI
             }
             // 要素をコピー先の階に複写する（AddYouso が階に合わせた複製を加える。1回の元に戻す単位）
             cadYousoDB.BeginTransaction("階のコピー");
-            foreach (var item in srcFloor.yousoFloor.Items.SelectMany(a => a.Items).ToList())
+            foreach (var item in CopyItems.ToList())
             {
                 cadYousoDB.AddYouso(item, destFloor.yousoFloor.floorID);
             }
