@@ -16,6 +16,10 @@ namespace CadOperate
 	/// </summary>
 	class CadOperateInputBaseArea : CadOperateInputBase
 	{
+		// Common here is GARROLIN.CadYouso.ValidCheck.Common; namespace CadOperate's own Common class
+		// would hide (and conflict with, CS0576) a using alias of that name.
+		private class Common : GARROLIN.CadYouso.ValidCheck.Common { }
+
 		/// <summary>
 		/// Input completes automatically once this many points are collected, even without closing
 		/// on the first or last point.
@@ -335,13 +339,13 @@ namespace CadOperate
 				tmp[0] = Pos[i - 1];
 				tmp[1] = Pos[i];
 
-				GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType crossType = GARROLIN.CadYouso.ValidCheck.Common.GetInterference(cadYousoDB, newPos, tmp[0], tmp[1]);
+				Common.EInterferenceType crossType = Common.GetInterference(cadYousoDB, newPos, tmp[0], tmp[1]);
 
-				if (GARROLIN.CadYouso.ValidCheck.Common.IsGeomSimpleCrossing(tmp[0], tmp[1], Pos.Last(), newPos) ||
-					GARROLIN.CadYouso.ValidCheck.Common.IsGeomSimpleOverlap(tmp[0], tmp[1], Pos.Last(), newPos) ||
+				if (Common.IsGeomSimpleCrossing(tmp[0], tmp[1], Pos.Last(), newPos) ||
+					Common.IsGeomSimpleOverlap(tmp[0], tmp[1], Pos.Last(), newPos) ||
 
-					((startPointOK || endPointChk) && crossType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.SP && crossType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.NONE) ||
-					(!startPointOK && !endPointChk && crossType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.NONE)
+					((startPointOK || endPointChk) && crossType != Common.EInterferenceType.SP && crossType != Common.EInterferenceType.NONE) ||
+					(!startPointOK && !endPointChk && crossType != Common.EInterferenceType.NONE)
 					)
 				{
 					return true;

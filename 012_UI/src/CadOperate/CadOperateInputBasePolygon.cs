@@ -18,6 +18,10 @@ namespace CadOperate
     /// </summary>
     internal class CadOperateInputBasePolygon : CadOperateInputBase
     {
+        // Common here is GARROLIN.CadYouso.ValidCheck.Common; namespace CadOperate's own Common class
+        // would hide (and conflict with, CS0576) a using alias of that name.
+        private class Common : GARROLIN.CadYouso.ValidCheck.Common { }
+
         /// <summary>入力する頂点の最大数</summary>
         public virtual int PointMax { get { return 4; } }
         
@@ -426,11 +430,11 @@ namespace CadOperate
             for (int i = 1; i < Pos.Count; i++)
             {
                 Position[] segment = [Pos[i - 1], Pos[i]];
-                var interferenceType = GARROLIN.CadYouso.ValidCheck.Common.GetInterference(cadYousoDB, newPos, segment[0], segment[1]);
-                if (GARROLIN.CadYouso.ValidCheck.Common.IsGeomSimpleCrossing(segment[0], segment[1], Pos.Last(), newPos)
-                    || GARROLIN.CadYouso.ValidCheck.Common.IsGeomSimpleOverlap(segment[0], segment[1], Pos.Last(), newPos)
-                    || ((startPointOK | endPointChk) && (interferenceType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.SP && (interferenceType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.NONE)))
-                    || (((startPointOK == false) && (endPointChk == false)) && (interferenceType != GARROLIN.CadYouso.ValidCheck.Common.EInterferenceType.NONE))
+                var interferenceType = Common.GetInterference(cadYousoDB, newPos, segment[0], segment[1]);
+                if (Common.IsGeomSimpleCrossing(segment[0], segment[1], Pos.Last(), newPos)
+                    || Common.IsGeomSimpleOverlap(segment[0], segment[1], Pos.Last(), newPos)
+                    || ((startPointOK | endPointChk) && (interferenceType != Common.EInterferenceType.SP && (interferenceType != Common.EInterferenceType.NONE)))
+                    || (((startPointOK == false) && (endPointChk == false)) && (interferenceType != Common.EInterferenceType.NONE))
                     )
                 {
                     return true;
