@@ -67,9 +67,9 @@ namespace CadDrawControl
         /// </summary>
         public UInt64 uiDisplayMaskBackDraw1 = 0x0;
         public UInt64 uiDisplayMaskBackDraw2 = 0x0;
-        RawColor4 clrBackground = new RawColor4(0, 0, 0, 1);
-        RawColor4 clrBackDraw1 = new RawColor4(0, 0, 0, 1);
-        RawColor4 clrBackDraw2 = new RawColor4(0, 0, 0, 1);
+        RawColor4 clrBackground = new RawColor4(1, 1, 1, 1);
+        RawColor4 clrBackDraw1 = new RawColor4(128 / 255f, 128 / 255f, 128 / 255f, 1);
+        RawColor4 clrBackDraw2 = new RawColor4(128 / 255f, 128 / 255f, 128 / 255f, 1);
         public UInt64 uiDispMask = 0xFFFFFFFF;
         public UInt64 uiDispTextMask = 0xFFFFFFFFFFFFFFFF;
         bool isValidCenter = false;
@@ -1060,7 +1060,7 @@ namespace CadDrawControl
             if (scW == 0) scW = 1;
             var ScaleDotPerMilliReci = 1 / scW;
 
-            SharpDX.Direct2D1.SolidColorBrush brushBack = new SharpDX.Direct2D1.SolidColorBrush(paramDX.RenderTarget2D, clrBackground);
+            using SharpDX.Direct2D1.SolidColorBrush brushBack = new SharpDX.Direct2D1.SolidColorBrush(paramDX.RenderTarget2D, clrBackground);
             uint ulExtMaskNormal = 0xE;
 
             // The top nibble is masked off because it holds the BitMaskStatus flags, not display
@@ -1107,7 +1107,8 @@ namespace CadDrawControl
                     brushSelecting = brushSelecting,
                     brushBackground = brushBack
                 };
-                rootSegment.DoDraw(drawParam, uiDispMaskBackDraw1, new SharpDX.Direct2D1.SolidColorBrush(paramDX.RenderTarget2D, clrBackDraw1), false, false);
+                using var brushBackDraw1 = new SharpDX.Direct2D1.SolidColorBrush(paramDX.RenderTarget2D, clrBackDraw1);
+                rootSegment.DoDraw(drawParam, uiDispMaskBackDraw1, brushBackDraw1, false, false);
                 paramDX.context.Flush();
             }
             if (uiDispMaskBackDraw2 != 0)
@@ -1121,7 +1122,8 @@ namespace CadDrawControl
                     brushSelecting = brushSelecting,
                     brushBackground = brushBack
                 };
-                rootSegment.DoDraw(drawParam, uiDispMaskBackDraw2, new SharpDX.Direct2D1.SolidColorBrush(paramDX.RenderTarget2D, clrBackDraw2), false, false);
+                using var brushBackDraw2 = new SharpDX.Direct2D1.SolidColorBrush(paramDX.RenderTarget2D, clrBackDraw2);
+                rootSegment.DoDraw(drawParam, uiDispMaskBackDraw2, brushBackDraw2, false, false);
             }
             {
                 DrawParam drawParam = new DrawParam()
