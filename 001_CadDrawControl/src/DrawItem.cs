@@ -156,7 +156,7 @@ namespace CadDrawControl
 		// ある時に描画順序の再チェックを凍結状態チェック状態になる
 		public virtual void DoFixDrawOrder()
 		{
-			fInvalidDrawOrder_ = true;
+			fInvalidDrawOrder_ = false;
 		}
 
 		// ltwh
