@@ -100,6 +100,7 @@ namespace CadDrawControl
                         }
                     }
                 }
+                brush.Dispose();
             }
 
             if (dispMode == EGridDisplayMode.LINE)
@@ -123,6 +124,7 @@ namespace CadDrawControl
                     if (numberY > ViewPortWorldMax.Item2) break;
                     rt.DrawLine(new RawVector2(xMin, numberY), new RawVector2(xMax, numberY), brush, px);
                 }
+                brush.Dispose();
             }
 
         }
