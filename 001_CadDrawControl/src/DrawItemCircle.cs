@@ -215,7 +215,7 @@ namespace CadDrawControl
 
                 SharpDX.Direct2D1.Ellipse el = new SharpDX.Direct2D1.Ellipse();
                 el.Point = p;
-                el.RadiusX = (RType == ESizeType.Pixel) ? R : Owner.SizeViewToWorld(R);
+                el.RadiusX = (RType == ESizeType.Pixel) ? Owner.SizeViewToWorld(R) : R;
                 // A circle: both radii equal.
                 el.RadiusY = el.RadiusX;
                 param.rt.DrawEllipse(el, brush, t1,strokeStyle);
@@ -230,7 +230,7 @@ namespace CadDrawControl
 
         public override double Distance(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) ptHit)
         {
-            float r = (RType == ESizeType.Pixel) ? R : Owner.SizeViewToWorld(R);
+            float r = (RType == ESizeType.Pixel) ? Owner.SizeViewToWorld(R) : R;
             // Distance to the outline, not to the centre: a point at the centre is r away, a point
             // on the rim is 0.
             return Math.Abs(Math.Sqrt(Util.SqureDistance( (x, y), ptHit)) - r);
@@ -238,7 +238,7 @@ namespace CadDrawControl
 
         public override bool IsInside(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) boxP1, (float x, float y) boxP2, bool fDefault)
         {
-            float r = (RType == ESizeType.Pixel) ? R : Owner.SizeViewToWorld(R);
+            float r = (RType == ESizeType.Pixel) ? Owner.SizeViewToWorld(R) : R;
             // The whole circle's bounding square must lie within the box, whose first corner is
             // its min corner.
             if (x - r < boxP1.Item1) return false;
@@ -250,7 +250,7 @@ namespace CadDrawControl
 
         public override bool IsTouch(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) boxLeftBottom, (float x, float y) boxRightTop)
         {
-            float r = (RType == ESizeType.Pixel) ? R : Owner.SizeViewToWorld(R);
+            float r = (RType == ESizeType.Pixel) ? Owner.SizeViewToWorld(R) : R;
             // Bounding-square overlap only; a box near a corner of that square counts as touching
             // without meeting the circle.
             if (x + r < boxLeftBottom.Item1) return false;
@@ -266,7 +266,7 @@ namespace CadDrawControl
         public override (bool, float, float, float, float) GetDrawnMinMax(ulong ulDispMask)
         {
             bool fr = true;
-            float r = (RType == ESizeType.Pixel) ? R : Owner.SizeViewToWorld(R);
+            float r = (RType == ESizeType.Pixel) ? Owner.SizeViewToWorld(R) : R;
             float minX = x - r;
             float minY = y - r;
             float maxX = x + r;
