@@ -284,7 +284,7 @@ namespace CadDrawControl
                 float t1 = ThicknessType_== ESizeType.Pixel ? Thickness_ / param.ScaleDotPerMilli : Thickness_;
                 // Padding trims both ends of each line, e.g. left=0, right=500, padding 5 gives a
                 // horizontal line from 5 to 495.
-                float t2 = PaddingType == ESizeType.Pixel ? Padding : Owner.SizeViewToWorld(Padding);
+                float t2 = PaddingType == ESizeType.Pixel ? Owner.SizeViewToWorld(Padding) : Padding;
 
                 if(VisibleHorizontal)
                 {
