@@ -108,7 +108,7 @@ namespace CadDrawControl
         {
             get { return lstChildren.Cast<IDrawObject>().Concat(lstFigures); }
         }
-        System.Threading.ReaderWriterLockSlim _locker = new ReaderWriterLockSlim();
+        System.Threading.ReaderWriterLockSlim _locker = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
 
         public DrawItemSegment(DrawControl0 Owner_) : base(Owner_)
         {
@@ -296,9 +296,9 @@ namespace CadDrawControl
                 {
                     // Figures are drawn before child groups, so child groups paint over this
                     // group's figures.
-                    var figures = lstFigures.Where(a => (a.DrawBitMask & uiSelMask)!=0
+                    var figures = LockUtility.Read(() => lstFigures.Where(a => (a.DrawBitMask & uiSelMask)!=0
                                                                         && (a.DrawBitMask & uiDrawMask)!=0
-                                                                        && ((a.ExtBitMask & param.uiExtMask) != 0)).ToList();      //図形リストlstFiguresから、強調図形を抽出する
+                                                                        && ((a.ExtBitMask & param.uiExtMask) != 0)).ToList(), _locker);      //図形リストlstFiguresから、強調図形を抽出する
                     foreach (var item in figures)
                     {
                         if (item == null) continue;
@@ -308,10 +308,10 @@ namespace CadDrawControl
                 {
                     // Children are walked in lstChildren order, which DoFixDrawOrder keeps sorted
                     // by DrawPriority, so higher priorities are drawn later and end up on top.
-                    var seg = lstChildren.Where(a => a.IsVisible 
+                    var seg = LockUtility.Read(() => lstChildren.Where(a => a.IsVisible 
                                                                 && (a.DrawBitMask & uiSelMask)!=0
                                                                 && (a.DrawBitMask & uiDrawMask)!=0
-                                                                && ((a.ExtBitMask & param.uiExtMask)!=0)).ToArray();      //子リストlstnChildrenから、強調図形抽出する
+                                                                && ((a.ExtBitMask & param.uiExtMask)!=0)).ToArray(), _locker);      //子リストlstnChildrenから、強調図形抽出する
                     foreach (var item in seg)
                     {
                         if (item == null) continue;
