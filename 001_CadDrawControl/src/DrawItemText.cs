@@ -163,8 +163,8 @@ namespace CadDrawControl
                 // The single | makes both coordinates update even when only one differs.
                 if (SetProperty(ref x, value.Item1) | SetProperty(ref y, value.Item2))
                 {
-                    // The box position depends on P, but validRect is not cleared here, so Rect
-                    // stays at the old position until something else invalidates it.
+                    // The box position depends on P, so Rect is rebuilt on the next draw.
+                    validRect = false;
                     validGeo = false;
                     Owner?.DoDraw();
                 }
@@ -182,6 +182,7 @@ namespace CadDrawControl
                 if (SetProperty(ref Text_, value))
                 {
                     drawText = null;
+                    validRect = false;
                     validGeo = false;
                     Owner?.DoDraw();
                 }
@@ -206,6 +207,7 @@ namespace CadDrawControl
                     drawText = null;
                     // The cached font is keyed by dot height, so it must be looked up again.
                     TextFont = null;
+                    validRect = false;
                     validGeo = false;
                     Owner?.DoDraw();
                 }
@@ -223,6 +225,9 @@ namespace CadDrawControl
             {
                 if (SetProperty(ref HeightType_, value))
                 {
+                    hWorld = 0;
+                    hDot = 0;
+                    validRect = false;
                     drawText = null;
                     TextFont = null;
                     validGeo = false;
@@ -280,6 +285,7 @@ namespace CadDrawControl
             {
                 if (SetProperty(ref PixelOffset_, value))
                 {
+                    validRect = false;
                     validGeo = false;
                     Owner?.DoDraw();
                 }
@@ -297,6 +303,7 @@ namespace CadDrawControl
             {
                 if (SetProperty(ref PixelLever_, value))
                 {
+                    validRect = false;
                     validGeo = false;
                     Owner?.DoDraw();
                 }
@@ -409,11 +416,12 @@ namespace CadDrawControl
         {
             base.ReAttachScale();
 
-            // An mm height has a dot size that depends on scale, so the font and box must be
-            // rebuilt.
+            // A pixel height has a world size, and an mm height a dot size, that depends on
+            // scale, so the box is always rebuilt and, for an mm height, the font too.
+            hWorld = 0;
+            validRect = false;
             if (HeightType == ESizeType.MM)
             {
-                validRect = false;
                 TextFont = null;
             }
             validGeo = false;
@@ -552,6 +560,8 @@ namespace CadDrawControl
                             // layout uses hDot.
                             if (TextFont == null) SetupFont(param);
 
+                            if (!validGeo) FlushGeo();
+
                             if (!validRect) SetupTextbox();
 
                             if (TextFont != null && validRect)
@@ -581,9 +591,10 @@ namespace CadDrawControl
                                     Matrix transW = param.rt.Transform;
                                     param.rt.Transform = textMatrix;
                                     {
-                                        // brushBackground is shared; this changes its colour for
-                                        // every later user on this target.
+                                        // brushBackground is shared; its colour is restored after
+                                        // the fill.
                                         SolidColorBrush abcd = param.brushBackground;
+                                        var colorBackground = abcd.Color;
 
                                         // 透過するか
                                         if (IsTransparency_)
@@ -596,6 +607,7 @@ namespace CadDrawControl
                                         // px on the right and top.
                                         param.rt.FillRectangle(
                                             new RawRectangleF((float)pLeft - 2, (float)pTop - 1, (float)pLeft + (float)maxWidth + 1, (float)pTop + (float)maxHeight), abcd);
+                                        abcd.Color = colorBackground;
 
                                         param.rt.DrawText(drawText, TextFont, new RawRectangleF((float)pLeft, (float)pTop, (float)pLeft + (float)maxWidth, (float)pTop + (float)maxHeight), brush);
                                     }
