@@ -90,9 +90,19 @@ namespace CadDrawControl
         /// </summary>
         public float R
         {
-            // Plain auto-property: changing R neither marks geometry stale nor redraws.
-            get;set;
+            // Changing R marks geometry stale and redraws.
+            get => R_;
+            set
+            {
+                if (SetProperty(ref this.R_, value, "R"))
+                {
+                    Length = -1;
+                    Owner?.DoDraw();
+                }
+            }
         }
+
+        private float R_;
 
         /// <summary>
         /// 单位
@@ -105,6 +115,7 @@ namespace CadDrawControl
                 if (SetProperty(ref this.RType_, value, "RType"))
                 {
                     invalidStrokeStyle = true;
+                    Length = -1;
                     Owner?.DoDraw();
                 }
             }
@@ -121,6 +132,7 @@ namespace CadDrawControl
                 if (SetProperty(ref this.Thickness_, value, "Thickness"))
                 {
                     invalidStrokeStyle = true;
+                    Length = -1;
                     Owner?.DoDraw();
                 }
             }
@@ -137,6 +149,7 @@ namespace CadDrawControl
                 if (SetProperty(ref this.ThicknessType_, value, "ThicknessType"))
                 {
                     invalidStrokeStyle = true;
+                    Length = -1;
                     Owner?.DoDraw();
                 }
             }
@@ -160,7 +173,7 @@ namespace CadDrawControl
         {
             // Corners p1..p4 form a square of half-side r around the centre; p1-p2 rises, p3-p4
             // falls.
-            float r = RType == ESizeType.Pixel ? this.R : Owner.SizeViewToWorld(this.R);
+            float r = RType == ESizeType.Pixel ? Owner.SizeViewToWorld(this.R) : this.R;
 
             this.p1.X = this.x - r;
             this.p1.Y = this.y - r;
@@ -179,7 +192,7 @@ namespace CadDrawControl
 
             // Stroke width is refreshed only here, so it follows thickness changes only after the
             // next flush.
-            this.strokeWidth = ThicknessType== ESizeType.Pixel?Thickness_ : Owner.SizeViewToWorld(Thickness_);
+            this.strokeWidth = ThicknessType== ESizeType.Pixel?Owner.SizeViewToWorld(Thickness_) : Thickness_;
         }
 
         public override void ReAttachScale()
