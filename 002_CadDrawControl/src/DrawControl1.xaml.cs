@@ -457,6 +457,10 @@ namespace CadDrawControl
                             ctrl.RubberBandPosY1_ = ctrl.RubberBandCircleY_ - dr;
                             ctrl.RubberBandPosX2_ = dr * 2;
                             ctrl.RubberBandPosY2_ = dr * 2;
+                            ctrl.OnPropertyChanged("RubberBandPosX1");
+                            ctrl.OnPropertyChanged("RubberBandPosY1");
+                            ctrl.OnPropertyChanged("RubberBandPosX2");
+                            ctrl.OnPropertyChanged("RubberBandPosY2");
                         }
                     }
                 }
