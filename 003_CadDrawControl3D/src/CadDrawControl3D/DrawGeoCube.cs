@@ -246,7 +246,7 @@ namespace CadDrawControl3D
 					RenderTargetWriteMask = ColorWriteMaskFlags.All
 				};
 				desc.RenderTarget[0] = rt0;
-				var zz = new BlendState(paramDX.Device, desc);
+				using var zz = new BlendState(paramDX.Device, desc);
 				paramDX.context.OutputMerger.SetBlendState(zz);
 				passCube0.Apply(context);
 				context.Draw(36, 0);
