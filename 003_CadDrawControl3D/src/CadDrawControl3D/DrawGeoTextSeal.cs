@@ -21,7 +21,7 @@ namespace CadDrawControl3D
     /// <summary>
     /// Draws one text label as a unit square that is scaled, rotated and moved in the scene. The
     /// GPU objects needed to draw it are static and shared by every label. The textures are cached
-    /// by text string.
+    /// by color and text string.
     /// </summary>
     class DrawGeoTextSeal : DrawGeometry, IDrawGeoTextSeal
     {
@@ -45,7 +45,7 @@ namespace CadDrawControl3D
         bool isInvalidTexture = true;
 
         /// <summary>
-        /// Several labels with the same text share one view from this cache. Individual labels
+        /// Several labels with the same color and text share one view from this cache. Individual labels
         /// therefore only drop their reference and never dispose it themselves. CacheClear is the
         /// only place that disposes these views.
         /// </summary>
@@ -182,6 +182,7 @@ namespace CadDrawControl3D
                 {
                     rgba_ = value;
                     col = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(a, r, g, b)); ;
+                    isInvalidTexture = true;
                     owner.Draw();
                 }
             }
@@ -320,11 +321,12 @@ namespace CadDrawControl3D
             }
             if (isInvalidTexture)
             {
-                // The cache key is the text alone. Any later label with the same string reuses
-                // this view.
-                if (mapTexture.ContainsKey(Text))
+                // The cache key is the color and the text. Any later label with the same color and
+                // string reuses this view.
+                var key = rgba_.ToString() + Text;
+                if (mapTexture.ContainsKey(key))
                 {
-                    textureView = mapTexture[Text];
+                    textureView = mapTexture[key];
                 }
                 else
                 {
@@ -339,7 +341,7 @@ namespace CadDrawControl3D
                     // released right after the view is created.
                     Utilities.Dispose(ref texture);
 
-                    mapTexture[Text] = textureView;
+                    mapTexture[key] = textureView;
                 }
 
                 isInvalidTexture = false;
@@ -380,7 +382,7 @@ namespace CadDrawControl3D
                     RenderTargetWriteMask = ColorWriteMaskFlags.All
                 };
 
-                var blestate1 = new BlendState(paramDX.Device, blendStateDescription);
+                using var blestate1 = new BlendState(paramDX.Device, blendStateDescription);
 
                 paramDX.context.OutputMerger.SetBlendState(blestate1);
                 paramDX.context.PixelShader.SetShaderResource(0, textureView);
