@@ -158,6 +158,7 @@ namespace CadDrawControl3D
             // own scale, rotation and translation.
             m = matrix * m;
 
+            bool isOwnColour = rgba.IsZero;
             if (rgba.IsZero)
             {
                 rgba = this.vRGBA;
@@ -167,9 +168,9 @@ namespace CadDrawControl3D
                 rgba = owner.clrSelected;
             }
 
-            // The transparency flag follows the colour this node resolves to, even when the colour
+            // The transparency flag follows the colour this node resolves to, unless the colour
             // was inherited.
-            if (!(rgba.IsZero))
+            if (isOwnColour && !(rgba.IsZero))
             {
                 isAlpha = this.isAlpha;
             }
