@@ -192,6 +192,8 @@ namespace CadDrawControl
 		/// </summary>
 		private bool RaiseMouseLButtonDrag(DragStat dragStat, MouseEventArgs e)
 		{
+			if (dragStat == DragStat.DragBegin || dragStat == DragStat.DragCancel)
+				return e.Handled;
 			float width = (float)viewCadControl.ActualWidth;
 			float height = (float)viewCadControl.ActualHeight;
 			Suspend();
@@ -246,6 +248,8 @@ namespace CadDrawControl
 		/// </summary>
 		private bool RaiseMouseMButtonDrag(DragStat dragStat, MouseEventArgs e)
 		{
+			if (dragStat == DragStat.DragBegin || dragStat == DragStat.DragCancel)
+				return e.Handled;
 			Suspend();
 			SharpDX.Vector2 mousePos = MousePos(e);
 			(Vector3 v0Last, Vector3 v1Last) = MousePosWorld(mousePosLast);
