@@ -296,9 +296,13 @@ namespace ObdaTro
 
                // 2Dレンダーターゲットを作成
                // HardWareのみ
-               SharpDX.DXGI.Surface surface = Device.OpenSharedResource<SharpDX.Direct3D11.Resource>(resource.SharedHandle).QueryInterface<Texture2D>().QueryInterface<SharpDX.DXGI.Surface>();
-               _RenderTarget2D = new RenderTarget(Factory2D, surface,
-                     new RenderTargetProperties(new PixelFormat(Format.B8G8R8A8_UNorm, SharpDX.Direct2D1.AlphaMode.Ignore)));
+               using (SharpDX.Direct3D11.Resource sharedResource = Device.OpenSharedResource<SharpDX.Direct3D11.Resource>(resource.SharedHandle))
+               using (Texture2D texture = sharedResource.QueryInterface<Texture2D>())
+               using (SharpDX.DXGI.Surface surface = texture.QueryInterface<SharpDX.DXGI.Surface>())
+               {
+                  _RenderTarget2D = new RenderTarget(Factory2D, surface,
+                        new RenderTargetProperties(new PixelFormat(Format.B8G8R8A8_UNorm, SharpDX.Direct2D1.AlphaMode.Ignore)));
+               }
 
                // Aliased drawing keeps thin lines and text pixel-exact.
                RenderTarget2D.AntialiasMode = AntialiasMode.Aliased;
