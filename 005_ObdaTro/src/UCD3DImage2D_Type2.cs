@@ -240,6 +240,7 @@ namespace ObdaTro
             // 2Dレンダーターゲットを作成
             _RenderTarget2D = new RenderTarget(Factory2D, surface,
                   new RenderTargetProperties(new SharpDX.Direct2D1.PixelFormat(Format.B8G8R8A8_UNorm, SharpDX.Direct2D1.AlphaMode.Ignore)));
+            surface.Dispose();
 
             RenderTarget2D.AntialiasMode = AntialiasMode.Aliased;
             RenderTarget2D.TextAntialiasMode = SharpDX.Direct2D1.TextAntialiasMode.Aliased;
