@@ -221,7 +221,10 @@ namespace ObdaTro
                     SharpDX.Direct3D11.Resource resSurface = Device.OpenSharedResource<SharpDX.Direct3D11.Resource>(resSurface_.SharedHandle);
 
                     // 上記で取得したサーフェイスを ID3D11RenderTargetView として作成する
+                    if (paramCallback.rt != null)
+                        paramCallback.rt.Dispose();
                     ((CallbackParam3D)paramCallback).rt = new RenderTargetView(Device, resSurface);
+                    resSurface.Dispose();
 
                     // Setup targets and viewport for rendering
                     Device.ImmediateContext.Rasterizer.SetViewport(new Viewport(0, 0, width, height, 0.0f, 1.0f));
