@@ -661,7 +661,7 @@ namespace CedxmControl
                                     // dictionary values.
                                     if (TukaItem.通し束 == 1)
                                     {
-                                        var beforeHashiralist = xHashira.Where(a => a.iLay == int.Parse(iFloor.ToString().Substring(1, 1)) && a.pos.X == xXGrid[TukaItem.xIdx].value && a.pos.Y == xYGrid[TukaItem.yIdx].value).ToList();
+                                        var beforeHashiralist = xHashira.Where(a => iFloor.ToString().Length == 2 && a.iLay == int.Parse(iFloor.ToString().Substring(1, 1)) && a.pos.X == xXGrid[TukaItem.xIdx].value && a.pos.Y == xYGrid[TukaItem.yIdx].value).ToList();
                                         if (beforeHashiralist.Count > 0)
                                         {
                                             xHashira[xHashira.IndexOf(beforeHashiralist[0])].iTypeCode = 2;
@@ -1056,7 +1056,7 @@ namespace CedxmControl
                                     }
                                     else if (cHariInfo.iTypeCode == 7)
                                     {
-                                        if (HariItem.梁種別 == 256 || HariItem.梁種別 == 272 || HariItem.梁種別 == 288)
+                                        if ((HariItem.梁種別 == 256 || HariItem.梁種別 == 272 || HariItem.梁種別 == 288) && jtdData.ORYOKUDO.Items.Count - 1 >= HariItem.材種 - 1 && HariItem.材種 > 0)
                                         {
                                             cHariInfo.sTreeSpecies = ((JDT.SecORYOKUDO.Item)jtdData.ORYOKUDO.Items[HariItem.材種 - 1]).名称;
                                         }
