@@ -310,7 +310,7 @@ namespace CedxmControl
         /// <summary>
         /// Builds the property entries: client, project, site, storey counts, use, areas, per-floor
         /// areas, module, per-floor reference levels, base height and construction method. The 地名地番
-        /// entry is written without a value.
+        /// entry carries sPlaceNameandNumber.
         /// </summary>
         private List<XmlExpItem> GetTmpitems(CBukkenImport cBukkenData)
         {
@@ -324,7 +324,7 @@ namespace CedxmControl
             // 建築場所
             Items.Add(new XmlExpItem { szName = "建築場所", eKind = XmlElementKind.NONE, eType = XmlElementDataType.NOT, eProc = XmlElementProcIndex.NONE, iLevel = 2 });
             // 地名地番
-            Items.Add(new XmlExpItem { szName = "地名地番", eKind = XmlElementKind.INDEXABLE, eType = XmlElementDataType.NOT, eProc = XmlElementProcIndex.NONE, iLevel = 3 });
+            Items.Add(new XmlExpItem { szName = "地名地番", eKind = XmlElementKind.INDEXABLE, eType = XmlElementDataType.NOT, eProc = XmlElementProcIndex.NONE, iLevel = 3, sValue = cBukkenData.sPlaceNameandNumber });
             // 住居表示
             Items.Add(new XmlExpItem { szName = "住居表示", eKind = XmlElementKind.INDEXABLE, eType = XmlElementDataType.NOT, eProc = XmlElementProcIndex.NONE, iLevel = 3, sValue = cBukkenData.sDisplayedAddress });
 
