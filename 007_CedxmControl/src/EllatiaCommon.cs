@@ -31,11 +31,12 @@ public class EllatiaCommon
 		double d2 = Distance(p, point2);
 		double d3 = Distance(point1, point2);
 
-		// The triangle inequality makes d1 + d2 - d3 never less than zero except for rounding, and
-		// Double.Epsilon is the smallest positive double, so in practice only exact zero passes.
-		// Example: (0,0),(2,0),(1,0) gives 1 + 1 - 2 = 0, true; a point outside the segment, such
-		// as (3,0), gives 3 + 1 - 2 = 2, false.
-		return (d1 + d2 - d3) < Double.Epsilon;
+		// The point must be collinear with the segment (zero cross product, computed without square
+		// roots) and no farther from either end than the segment length.
+		// Example: (0,0),(2,0),(1,0) gives cross 0 and 1 <= 2, 1 <= 2, true; a point outside the
+		// segment, such as (3,0), gives d1 = 3 > 2, false.
+		double cross = (p.X - point1.X) * (point2.Y - point1.Y) - (p.Y - point1.Y) * (point2.X - point1.X);
+		return cross == 0 && d1 <= d3 && d2 <= d3;
 	}
 
 	/// <summary>
