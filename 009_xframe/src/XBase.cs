@@ -523,8 +523,8 @@ namespace xframe
     // Undo/Redoログ２のクリア
     public void ClearUndoRedoLog2()
     {
-      m_logUndo.Release();
-      m_logRedo.Release();
+      m_logUndo2.Release();
+      m_logRedo2.Release();
     }
 
     // Undo/Redoログのクリア
