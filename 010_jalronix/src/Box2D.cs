@@ -45,10 +45,10 @@ namespace jalronix
             }
         }
 
-        public Box2D(XV2D ap)
+        public Box2D(XV2D ap) : this()
         {
-            // A null or empty list leaves the sides at the zero defaults, not the empty sentinels,
-            // so the box is the origin point.
+            // A null or empty list leaves the sides at the empty sentinels,
+            // so the box is empty.
             if (ap == null || ap.Count == 0) return;
             XMin = ap[0].X; YMin = ap[0].Y; XMax = ap[0].X; YMax = ap[0].Y;
             for (var i = 0; i < ap.Count; i++)
