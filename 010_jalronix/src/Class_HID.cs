@@ -124,7 +124,7 @@ namespace jalronix
             {
                 List<double> arRad = new List<double>(2);
                 for (int i = 0; i < 2; i++)
-                    arRad.Add(G2.radvv(G2.xy(1, 0), G2.ppv(this.pc, p[i])));
+                    arRad.Add(G2.radvv(G2.xy(1, 0), G2.ppv(circle.pc, p[i])));
 
                 int crNum = 2;
                 // Once the angles are sorted, the pairs (0,1) and (1,0) cover the two arcs between
@@ -142,10 +142,9 @@ namespace jalronix
                     {
                         rad -= Math.PI;
                     }
-                    V2D pn = this.GetPos(rad);
-                    // GetPos always returns a point at distance r from pc, so this test passes for
-                    // every probe and no arc is added on this path; only the containment branch
-                    // below can fill xtt.
+                    V2D pn = circle.GetPos(rad);
+                    // An arc of the given circle is kept only when its middle point lies inside
+                    // this circle by the 0.1 margin.
                     if (G2.ppd(pn, this.pc) > this.r - 0.1) continue;
 
                     ZTT tt=new ZTT(arRad[i]*rBai,arRad[j]*rBai);
@@ -642,7 +641,7 @@ namespace jalronix
             {
                 List<double> arRad = new List<double>(2);
                 for (int i = 0; i < 2; i++)
-                    arRad.Add(G2.radvv(G2.xy(1, 0), G2.ppv(this.m_circle.pc, p[i])));
+                    arRad.Add(G2.radvv(G2.xy(1, 0), G2.ppv(circle.pc, p[i])));
 
                 int crNum = 2;
                 arRad.Sort();
@@ -655,7 +654,7 @@ namespace jalronix
                     {
                         rad -= Math.PI;
                     }
-                    if (G2.ppd(this.m_circle.GetPos(rad), this.m_circle.pc) > this.m_circle.r - 0.1) continue;
+                    if (G2.ppd(circle.GetPos(rad), this.m_circle.pc) > this.m_circle.r - 0.1) continue;
 
                     ZTT tt=new ZTT(arRad[i]*rBai,arRad[j]*rBai);
                     if (tt.t2 > tt.t1)
@@ -693,7 +692,7 @@ namespace jalronix
                     // 交点の位置をチェック
                     if (arc.CheckArc(p[j]) == 2) continue;// 外側は除外 
                     if (G2.dupe(pArea, p[j]) != 0) continue;// 重複判定
-                    double rad = G2.radvv(G2.xy(1, 0), G2.ppv(this.m_circle.pc, p[j])) - arc.srad;
+                    double rad = G2.radvv(G2.xy(1, 0), G2.ppv(arc.pc, p[j])) - arc.srad;
                     arRad.Add(rad);
                     pArea.Add(p[j]);
                 }
@@ -710,8 +709,8 @@ namespace jalronix
                     XV2D mpArea = new XV2D(4);
                     for (int j = 0; j < 2; j++)
                     {
-                        if (G2.dupe(pArea, p[j]) != 0) continue;// 重複判定
-                        double rad = G2.radvv(G2.xy(1, 0), G2.ppv(this.m_circle.pc, p[j])) - arc.srad;
+                        if (G2.dupe(mpArea, p[j]) != 0) continue;// 重複判定
+                        double rad = G2.radvv(G2.xy(1, 0), G2.ppv(arc.pc, p[j])) - arc.srad;
                         // Negative offsets are moved into 0..2π before clamping to rotrad.
                         if (rad < 0) rad += Math.PI * 2;
                         if (rad > arc.rotrad) rad = arc.rotrad;
@@ -735,7 +734,7 @@ namespace jalronix
                         }
                         // 交点の位置をチェック
                         V2D pn = arc.GetPos(rad);
-                        if (arc.CheckArc(pn) == 2) continue;
+                        if (arc.CheckArc(pn) == 2 || G2.ppd(pn, this.m_circle.pc) > this.m_circle.r - 0.1) continue;
 
                         ZTT tt=new ZTT(arRad[i]*rBai,arRad[j]*rBai);
                         // Ends are swapped so that t1 <= t2 for every interval.
@@ -902,7 +901,7 @@ namespace jalronix
                 V2D pn = this.m_arc.GetPos(rad1);// 遮蔽直線	始点٬終点
                 ZPP l = new ZPP(this.m_arc.pc, pn);
                 //  円のといの交点配列を求める							
-                if (G2.intCL(this.m_arc, l, p, out num) == 0 && num == 2)
+                if (G2.intCL(circle, l, p, out num) == 0 && num == 2)
                 {
                     for (int i = 0; i < 2; i++)
                     {
@@ -919,7 +918,7 @@ namespace jalronix
                 List<double> arRad = new List<double>(pArea.Count);
                 for (int i = 0; i < pArea.Count; i++)
                 {
-                    arRad.Add(G2.radvv(G2.xy(1, 0), G2.ppv(m_arc.pc, pArea[i])));
+                    arRad.Add(G2.radvv(G2.xy(1, 0), G2.ppv(circle.pc, pArea[i])));
                 }
                 arRad.Sort();
                 for (int i = 0; i < arRad.Count; i++)
@@ -932,10 +931,10 @@ namespace jalronix
                         rad -= Math.PI;
                     }
                     // 中間点は円弧外部 or 線上
-                    V2D pn = m_arc.GetPos(rad);
-                    // As in Circle.hidCC, the probe is always on the circle of radius r, so this
-                    // test skips every pair and only the fallback below can add an interval.
-                    if (G2.ppd(pn, this.m_arc.pc) > this.m_arc.r - 0.1) continue;
+                    V2D pn = circle.GetPos(rad);
+                    // As in Circle.hidCC, a pair is kept only when its middle point on the given
+                    // circle lies inside the hiding arc's sector by the 0.1 margin.
+                    if (G2.ppd(pn, m_arc.pc) > m_arc.r - 0.1 || m_arc.CheckArc(pn) != 0) continue;
 
                     ZTT tt=new ZTT(arRad[i]*rBai,arRad[j]*rBai);
                     if (tt.t2 > tt.t1)
@@ -953,7 +952,7 @@ namespace jalronix
             {
                 // 完全に重なっている
                 if (m_arc.r > circle.r + 0.1 && G2.ppd(circle.pc, this.m_arc.pc) < this.m_arc.r - 0.1
-                    && m_arc.CheckArc(this.m_arc.pc) == 0)// 要マージン 外部弾く(0:中 1:ON 2:外 )
+                    && m_arc.CheckArc(circle.pc) == 0)// 要マージン 外部弾く(0:中 1:ON 2:外 )
                 {
                     xtt.Add(new ZTT(0,2*Math.PI*rBai));
                 }
@@ -976,9 +975,9 @@ namespace jalronix
                     if (arc.CheckArc(pp[j]) == 2) continue;// 遮蔽円弧外部の除外
                     if (m_arc.CheckArc(pp[j]) == 2) continue;// 本円弧外部の除外
                     if (G2.dupe(pArea, pp[j]) != 0) continue;// 重複判定
-                    // Angles here are measured from m_arc's centre but offset by arc.srad, and the
-                    // radius crossings below are measured from arc's centre.
-                    double rad = G2.radvv(G2.xy(1, 0), G2.ppv(m_arc.pc, pp[j])) - arc.srad;
+                    // Angles here are measured from arc's centre and offset by arc.srad, like the
+                    // radius crossings below.
+                    double rad = G2.radvv(G2.xy(1, 0), G2.ppv(arc.pc, pp[j])) - arc.srad;
                     arRad.Add(rad);
                     pArea.Add(pp[j]);
                 }
