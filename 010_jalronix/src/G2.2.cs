@@ -134,7 +134,7 @@ namespace jalronix {
                     }
                     // SepList is replaced with this round's pieces, so pieces already split are
                     // not processed twice.
-                    SepList.Add(xTmp);
+                    SepList = xTmp;
                 } while (iLoop != 0);
 
                 OutList.Init();
@@ -711,9 +711,9 @@ namespace jalronix {
         /// <param name="v2">方向ベクトル２</param>
         /// <returns>true: 同一方向</returns>
         static public bool IsEqualDir(V2D v1, V2D v2) {
-            // This returns true whenever the dot product is below 0.01, so perpendicular and
-            // opposite directions both return true.
-            return (dot(v1, v2) < 1e-2) ? true : false;
+            // This returns true when the dot product is within 0.01 of 1, so perpendicular and
+            // opposite directions both return false.
+            return (1.0 - dot(v1, v2) < 1e-2) ? true : false;
         }
         /// <summary>
         /// 直交判定
