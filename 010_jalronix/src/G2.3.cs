@@ -81,9 +81,10 @@ namespace jalronix
                     }
                 }
             }
-            // tzList is replaced by the pieces. The old xPV entries stay in place and the new ones
-            // are appended after them, so xPV then holds more than tzList.Num entries.
+            // tzList is replaced by the pieces and xPV by their line entries, so the two stay
+            // paired.
             InList.Copy(tzList);
+            xPV.Clear();
             for (int n = 0; n < PV.Count; n++)
                 xPV.Add(PV[n]);
         }
@@ -197,21 +198,23 @@ namespace jalronix
                     pv.p2 = area2D[area2D.Next(pcount, 1)];
                     PV.Add(pv);
                 }
-                // Each list is cleared for every edge, so after the loop it holds only the results
-                // of the last edge.
+                // Each list is cleared once, then collects the results of every edge.
+                if (xOutLine != null)
+                    xOutLine.Clear();
+                if (xInLine != null)
+                    xInLine.Clear();
                 for (int i = 0; i < PV.Count; i++)
                 {
                     if (xOutLine != null)
                     {
-                        xOutLine.Clear();
                         LoutArea(PV[i], cutArea.Ap, PPV);
                         for (int ind = 0; ind < PPV.Count; ind++)
                             xOutLine.Add(PPV[ind]);
                     }
                     if (xInLine != null)
                     {
+                        PPV.Clear();
                         LinArea(PV[i], cutArea.Ap, PPV);
-                        xInLine.Clear();
                         for (int ind = 0; ind < PPV.Count; ind++)
                             xInLine.Add(PPV[ind]);
                     }
@@ -273,14 +276,15 @@ namespace jalronix
             }
             List<ZPP> PPV = new List<ZPP>(10);
             // The line lists here are appended to, not cleared, and must not be null.
-            for (int I = 0; I < n-1;I++ )
+            for (int I = 0; I < n;I++ )
             {
                 ZPP pv = new ZPP();
                 pv.p1 = area2D[I];
-                pv.p2 = area2D[I+1];
+                pv.p2 = area2D[(I+1) % n];
                 LoutArea(pv, cutArea.Ap, PPV);
                 for (int ind = 0; ind < PPV.Count; ind++)
                     xOutLine.Add(PPV[ind]);
+                PPV.Clear();
                 LinArea(pv, cutArea.Ap, PPV);
                 for (int ind = 0; ind < PPV.Count; ind++)
                     xInLine.Add(PPV[ind]);
@@ -733,6 +737,7 @@ namespace jalronix
 
                     if (xAreaMinus.Num == 0)
                     {
+                        DrawType.Clear();
                         Draw_DivideArea(area2D, DrawList, DrawType);
                         for (int j1 = 0; j1 < DrawList.Num; j1++)
                         {
@@ -769,6 +774,7 @@ namespace jalronix
                     }
                     if (holeList.Num == 0)
                     {
+                        DrawType.Clear();
                         Draw_DivideArea(area2D, DrawList, DrawType);
                         for (int j1 = 0; j1 < DrawList.Num; j1++)
                         {
@@ -778,6 +784,7 @@ namespace jalronix
                         continue;
                     }
 
+                    DrawType.Clear();
                     Draw_DivideByHole(area2D, holeList, DrawList, DrawType);
                     for (int j1 = 0; j1 < DrawList.Num; j1++)
                     {
@@ -787,6 +794,7 @@ namespace jalronix
                 }
             }
             DrawList.Init();
+            DrawType.Clear();
             for (j = 0; j < WDrawList.Num; j++)
             {
                 DrawType.Add(wTyp[j]);
