@@ -315,7 +315,7 @@ namespace jalronix {
 					XAR2D wAr2D = InpList.Get(i);
 					XAL2D cListIn = new XAL2D();
 					//分割を試みる
-					cutAA(wAr2D, CutList, NewInpList, false);
+					cutAA(wAr2D, CutList, cListIn, false);
 					//分割回転位置をみつける
 					int ciRot = 0;
 					for (int ii = 0; ii < cListIn.Num; ii++) {
@@ -354,6 +354,7 @@ namespace jalronix {
 			XAL2D BList = new XAL2D(40);
 			var oBList = new List<int>(40);
 			for (int i = 0; i < InpList.Num; i++) {
+				DrawType.Clear();
 				Draw_DivideArea(InpList.Get(i), DrawList, DrawType);
 				for (int k = 0; k < DrawList.Num; k++) {
 					oBList.Add(DrawType[k]);
@@ -447,7 +448,7 @@ namespace jalronix {
 					XAR2D ar1 = DrawList[i];
 					//隣接を探す
 					for (int k = 0; k < DrawList.Num; k++) {
-						if (v[k] == 1) {
+						if (v[k] == 1 || k == i) {
 							continue;
 						}
 						if (DrawType[k] != 0) {
