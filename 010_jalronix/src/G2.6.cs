@@ -112,6 +112,7 @@ public static void join_tzList(IAL_t tzList, List<ZPP> xPV,
     // ズレチェック用データ作成     4.11
     var jZdata = new ZPP(pt1, pt2); // Z軸に沿った線分
     ii=0;
+    xOutT.Clear();
     // Line check under my line
     int ckP1;
     int ckP2;
