@@ -328,6 +328,7 @@ namespace jalronix
             // Passes repeat until none is added.
             do
             {
+                xpp.Clear();
                 Pgen_GetPointVec(xv, wk);
                 im = 0;
                 for (int i = 0; i < xv.Count; i++)
@@ -845,7 +846,7 @@ namespace jalronix
             polX_FindShortLine(ap, out iis, out iie);
             polX_Separate(ap, iis, iie, area1, area2);
             if (area1.Num >= 3) OutList.Add(area1);
-            XAR2D dp = area2;
+            XAR2D dp = area2.Copy();
             do
             {
                 if (dp.Num <= 4)
@@ -858,7 +859,7 @@ namespace jalronix
                 polX_FindShortLine(dp, out iis, out iie);
                 polX_Separate(dp, iis, iie, area1, area2);
                 if (area1.Num >= 3) OutList.Add(area1);
-                dp = area2;
+                dp = area2.Copy();
             } while (true);
         }
         /******************************************************************/
@@ -1041,6 +1042,8 @@ namespace jalronix
             for (int i = 0; i < xCut.Count; i++)
             {
                 double xw = xCut[i];
+                bLPlist.Clear();
+                iio.Clear();
                 for (int io = 0; io < OutList.Num; io++)
                 {
                     if (ixx[io] == 1) continue;
@@ -1064,6 +1067,7 @@ namespace jalronix
                     CG.V2D bp1 = bLPlist[ix].p1;
                     CG.V2D bp2 = bLPlist[ix].p2;
                     int ioo = iio[ix];
+                    if (ixx[ioo] == 1) continue;
 
                     for (int i2 = ix + 1; i2 < bLPlist.Count; i2++)
                     {
@@ -1074,6 +1078,7 @@ namespace jalronix
                         if (ppd(bp1, bLPlist[i2].p2) > 0.1) continue;
 
                         int ic = iio[i2];
+                        if (ixx[ic] == 1) continue;
                         barealw.Init();
                         OutList.AddX(ioo, barealw);
                         OutList.AddX(ic, barealw);
