@@ -546,7 +546,7 @@ public sealed partial class G2 {
                 if(ncan>=8) break;
             }
             if(ncan==0) {
-                return 0;
+                return -1;
             }
             int ia=0;
             if(ncan==1) {
