@@ -2237,9 +2237,9 @@ public sealed class G3
 
         for (int i = 0; i < ap.Count; i++)
         {
-            // The vertex test uses a tolerance of 0.01. The edge test below uses 0.1 and leaves
+            // The vertex test uses a tolerance of 0.1. The edge test below uses 0.1 and leaves
             // out points within 0.1 of either end.
-            if (V3D.distance(ap[i], p) < 0.01)
+            if (V3D.distance(ap[i], p) < 0.1)
             {
                 if (ipseq != null)
                 {
