@@ -84,8 +84,8 @@ namespace jalronix
         public I2D(int lxmin, int lxmax, int lymin, int lymax)
         {
             ixmin = lxmin;
-            iymin = lxmax;
-            ixmax = lymin;
+            ixmax = lxmax;
+            iymin = lymin;
             iymax = lymax;
         }
         public I2D(XV2D ap)
@@ -668,7 +668,7 @@ namespace jalronix
         }
         public void Add(XAL2D al)
         {
-            Box = new I2D(al.Box);
+            Box.Merge(al.Box);
             for (int i = 0; i < al.Num; i++)
                 Add(new XAR2D(al[i]));
         }
