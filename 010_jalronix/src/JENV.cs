@@ -347,6 +347,9 @@ public class JENV
 				
 				var iSlant = m_xSlant[iii];
 				zseg = m_xLine[iii];
+				xt.Clear();
+				xrc.Clear();
+				xtt.Clear();
 
 
 				var siXTen = 0;
@@ -1133,8 +1136,7 @@ public class JENV
 							{if(L2==L1 || L2==j1 || L2==j2)
 								{continue;
 								}
-							if(new1.Count !=L2)
-								{new1.Add(m_xLine[L2]);}
+							new1.Add(m_xLine[L2]);
 							}
 						new1.Add(ng);
 						rv = 1;
@@ -1263,9 +1265,7 @@ public class JENV
 									{if(L2==L1 || L2==j1)
 										{continue;
 										}
-									if(new1.Count !=L2)
-										{new1.Add(m_xLine[L2]);
-										}
+									new1.Add(m_xLine[L2]);
 									}
 								new1.Add(lb);
 								m_xLine = new1;
@@ -1329,9 +1329,7 @@ public class JENV
 									{if(L2==L1 || L2==j2)
 										{continue;
 										}
-									if(new1.Count !=L2)
-										{new1.Add(m_xLine[L2]);
-										}
+									new1.Add(m_xLine[L2]);
 									}
 								JLIN lf;
 								lf = new JLIN(acl, 
@@ -1441,6 +1439,7 @@ public class JENV
 				new List<JLIN>(xLine.Count);
 			for(int L1=0; L1<xItr.Count; ++L1)
 				{var ix = xItr[L1];
+				xz.Clear();
 				for(int L2=0; L2<xLine.Count; ++L2)
 					{if(xLine[L2].iAtr==ix)
 						{var z = new ZPP(
@@ -1454,7 +1453,9 @@ public class JENV
 				var vl = new JLIN();
 				vl.iAtr = ix;
 				for(int L2=0; L2<xz.Count; ++L2)
-					{vl.p1 = xz[L2].p1;
+					{vl = new JLIN();
+					vl.iAtr = ix;
+					vl.p1 = xz[L2].p1;
 					vl.p2 = xz[L2].p2;
 					xln.Add(vl);
 					}
@@ -1477,10 +1478,10 @@ public class JENV
 								m_xLine[L1].p1,
 								m_xLine[L1].p2);
 				V2D pv = zzz.PVP(p);
-				if(0.1<Math.Abs(pv.x))
+				if(0.1<Math.Abs(pv.y))
 					{continue;
 					}
-				var xPPP = pv.y;
+				var xPPP = pv.x;
 				for(int L2=0; L2<xp.Count; ++L2)
 					{var pv2 = zzz.PVP(xp[L2]);
 					if(0.1<Math.Abs(pv2.y))
