@@ -743,8 +743,8 @@ namespace jalronix {
 
 		public void Copy(XV2D dst)
         {
-			dst.Capacity = Count;
 			dst.Clear();
+			dst.Capacity = Count;
 			for ( var i = 0; i < Count; ++i) {
 				dst.Add( base[ i ] );
 			}
@@ -777,8 +777,10 @@ namespace jalronix {
 			RemoveRange( _count, this.Count - _count );
 		}
 		public override bool Equals ( object obj ) {
-			base.Equals( obj );
-			return( true );
+			if ( base.Equals( obj ) ) {
+				return ( true );
+			}
+			return ( obj is XV2D t && this.SequenceEqual( t ) );
 		}
 
 	}
@@ -823,8 +825,8 @@ namespace jalronix {
 			return ( index );
 		}
 		public void Copy ( XV3D dst ) {
-			dst.Capacity = Count;
 			dst.Clear();
+			dst.Capacity = Count;
 			var num = Count;
 			for ( var i = 0; i < num; ++i ) {
 				dst.Add( base[ i ] );
