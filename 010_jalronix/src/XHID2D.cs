@@ -518,7 +518,7 @@ namespace jalronix
 					{
 						for (int m = 0; m < iNum[k]; m++)
 						{
-							HID wz = m_xHidS[m];
+							HID wz = k == 0 ? m_xHidS[m] : null;
 							if (k == 1)
 							{
 								wz = m_xHidSC[m];
