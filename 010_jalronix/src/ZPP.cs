@@ -106,9 +106,9 @@ namespace jalronix
         public V2D PPS(double t) { return G2.pps(p1,p2,t/Dist); }
         public V2D Center()	{ return G2.ppm(p1,p2); }
         /// <summary>
-        /// Only p1 and p2 are swapped; v still points the old way.
+        /// Swaps p1 and p2 and reverses v.
         /// </summary>
-        public void Swap()	{ V2D q = p2; V2D p = p1; p1 = q; p2 = p; }
+        public void Swap()	{ V2D q = p2; V2D p = p1; p1 = q; p2 = p; v = new V2D(0) - v; }
 
         public override string ToString() {
             return string.Format("{0}, {1}",p1,p2);
