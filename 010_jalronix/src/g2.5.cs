@@ -63,8 +63,8 @@ namespace jalronix
                 {
                     // An element reaching outside one pitch cell by more than 0.1 cannot be
                     // treated as one repeating line, so it falls back to type 0.
-                    if (pmin1.x < -0.1 || pmax1.x > xPit + 0.1) iType = 0;
-                    if (pmin1.y < -0.1 || pmax1.y > yPit + 0.1) iType = 0;
+                    if (pmin1.x < -0.1 || pmax1.x > 0.1) iType = 0;
+                    if (pmin1.y < -0.1 || pmax1.y > 0.1) iType = 0;
                 }
                 V2D p22 = p1;
                 double d0 = 0;
