@@ -78,21 +78,21 @@ namespace JwwControl {
                 v = new V2D(0, 0)
             };
             // Every unordered pair of lines is tested once, so the cost grows with the square of
-            // the line count. Each line's end point is loaded into the direction field v, so the
-            // test treats (x1, y1) as a direction rather than an end point.
+            // the line count. Each line's direction field v is loaded with its end point minus
+            // its start point.
             for (int i = 0; i < jLineNum - 1; i++) {
                 for (int j = i + 1; j <= jLineNum - 1; j++) {
                     line1.p1.x = JLine[i].x0;
                     line1.p1.y = JLine[i].y0;
-                    line1.v.x = JLine[i].x1;
-                    line1.v.y = JLine[i].y1;
+                    line1.v.x = JLine[i].x1 - JLine[i].x0;
+                    line1.v.y = JLine[i].y1 - JLine[i].y0;
                     line2.p1.x = JLine[j].x0;
                     line2.p1.y = JLine[j].y0;
-                    line2.v.x = JLine[j].x1;
-                    line2.v.y = JLine[j].y1;
+                    line2.v.x = JLine[j].x1 - JLine[j].x0;
+                    line2.v.y = JLine[j].y1 - JLine[j].y0;
                     // intLL returns -1 for parallel lines and 0 otherwise, so this branch adds a
-                    // point only for parallel pairs, using the zero position.
-                    if (intLL(ref line1, ref line2, out a) != 0) {
+                    // point only for non-parallel pairs.
+                    if (intLL(ref line1, ref line2, out a) == 0) {
                         // 線が交差しているので、情報に登録する
                         FindJwPointMakePointAddPoint((float)a.X, (float)a.Y);
                     }
