@@ -53,6 +53,7 @@ namespace CadOperate
         }
         public void AttachCadControl(CadDrawControl.DrawControl1 cadControl, CadDrawControl.CadDrawControl3D1 cadControl3D)
         {
+            Active(false);
             contrl = cadControl;
             contrl3D = cadControl3D;
             Active(true);
@@ -117,7 +118,12 @@ namespace CadOperate
             {
                 if (fTrue)
                 {
+                    contrl3D.Pick -= Contrl3D_Pick;
                     contrl3D.Pick += Contrl3D_Pick;
+                }
+                else
+                {
+                    contrl3D.Pick -= Contrl3D_Pick;
                 }
             }
         }
@@ -326,6 +332,7 @@ namespace CadOperate
                 if (this.eButtonLast == EButton.LR)
                     RaiseMouseLRButtonDrag(DragStat.DragFinish, e);
                 this.eButtonLast = EButton.NONE;
+                this.fDragging = false;
             }
 
             if (e.ReqDragCancel)
