@@ -181,12 +181,13 @@ namespace CadOperate
                 // read as a request to close the shape.
                 var IsAreaAnd2PointCheck = Pos.Any() && (Pos.First() == currPos);
                 var IsAreaAnd2PointCheckAfter = Pos.Any() && (Pos.Last() == currPos);
-                if (IsValidPoint(Pos, currPos))
+                var bPointAdded = IsValidPoint(Pos, currPos);
+                if (bPointAdded)
                     Pos.Add(currPos);
 
                 // Two points with no Ctrl line preview are taken as the opposite corners of a
                 // rectangle. Ctrl-clicking keeps them as the first edge of a polygon.
-                var bClosePolyFlag = Pos.Count == 2;
+                var bClosePolyFlag = bPointAdded && Pos.Count == 2;
                 if (!bLButtonUpMode)
                     bClosePolyFlag = false;
 
@@ -221,6 +222,7 @@ namespace CadOperate
                     }
                 }
 
+                var bOrthogonalCloseOK = true;
                 if (IsOrthogonal)
                 {
                     // In orthogonal mode the closing edge from the last vertex back to the first
@@ -230,6 +232,7 @@ namespace CadOperate
                     {
                         if (Pos.Last().x.idx != Pos.First().x.idx && Pos.Last().y.idx != Pos.First().y.idx)
                         {
+                            bOrthogonalCloseOK = false;
                             IsAreaAnd2PointCheck = false;
                             IsAreaAnd2PointCheckAfter = false;
                         }
@@ -239,7 +242,7 @@ namespace CadOperate
                 // Finishes the shape in three cases: a two-click rectangle that was expanded to
                 // four corners, the vertex count reaching PointMax, or three or more points with a
                 // click back on the first or last point that passed the crossing check.
-                if ((Pos.Count == 4 && bClosePolyFlag) || ((Pos.Count == this.PointMax) || ((Pos.Count >= 3) && (IsAreaAnd2PointCheck | IsAreaAnd2PointCheckAfter))))
+                if ((Pos.Count == 4 && bClosePolyFlag) || (bOrthogonalCloseOK && ((Pos.Count == this.PointMax) || ((Pos.Count >= 3) && (IsAreaAnd2PointCheck | IsAreaAnd2PointCheckAfter)))))
                 {
                     // AdjustPoint turns the points counter-clockwise before CheckAdd validates
                     // them. Nothing is added, and Pos is kept, if adjustment or the check fails.
