@@ -75,6 +75,10 @@ namespace CadOperate
                 // point is tested.
                 foreach (DrawItemBase dw in cadYousoDB.EnumYouso(cadYousoDB.cadEnv.CurFloor, typeof(CadYousoTGAISYUU)).ToList())
                 {
+                    if (((CadYousoTGAISYUU)dw).item.種別 == 0)
+                    {
+                        continue;
+                    }
 
                     XV2D points = new XV2D(((CadYousoTGAISYUU)dw).Positions.Select(pos => new V2D(pos.posWorld.Item1, pos.posWorld.Item2)).ToList());
                     // A and B are initialised only because relAP takes them by ref. Their values
