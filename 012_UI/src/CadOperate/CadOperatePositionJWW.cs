@@ -174,7 +174,7 @@ namespace CadOperate
                     // Drawing is suspended so the move redraws once after the transaction rather
                     // than per element.
                     cadEnv.SuspendDraw();
-                    if (bCtrlKeyPress)
+                    if (bCtrlKeyPress && Cross != default)
                     {
                         // Example: Cross (10, 5) and grid point (12, 8) give an offset of (2, 3).
                         offsetX = pos.posWorld.Item1 - (float)Cross.X;
@@ -214,7 +214,7 @@ namespace CadOperate
                     float offsetX = 0;
                     float offsetY = 0;
                     cadEnv.SuspendDraw();
-                    if (bCtrlKeyPress)
+                    if (bCtrlKeyPress && Cross != default)
                     {
                         offsetX = e.WorldPosition.Item1 - (float)Cross.X;
                         offsetY = e.WorldPosition.Item2 - (float)Cross.Y;
