@@ -871,11 +871,11 @@ namespace GARROLIN.CadYouso.ValidCheck
 
             if (!fCutByEndPointS)
             {
-                crosses = crosses.Where(a => a.Item2 != EInterferenceType.SP);
+                crosses = crosses.Where(a => a.Item3 != EInterferenceType.SP);
             }
             if (!fCutByEndPointE)
             {
-                crosses = crosses.Where(a => a.Item2 != EInterferenceType.EP);
+                crosses = crosses.Where(a => a.Item3 != EInterferenceType.EP);
             }
 
             if (crosses.Any())
