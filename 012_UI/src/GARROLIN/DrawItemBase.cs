@@ -146,6 +146,7 @@ namespace GARROLIN
         {
             guid = System.Guid.NewGuid();
             this.cadYousoDB = cadYousoDB;
+            this.floorDef = floorDef;
         }
         public DrawItemBase(YousoUI.CadYousoDB cadYousoDB, JDTFile.ItemBase jdtItem, YousoUI.FloorDef floorDef)
         {
