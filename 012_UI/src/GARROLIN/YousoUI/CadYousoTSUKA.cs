@@ -53,7 +53,7 @@ namespace GARROLIN.YousoUI
 
 		public override bool Adjust(FloorDef iFloor) {
 			var ret=base.Adjust(iFloor);
-			return false;
+			return ret;
 		}
 		public override bool IsValidPosition(FloorDef iFloor) {
 			if(base.IsValidPosition(iFloor)) return true;
