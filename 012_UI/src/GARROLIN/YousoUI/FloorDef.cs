@@ -56,7 +56,8 @@ namespace GARROLIN.YousoUI
                 isPH = this.isPH,
                 RoofNo = this.RoofNo,
                 BelowNo=this.BelowNo,
-                AboveNo=this.AboveNo
+                AboveNo=this.AboveNo,
+                isBottomFloor = this.isBottomFloor
             };
         }
 
@@ -88,7 +89,7 @@ namespace GARROLIN.YousoUI
 
         public override int GetHashCode()
         {
-            return new { this.isEnable, this.Name, this.No, this.RoofNo, this.BelowNo, this.AboveNo, this.isRoof, this.isPH }.GetHashCode();
+            return this.No.GetHashCode();
         }
 
         /// <summary>
