@@ -297,12 +297,18 @@ namespace Main
 					if (image != null && image.IsDataReady)
 					{
 						cadEnv.SuspendDraw();
-						// SetBackFigureJww may return null, and in that case no figure is created,
-						// but the JWW display check is still turned on.
-						var node = cadYousoDB.SetBackFigureJww(image.Lines);
-						node?.CreateFigure(cadEnv.drawControl2D);
-						uc階選択.IsCheck表示_JWW = true;
-						cadEnv.ResumeDraw();
+						try
+						{
+							// SetBackFigureJww may return null, and in that case no figure is created,
+							// but the JWW display check is still turned on.
+							var node = cadYousoDB.SetBackFigureJww(image.Lines);
+							node?.CreateFigure(cadEnv.drawControl2D);
+							uc階選択.IsCheck表示_JWW = true;
+						}
+						finally
+						{
+							cadEnv.ResumeDraw();
+						}
 
 						return true;
 					}
