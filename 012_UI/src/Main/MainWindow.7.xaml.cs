@@ -87,21 +87,23 @@ namespace Main
                     string strWork = MainWindow.strJDTFile;
                     try
                     {
-                        if (File.Exists(strWork))
-                        {
-                            File.Delete(strWork);
-                        }
-
-                        // File.Move throws when the destination exists, so the old file has to be
-                        // gone before the temp file is moved onto its name. The temp name keeps
+                        // File.Move throws when the destination exists, so an existing file is
+                        // replaced by the temp file only after the save has finished. The temp name keeps
                         // the path and swaps the extension, e.g. a.jdt becomes a.$$$.
                         string strTemp = System.IO.Path.ChangeExtension(strWork, "$$$");
                         mainWindow!.DoSaveJDT(strTemp);
-                        File.Move(strTemp, strWork);
+                        if (File.Exists(strWork))
+                        {
+                            File.Replace(strTemp, strWork, null);
+                        }
+                        else
+                        {
+                            File.Move(strTemp, strWork);
+                        }
                     }
                     catch (Exception)
                     {
-                        // Any failure while deleting, saving or moving ends here; the log entry
+                        // Any failure while saving, replacing or moving ends here; the log entry
                         // and the SaveJWW attempt below still run.
                         System.Windows.MessageBox.Show("ファイルにアクセスできません");
                     }
