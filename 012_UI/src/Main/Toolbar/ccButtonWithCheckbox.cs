@@ -25,7 +25,11 @@ namespace Main.Toolbar
         /// <summary>
         /// 背景に対象以外を表示するかどうか
         /// </summary>
-        public bool? IsCheckBackDraw { get; set; }
+        public bool? IsCheckBackDraw
+        {
+            get { return (bool?)GetValue(IsCheckBackDrawProperty); }
+            set { SetValue(IsCheckBackDrawProperty, value); }
+        }
 
         /// <summary>
         /// Registered default is true.
@@ -38,7 +42,11 @@ namespace Main.Toolbar
         /// <summary>
         /// 出力する床をチェックしているかどうか
         /// </summary>
-        public bool IsChekable { get; set; }
+        public bool IsChekable
+        {
+            get { return (bool)GetValue(IsChekableProperty); }
+            set { SetValue(IsChekableProperty, value); }
+        }
 
         /// <summary>
         /// Two-way binding by default with default false.
@@ -51,7 +59,11 @@ namespace Main.Toolbar
         /// <summary>
         /// このボタンを選択可能か(Properties等に掲載するもの)
         /// </summary>
-        public bool? IsSelectable { get; set; }
+        public bool? IsSelectable
+        {
+            get { return (bool?)GetValue(IsSelectableProperty); }
+            set { SetValue(IsSelectableProperty, value); }
+        }
 
         /// <summary>
         /// Registered default is false.
@@ -86,7 +98,11 @@ namespace Main.Toolbar
         /// <summary>
         /// 階(1, 2, 3、基、屋根)あるいは伏図(0) 何の検討書なのかを切り替えるボタンのラベル
         /// </summary>
-        public string Label { get; set; }
+        public string Label
+        {
+            get { return (string)GetValue(LabelProperty); }
+            set { SetValue(LabelProperty, value); }
+        }
 
         /// <summary>
         /// Default tooltip is 背景表示.
