@@ -31,7 +31,7 @@ namespace Main.Toolbar
         /// <summary>
         /// 階(1, 2, 3、基、屋根)あるいは伏図(0) 何の検討書なのかを切り替えるボタンのラベル
         /// </summary>
-        public string Label { get; set; }
+        public string Label { get { return (string)GetValue(LabelProperty); } set { SetValue(LabelProperty, value); } }
 
         private static readonly DependencyProperty ImageProperty =
             DependencyProperty.Register(nameof(ccButtonWithImage.Image),
@@ -40,7 +40,7 @@ namespace Main.Toolbar
         /// <summary>
         /// 階(1, 2, 3、基、屋根)あるいは伏図(0) 何の検討書なのかを切り替えるボタンの画像
         /// </summary>
-        public ImageSource Image { get; set; }
+        public ImageSource Image { get { return (ImageSource)GetValue(ImageProperty); } set { SetValue(ImageProperty, value); } }
 
         /// <summary>
         /// Height is stored as the string "35" rather than a number.
