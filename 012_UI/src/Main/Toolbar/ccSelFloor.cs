@@ -26,7 +26,11 @@ namespace Main.Toolbar
         /// <summary>
         /// 背景に対象以外を表示するかどうか
         /// </summary>
-        public bool? IsCheckBackDraw { get; set; }
+        public bool? IsCheckBackDraw
+        {
+            get { return (bool?)GetValue(IsCheckBackDrawProperty); }
+            set { SetValue(IsCheckBackDrawProperty, value); }
+        }
 
         /// <summary>
         /// Default tooltip is 背景表示.
