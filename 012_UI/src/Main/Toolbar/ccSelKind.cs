@@ -26,7 +26,11 @@ namespace Main.Toolbar
         /// <summary>
         /// ボタンが表示されているかどうか
         /// </summary>
-        public bool? IsDisplay { get; set; }
+        public bool? IsDisplay
+        {
+            get => (bool?)GetValue(IsDisplayProperty);
+            set => SetValue(IsDisplayProperty, value);
+        }
 
         /// <summary>
         /// Registered default is true and it is not two-way by default.
@@ -39,21 +43,29 @@ namespace Main.Toolbar
         /// <summary>
         /// ボタンが表示されているかどうか
         /// </summary>
-        public bool? IsEnableDisplay { get; set; }
+        public bool? IsEnableDisplay
+        {
+            get => (bool?)GetValue(IsEnableDisplayProperty);
+            set => SetValue(IsEnableDisplayProperty, value);
+        }
 
 
         /// <summary>
-        /// Registered default is false, while the CLR property initializer below starts at true.
+        /// Registered default is true.
         /// </summary>
         private static readonly DependencyProperty IsSelectableProperty =
                 DependencyProperty.Register(nameof(ccSelKind.IsSelectable),
                                             typeof(bool?),
                                             typeof(ccSelKind),
-                                            new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
+                                            new FrameworkPropertyMetadata(true, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
         /// <summary>
         /// このボタンを選択可能か(Properties等に掲載するもの)
         /// </summary>
-        public bool? IsSelectable { get; set; } = true;
+        public bool? IsSelectable
+        {
+            get => (bool?)GetValue(IsSelectableProperty);
+            set => SetValue(IsSelectableProperty, value);
+        }
 
         /// <summary>
         /// Default tooltip is 表示.
