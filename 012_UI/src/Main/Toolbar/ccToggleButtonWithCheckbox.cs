@@ -22,7 +22,7 @@ namespace Main.Toolbar
         // 設計図に使用するプロパティ
         private static readonly DependencyProperty IsCheckBackDrawProperty =
             DependencyProperty.Register(nameof(IsCheckBackDraw), typeof(bool?), typeof(ccToggleButtonWithCheckbox), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
-        public bool? IsCheckBackDraw { get; set; }
+        public bool? IsCheckBackDraw { get { return (bool?)GetValue(IsCheckBackDrawProperty); } set { SetValue(IsCheckBackDrawProperty, value); } }
 
         /// <summary>
         /// Defaults to true when nothing sets it.
@@ -37,14 +37,14 @@ namespace Main.Toolbar
         /// </summary>
         private static readonly DependencyProperty IsSelectableProperty =
             DependencyProperty.Register(nameof(IsSelectable), typeof(bool?), typeof(ccToggleButtonWithCheckbox), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
-        public bool? IsSelectable { get; set; }
+        public bool? IsSelectable { get { return (bool?)GetValue(IsSelectableProperty); } set { SetValue(IsSelectableProperty, value); } }
 
         /// <summary>
         /// Defaults to false, so the selectable checkbox starts disabled unless a caller sets it.
         /// </summary>
         private static readonly DependencyProperty IsEnableSelectableCheckboxProperty =
             DependencyProperty.Register(nameof(IsEnableSelectableCheckbox), typeof(bool), typeof(ccToggleButtonWithCheckbox), new FrameworkPropertyMetadata(false));
-        public bool IsEnableSelectableCheckbox { get; set; }
+        public bool IsEnableSelectableCheckbox { get { return (bool)GetValue(IsEnableSelectableCheckboxProperty); } set { SetValue(IsEnableSelectableCheckboxProperty, value); } }
 
         /// <summary>
         /// Defaults to the Japanese tooltip text "選択可能".
@@ -69,6 +69,6 @@ namespace Main.Toolbar
         /// Defaults to true when nothing sets it.
         /// </summary>
         private static readonly DependencyProperty IsWrapPanelVisibilityProperty = DependencyProperty.Register(nameof(IsWrapPanelVisibility), typeof(bool), typeof(ccToggleButtonWithCheckbox), new FrameworkPropertyMetadata(true));
-        public bool IsWrapPanelVisibility { get; set; }
+        public bool IsWrapPanelVisibility { get { return (bool)GetValue(IsWrapPanelVisibilityProperty); } set { SetValue(IsWrapPanelVisibilityProperty, value); } }
     }
 }
