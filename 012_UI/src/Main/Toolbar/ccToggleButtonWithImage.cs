@@ -28,11 +28,19 @@ namespace Main.Toolbar
 
         private static readonly DependencyProperty LabelProperty =
            DependencyProperty.Register(nameof(Label), typeof(string), typeof(ccToggleButtonWithImage));
-        public string Label { get; set; }
+        public string Label
+        {
+            get { return (string)GetValue(LabelProperty); }
+            set { SetValue(LabelProperty, value); }
+        }
 
         private static readonly DependencyProperty ImageProperty =
            DependencyProperty.Register(nameof(Image), typeof(ImageSource), typeof(ccToggleButtonWithImage));
-        public ImageSource Image { get; set; }
+        public ImageSource Image
+        {
+            get { return (ImageSource)GetValue(ImageProperty); }
+            set { SetValue(ImageProperty, value); }
+        }
 
         /// <summary>
         /// Stored as a string with a default of "35", so a XAML type converter turns it into a
@@ -40,20 +48,32 @@ namespace Main.Toolbar
         /// </summary>
         private static readonly DependencyProperty ImageHeightProperty =
            DependencyProperty.Register(nameof(ImageHeight), typeof(string), typeof(ccToggleButtonWithImage), new FrameworkPropertyMetadata("35"));
-        public string ImageHeight { get; set; }
+        public string ImageHeight
+        {
+            get { return (string)GetValue(ImageHeightProperty); }
+            set { SetValue(ImageHeightProperty, value); }
+        }
 
         /// <summary>
         /// String default "Top" must parse as a VerticalAlignment name where it is bound.
         /// </summary>
         private static readonly DependencyProperty ImageVerticalAlignmentProperty =
            DependencyProperty.Register(nameof(ImageVerticalAlignment), typeof(string), typeof(ccToggleButtonWithImage), new FrameworkPropertyMetadata("Top"));
-        public string ImageVerticalAlignment { get; set; }
+        public string ImageVerticalAlignment
+        {
+            get { return (string)GetValue(ImageVerticalAlignmentProperty); }
+            set { SetValue(ImageVerticalAlignmentProperty, value); }
+        }
 
         /// <summary>
         /// String default "Uniform" must parse as a Stretch name where it is bound.
         /// </summary>
         private static readonly DependencyProperty ImageStretchProperty =
            DependencyProperty.Register(nameof(ImageStretch), typeof(string), typeof(ccToggleButtonWithImage), new FrameworkPropertyMetadata("Uniform"));
-        public string ImageStretch { get; set; }
+        public string ImageStretch
+        {
+            get { return (string)GetValue(ImageStretchProperty); }
+            set { SetValue(ImageStretchProperty, value); }
+        }
     }
 }
