@@ -370,7 +370,11 @@ namespace Main.Toolbar
                         // Drops the grid text from the element key onward, along with the one
                         // character just before the key (normally the space). The key is expected
                         // to come after the floor word or marker.
-                        gridString = gridString.Substring(0, gridString.IndexOf(yousoKey) - 1);
+                        int keyIndex = gridString.IndexOf(yousoKey);
+                        if (keyIndex >= 0)
+                        {
+                            gridString = gridString.Substring(0, Math.Max(keyIndex - 1, 0));
+                        }
                     }
                     gridString = gridString.Trim();
                 }
