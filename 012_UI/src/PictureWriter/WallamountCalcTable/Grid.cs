@@ -22,6 +22,10 @@ namespace PictureWriter.WallamountCalcTable
         /// </summary>
         List<int> degs = new();
         /// <summary>
+        /// Scale in effect during construction, used by Title.
+        /// </summary>
+        double titleScale_ = PrintingScale;
+        /// <summary>
         /// Every PrintingData must have at least one zone. Otherwise the Max call in MakeData
         /// throws InvalidOperationException.
         /// </summary>
@@ -50,6 +54,7 @@ namespace PictureWriter.WallamountCalcTable
                 // sizes out of Header.Rows.
                 WallamountCalcTable.Header.PrintingScale = PrintingScale;
                 WallamountCalcTable.Footer.PrintingScale = PrintingScale;
+                titleScale_ = PrintingScale;
                 MakeData(printingDatas);
             }
             finally
@@ -77,15 +82,14 @@ namespace PictureWriter.WallamountCalcTable
             degs = hash.ToList();
         }
         /// <summary>
-        /// Built again on every access, so it uses the current PrintingScale rather than the one
-        /// used during construction.
+        /// Built again on every access, using the scale that was in effect during construction.
         /// </summary>
         public override Interface.Grid.Column Title => new()
         {
-            Height = 10.0 * PrintingScale,
-            Width = 20.0 * PrintingScale,
+            Height = 10.0 * titleScale_,
+            Width = 20.0 * titleScale_,
             Text = "◆壁量計算表",
-            MargenLeft = 5.0 * PrintingScale
+            MargenLeft = 5.0 * titleScale_
         };
 
         /// <summary>
