@@ -15,6 +15,7 @@ namespace PictureWriter.WallamountNValTable
 
         private PictureWriter.WallamountCalcTable.Data Data_ = new WallamountCalcTable.Data( new WallamountCalcTable.Header() );
         private List<int> degs = new List<int>();
+        private double scale_ = PrintingScale;
         
         /// <summary>
         /// oldMode and the scale are written to static fields on Header and Footer, so they affect
@@ -37,6 +38,7 @@ namespace PictureWriter.WallamountNValTable
                 // keep the scale used here.
                 PictureWriter.WallamountNValTable.Header.PrintingScale = PrintingScale;
                 PictureWriter.WallamountNValTable.Footer.PrintingScale = PrintingScale;
+                scale_ = PrintingScale;
                 MakeData(printingDatas);
             }
             finally
@@ -46,10 +48,10 @@ namespace PictureWriter.WallamountNValTable
         }
 
         /// <summary>
-        /// Title is evaluated after the constructor has restored the scale, so it uses the restored
-        /// value and not the bitmap scale of 4.
+        /// Title is evaluated after the constructor has restored the scale, so it uses the scale
+        /// kept from construction, the same one the rows were built with.
         /// </summary>
-        public override Column Title => new Column() { Height = 10 * PrintingScale, Width = 20 * PrintingScale, Text = "◆Ｎ値計算表", MargenLeft = 5 * PrintingScale };
+        public override Column Title => new Column() { Height = 10 * scale_, Width = 20 * scale_, Text = "◆Ｎ値計算表", MargenLeft = 5 * scale_ };
 
         /// <summary>
         /// Each access builds a new Header, so MakeData creates one Header for every cell it
