@@ -33,7 +33,10 @@ namespace UI
             if (parameterString == null)
                 return DependencyProperty.UnsetValue;
 
-            // Also runs when a button is unchecked, writing that button's member back.
+            // Also runs when a button is unchecked; that button's member is not written back.
+            if (value is bool && !(bool)value)
+                return Binding.DoNothing;
+
             return Enum.Parse(targetType, parameterString);
         }
 
