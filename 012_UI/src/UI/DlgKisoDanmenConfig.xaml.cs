@@ -418,6 +418,7 @@ namespace UI
                 {
                     this.SaveList_NUNO.Remove(selectItem);
                 }
+                IsModified = true;
             }
         }
 
