@@ -216,9 +216,10 @@ namespace UI
             OnPropertyChanged(nameof(基礎長さ));
             OnPropertyChanged(nameof(ねじり基礎長さ));
             OnPropertyChanged(nameof(dt));
-            // Length is not in this list. After a rebuild, a view bound to it is not told to
+            // Length is in this list too. After a rebuild, a view bound to it is told to
             // refresh by this method.
             OnPropertyChanged(nameof(調整値1));
+            OnPropertyChanged(nameof(Length));
         }
         #region プロパティ --------------------
         public PropertyItemIntBool 計算対象 { get; set; }
