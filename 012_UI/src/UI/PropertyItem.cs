@@ -100,11 +100,12 @@ namespace UI
         {
             get
             {
-                return (TUI?)System.Convert.ChangeType(ValueDB, typeof(TUI?));
+                var v = ValueDB;
+                return v.HasValue ? (TUI)System.Convert.ChangeType(v.Value, typeof(TUI)) : (TUI?)null;
             }
             set
             {
-                ValueDB = (TDB?)System.Convert.ChangeType(value, typeof(TDB?));
+                ValueDB = value.HasValue ? (TDB)System.Convert.ChangeType(value.Value, typeof(TDB)) : (TDB?)null;
             }
         }
         /// <summary>
