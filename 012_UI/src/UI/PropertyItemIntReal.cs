@@ -49,7 +49,7 @@ namespace UI
                 }
                 // The cast truncates toward zero, so 2.56 with Multiple 1 is stored as 2 unless
                 // RoundModeDB rounds first.
-                ValueDB = (int)(val * Multiple);
+                ValueDB = (int)Math.Round(val * Multiple, 9);
             }
         }
 
