@@ -38,12 +38,12 @@ namespace UI
 					// 6000, adjustment 0.5 and L1 4.0, L2 = 6000/1000 + 0.5 - 4.0 = 2.5. A
 					// negative value is stored as is when L1 exceeds the adjusted length.
 					if (item.種別 == 1)
-						item.スパンL2 = item.LengthReal / 1000 + 調整値1.ValueDB.Value - item.スパンL1;
+						item.スパンL2 = item.LengthReal / 1000 + item.調整値1 - item.スパンL1;
 					// Cantilever: the whole adjusted length goes to L1 and L2 is forced to 0.
 					// Continuous beams (type 0) keep both spans as entered.
 					if (item.種別 == 2)
 					{
-						item.スパンL1 = item.LengthReal / 1000 + 調整値1.ValueDB.Value;
+						item.スパンL1 = item.LengthReal / 1000 + item.調整値1;
 						item.スパンL2 = 0;
 					}
 				}
@@ -448,8 +448,7 @@ namespace UI
 		}
 
 		/// <summary>
-		/// IsEnable接地圧負担幅 is not included here, so a full refresh does not re-evaluate it. Only a
-		/// type change raises it.
+		/// A full refresh raises every item and every enable flag, including IsEnable接地圧負担幅.
 		/// </summary>
 		public override void OnPropertyChanged()
 		{
@@ -459,6 +458,7 @@ namespace UI
 			this.OnPropertyChanged(nameof(yIdx1));
 			this.OnPropertyChanged(nameof(xIdx2));
 			this.OnPropertyChanged(nameof(yIdx2));
+			this.OnPropertyChanged(nameof(Length));
 			this.OnPropertyChanged(nameof(接地圧負担幅));
 			this.OnPropertyChanged(nameof(梁せい));
 			this.OnPropertyChanged(nameof(梁幅));
@@ -474,6 +474,7 @@ namespace UI
 			this.OnPropertyChanged(nameof(調整値2));
 			this.OnPropertyChanged(nameof(isEnableL1));
 			this.OnPropertyChanged(nameof(isEnableL2));
+			this.OnPropertyChanged(nameof(IsEnable接地圧負担幅));
 		}
 
 		/// <summary>
