@@ -207,10 +207,9 @@ namespace UI
             OnPropertyChanged("種別");
 			OnPropertyChanged("ロフト高");
 
-            // The notices go out for xIdx1 and xIdx2, but this class defines yIdx1 and no xIdx2. A
-            // view bound to yIdx1 therefore gets no refresh from this method.
+            // The notices go out for xIdx1 and yIdx1, the two grid name rows this class defines.
             OnPropertyChanged("xIdx1");
-            OnPropertyChanged("xIdx2");
+            OnPropertyChanged("yIdx1");
 
             OnPropertyChanged("Area");
 
