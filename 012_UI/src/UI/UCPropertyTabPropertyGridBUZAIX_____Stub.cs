@@ -272,6 +272,7 @@ namespace UI
             OnPropertyChanged("yIdx1");
             OnPropertyChanged("xIdx2");
             OnPropertyChanged("yIdx2");
+            OnPropertyChanged("Length");
             OnPropertyChanged("接地圧負担幅");
             OnPropertyChanged("梁せい");
             OnPropertyChanged("梁幅");
