@@ -149,8 +149,9 @@ namespace UI
                 property = memInf.GetValue(this) as IPropertyItem;
                 if (property != null)
                 {
-                    ret += property.UpdateSource() ? 1 : 0;
-                    if (property.UpdateSource())
+                    bool updated = property.UpdateSource();
+                    ret += updated ? 1 : 0;
+                    if (updated)
                     {
                         均等でなかった属性名称 = property.Name;
                     }
@@ -229,7 +230,7 @@ namespace UI
                 {
                     OnPropertyChanged(strPropertyName);
                     // A nonzero type with no common brace size across the selection is reset to 0.
-                    if (筋違タイプ.ValueDB.Value != 0)
+                    if (筋違タイプ.ValueDB.GetValueOrDefault() != 0)
                     {
                         if (筋違寸法.ValueDB.HasValue == false)
                         {
