@@ -143,6 +143,8 @@ namespace UI
                 ucPropertyBUZAIX地中梁長期.SetItem(cadYousoDB,item);
                 PropertyText = ucPropertyBUZAIX地中梁長期.GetPropertyTextForView(2);
             }
+            // An empty name tells bindings that every property may have changed, including the IsVisible ones.
+            OnPropertyChanged(string.Empty);
             return true;
         }
         public string PropertyText
