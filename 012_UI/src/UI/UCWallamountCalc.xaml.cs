@@ -392,17 +392,16 @@ namespace UI
                 {
                     foreach (var item in CalcData.NValueCalc.NValueInfo_1F)
                     {
-                        // The larger of the X and Y N values is kept. A comparison against a null
-                        // side is false and selects Y, so .Value throws when that chosen value is
-                        // unset.
-                        double nvalue = (item.NValueData_X.NValue > item.NValueData_Y.NValue ? item.NValueData_X.NValue : item.NValueData_Y.NValue).Value;
+                        // The larger of the X and Y N values is kept. A null Y side selects X, so
+                        // .Value throws only when both values are unset.
+                        double nvalue = (item.NValueData_Y.NValue == null || item.NValueData_X.NValue > item.NValueData_Y.NValue ? item.NValueData_X.NValue : item.NValueData_Y.NValue).Value;
                         if (MainWindow.jdtData.arHASHIRA.Find(hashira => hashira.Floor == 1)?.Items.Find(hashira => hashira.Pos[0].x.posWorld * 1000 == item.Position.X && hashira.Pos[0].y.posWorld * 1000 == item.Position.Y) is GARROLIN.JDT.SecHASHIRA.Item pillar1F) { pillar1F.NValue = nvalue; }
                     }
                     foreach (var item in CalcData.NValueCalc.NValueInfo_2F)
                     {
                         // Same rule as on the first floor: the larger N value is kept, and the
                         // selected side must not be null.
-                        double nvalue = (item.NValueData_X.NValue > item.NValueData_Y.NValue ? item.NValueData_X.NValue : item.NValueData_Y.NValue).Value;
+                        double nvalue = (item.NValueData_Y.NValue == null || item.NValueData_X.NValue > item.NValueData_Y.NValue ? item.NValueData_X.NValue : item.NValueData_Y.NValue).Value;
                         ((GARROLIN.JDT.SecHASHIRA.Item)MainWindow.jdtData.arHASHIRA.Find(hashira => hashira.Floor == 2).Items.Find(hashira => hashira.Pos[0].x.posWorld * 1000 == item.Position.X && hashira.Pos[0].y.posWorld * 1000 == item.Position.Y)).NValue = nvalue;
                     }
                     // N values are written to the pillars before redraw, so the redraw and the
