@@ -376,6 +376,7 @@ namespace GARROLIN.JDT
                 // floor digit; the first match wins, so a later duplicate name for the same floor
                 // is never read.
                 JDTFile.SectionRaw target = sections.FirstOrDefault<JDTFile.SectionRaw>(a => a.SectionName.IndexOf("%HIUCHI") == 0 && a.SectionName.EndsWith(iCnt.ToString()));
+                if (target == null) continue;
                 int nCnt = Common.GetFieldInt(target.strLines, 0, 0);
                 // As in the other sections, the header count only switches reading on; all
                 // remaining lines of the block are read as braces.
