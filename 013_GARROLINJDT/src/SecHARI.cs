@@ -376,7 +376,10 @@ namespace GARROLIN.JDT
             public static Item Read(JDTFile jdtFile, string line1, string line2)
             {
                 var mem = new Item(jdtFile);
-                mem.Deserialize(line1, line2);
+                if (!mem.Deserialize(line1, line2))
+                {
+                    return null;
+                }
                 return mem;
             }
 
