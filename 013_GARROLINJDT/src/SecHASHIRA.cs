@@ -147,6 +147,7 @@ public class SecHASHIRA : JDTFile._SecBase
             _追加荷重Ｓ = sour._追加荷重Ｓ;
             _追加荷重名称 = sour._追加荷重名称;
             _CadBOT = sour._CadBOT;
+            _NValue = sour._NValue;
         }
         public override object Clone() => new Item(this, false);
         public override object CreateCopy() => new Item(this, true);
@@ -175,7 +176,7 @@ public class SecHASHIRA : JDTFile._SecBase
         {
             Item item = new(jdtFile);
 
-            item.Deserialize(line1, line2, line3);
+            if (!item.Deserialize(line1, line2, line3)) return null;
 
             return item;
         }
