@@ -22,8 +22,8 @@ namespace GARROLIN.JDT
             for (int i = 1; (count > 0) && ((i + 2) < lines.Count); i = (i + 3))
             {
                 Item item = Item.Read(jdtFile, lines[i], lines[(i + 1)], lines[(i + 2)]);
-                // Read never returns null, so every group is added, even one whose grid indices
-                // failed the range check in Deserialize.
+                // Read returns null when the grid indices fail the range check in Deserialize,
+                // and such a group is not added.
                 if (item != null) this.Items.Add(item);
             }
             return true;
@@ -124,7 +124,7 @@ namespace GARROLIN.JDT
             public static Item? Read(JDTFile jdtFile, string line1, string line2, string line3)
             {
                 var ret = new Item(jdtFile);
-                ret.Deserialize(line1, line2, line3);
+                if (!ret.Deserialize(line1, line2, line3)) return null;
                 return ret;
             }
 
