@@ -319,10 +319,12 @@ namespace GARROLIN.JDT
 			/// </summary>
 			public static Item Read(JDTFile jdtFile, string line1, string line2)
 			{
-				// The result of Deserialize is not checked here, so a line that fails the grid
-				// checks still yields an item with default fields.
+				// A line that fails the grid checks yields null, so no item with default fields is
+				// added.
 				Item item = new Item(jdtFile);
-				item.Deserialize(line1, line2);
+				if (!item.Deserialize(line1, line2)) {
+					return null;
+				}
 				return item;
 			}
 		}
