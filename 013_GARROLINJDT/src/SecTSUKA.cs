@@ -145,7 +145,10 @@ namespace GARROLIN.JDT
             public static Item Read(JDTFile jdtFile, string line1, string line2, string line3)
             {
                 var mem = new Item(jdtFile);
-                mem.Deserialize(line1, line2, line3);
+                if (!mem.Deserialize(line1, line2, line3))
+                {
+                    return null;
+                }
                 return mem;
             }
 
