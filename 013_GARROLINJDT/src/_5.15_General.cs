@@ -377,7 +377,7 @@ namespace GARROLIN.JDT
           // the column hardware and cover the hardware block plus the two lines after it (22
           // lines).
           sectionRaw.strLines = sectionRaw.strLines
-            .Replace(2, 1, strSectionLines.Skip(3).Take(22))
+            .Replace(2, 22, strSectionLines.Skip(3).Take(22))
             .ToList();
           var digSec = SecGENERAL11.Read(jdtFile, sectionRaw);
           // Only the column hardware list is replaced. The grade and sill properties keep reading
