@@ -110,7 +110,7 @@ namespace PictureWriter.BmpWriter
                                             wk.r * 2,
                                             wk.r * 2,
                                             wk.sdo,
-                                            wk.edo
+                                            wk.edo - wk.sdo + (wk.edo < wk.sdo ? 360 : 0)
                                             );
                                 }
                             }
