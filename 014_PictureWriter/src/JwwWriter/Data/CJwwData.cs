@@ -53,8 +53,9 @@ namespace PictureWriter.JwwWriter.Data
                 // 90 gives 2π / 4 = π/2. The zero test keeps 360 / 0 from being evaluated.
                 item.m_radKaishiKaku = e.sdo == 0 ? 0 : Math.PI * 2 / (360 / e.sdo);
                 // The sweep is end minus start. For example, sdo = 90 and edo = 180 give π − π/2 =
-                // π/2; if edo is below sdo the sweep is negative.
+                // π/2; if edo is below sdo a full turn is added to the sweep.
                 item.m_radEnkoKaku = (e.edo == 0 ? 0 : Math.PI * 2 / (360 / e.edo)) - item.m_radKaishiKaku;
+                if (item.m_radEnkoKaku < 0) item.m_radEnkoKaku += Math.PI * 2;
                 item.m_radKatamukiKaku = 0;
                 item.m_dHenpeiRitsu = 1;
                 item.m_bZenEnFlg = 0;
@@ -88,12 +89,12 @@ namespace PictureWriter.JwwWriter.Data
 
                 SetDefaultBaseData(item.baseData);
 
-                // Unit vector (0, 1) rotated by the text angle, giving the direction that is used
+                // Unit vector (1, 0) rotated by the text angle, giving the direction that is used
                 // for the end point.
-                var v1 = jalronix.G2.rot(jalronix.G2.xy(0, 1), jalronix.G2.deg2rad(e.deg));
+                var v1 = jalronix.G2.rot(jalronix.G2.xy(1, 0), jalronix.G2.deg2rad(e.deg));
                 // The end point is the text width along that direction from pc, so with deg = 0 it
-                // lies directly above pc at distance w.
-                var v2 = jalronix.G2.pvd(e.pc, v1, e.w);
+                // lies directly right of pc at distance w.
+                var v2 = jalronix.G2.pvt(e.pc, v1, e.w);
                 item.m_startX = e.pc.X;
                 item.m_startY = e.pc.Y;
                 item.m_endX = v2.X;
