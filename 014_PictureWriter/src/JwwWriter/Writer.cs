@@ -67,6 +67,10 @@ namespace PictureWriter.JwwWriter
                                 dataIndex++;
                                 sen = dataIndex;
                             }
+                            else
+                            {
+                                writer.Write(Common.GetBytes(sen), 0, 2);
+                            }
                             for (int i = 0; i < items.Count; i++)
                             {
                                 if (i > 0)
@@ -74,7 +78,8 @@ namespace PictureWriter.JwwWriter
                                     // After the first element of the list, each further element is
                                     // preceded by the 2-byte index of its class header rather than
                                     // a fresh header. The first element follows the header
-                                    // directly.
+                                    // directly, or the reference above if the header was written
+                                    // earlier.
                                     writer.Write(Common.GetBytes(sen), 0, 2);
                                 }
                                 // Elements go through a second BinaryWriter on the same stream.
@@ -91,6 +96,10 @@ namespace PictureWriter.JwwWriter
                                 WriteDataHeader(writer, items, "CDataMoji");
                                 dataIndex++;
                                 moji = dataIndex;
+                            }
+                            else
+                            {
+                                writer.Write(Common.GetBytes(moji), 0, 2);
                             }
                             for (int i = 0; i < items.Count; i++)
                             {
@@ -110,6 +119,10 @@ namespace PictureWriter.JwwWriter
                                 dataIndex++;
                                 enko = dataIndex;
                             }
+                            else
+                            {
+                                writer.Write(Common.GetBytes(enko), 0, 2);
+                            }
                             for (int i = 0; i < items.Count; i++)
                             {
                                 if (i > 0)
@@ -127,6 +140,10 @@ namespace PictureWriter.JwwWriter
                                 WriteDataHeader(writer, items, "CDataTen");
                                 dataIndex++;
                                 ten = dataIndex;
+                            }
+                            else
+                            {
+                                writer.Write(Common.GetBytes(ten), 0, 2);
                             }
                             for (int i = 0; i < items.Count; i++)
                             {
