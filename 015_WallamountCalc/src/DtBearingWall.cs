@@ -440,7 +440,7 @@ namespace WallamountCalc
               wall.IsQuarterBearingWall = true;
 
               // A wall is added to a zone only once, however many pieces or areas match it.
-              if (data.bearingWall.FindAll(a => a.WallType != 10 && a.Equals(wall)).Count() == 0)
+              if (data.bearingWall.FindAll(a => ReferenceEquals(a, wall) || (a.WallType != 10 && a.Equals(wall))).Count() == 0)
               {
                 data.bearingWall.Add(wall);
               }
@@ -700,11 +700,11 @@ namespace WallamountCalc
               // Structural plywood gives 0.5 × material height / member height. Other boards give
               // surface factor × 0.6 × the same ratio. A zero member height yields 0 through
               // NaN2Zero.
-              s = 0.5 * WCMath.NaN2Zero(SemiBearingMaterialHeight / SemiBearingHorizontalMemberHeight);
+              s = 0.5 * WCMath.Infinity2Zero(WCMath.NaN2Zero(SemiBearingMaterialHeight / SemiBearingHorizontalMemberHeight));
             }
             else
             {
-              s = SurfaceMaterialMagnification * 0.6 * WCMath.NaN2Zero(SemiBearingMaterialHeight / SemiBearingHorizontalMemberHeight);
+              s = SurfaceMaterialMagnification * 0.6 * WCMath.Infinity2Zero(WCMath.NaN2Zero(SemiBearingMaterialHeight / SemiBearingHorizontalMemberHeight));
             }
           }
 
