@@ -61,7 +61,7 @@ namespace WallamountCalc
         /// <summary>
         /// 床面積情報(1階部分のみ)
         /// </summary>
-        internal XV2D FloorAreaInfo_1F_CutSingleStory { get => GetCutSingleStory(FloorAreaInfo_1F, FloorAreaInfo_2F); }
+        internal List<XV2D> FloorAreaInfo_1F_CutSingleStory { get => GetCutSingleStory(FloorAreaInfo_1F, FloorAreaInfo_2F); }
 
         /// <summary>
         /// 複数の床面積情報(1階部分のみ)
@@ -93,7 +93,16 @@ namespace WallamountCalc
         {
             get
             {
-                (double floorArea, V2D? floorCoordinate) hoge = GetCutSingleStoryArea(FloorAreaInfo_1F_CutSingleStory);
+                double areaSum = 0;
+                double momentX = 0;
+                double momentY = 0;
+                foreach (var piece in GetSingleStoryArea(FloorAreaInfo_1F_CutSingleStory))
+                {
+                    areaSum += piece.floorArea;
+                    momentX += piece.floorArea * piece.floorCoordinate.Value.X;
+                    momentY += piece.floorArea * piece.floorCoordinate.Value.Y;
+                }
+                (double floorArea, V2D? floorCoordinate) hoge = (areaSum, new V2D(WCMath.NaN2Zero(momentX / areaSum), WCMath.NaN2Zero(momentY / areaSum)));
                 // If the cut leaves nearly no area (under 0.1), the full 1F area and centroid are
                 // used in its place.
                 if (hoge.floorArea < 0.1)
@@ -963,19 +972,20 @@ namespace WallamountCalc
 
 
         /// <summary>
-        /// 片側下げ部分をカットした結果を境界座標で返す
+        /// 片側下げ部分をカットした結果を境界座標のリストで返す
         /// </summary>
         /// <param name="floorRegion_1F"></param>
         /// <param name="floorRegion_2F"></param>
-        private XV2D GetCutSingleStory(FloorAreaInfo floorRegion_1F, FloorAreaInfo floorRegion_2F)
+        private List<XV2D> GetCutSingleStory(FloorAreaInfo floorRegion_1F, FloorAreaInfo floorRegion_2F)
         {
-            XV2D retXV2Ds = new XV2D();
+            List<XV2D> retList = new List<XV2D>();
             var overHang = GetOverHang(floorRegion_1F, floorRegion_2F);
             if (overHang.Count == 0)
             {
-                // With no overhang, the original 1F coordinate list itself is returned, not a
+                // With no overhang, the list holds the original 1F coordinate list itself, not a
                 // copy.
-                return floorRegion_1F.FloorCoordinate;
+                retList.Add(floorRegion_1F.FloorCoordinate);
+                return retList;
             }
             XAR2D subjectArea = new XAR2D(floorRegion_1F.FloorCoordinate);
             XAL2D cutArea = new XAL2D();
@@ -988,17 +998,15 @@ namespace WallamountCalc
 
             for (int i = 0; i < retXAL2Ds.Num; i++)
             {
+                XV2D retXV2Ds = new XV2D();
                 for (int j = 0; j < retXAL2Ds[i].Num; j++)
                 {
                     retXV2Ds.Add(retXAL2Ds[i][j]);
                 }
-
-                // Only the first resulting polygon is kept; any further pieces from the cut are
-                // dropped.
-                break;
+                retList.Add(retXV2Ds);
             }
 
-            return retXV2Ds;
+            return retList;
         }
 
         /// <summary>
