@@ -287,6 +287,7 @@ namespace WallamountCalc.MakeBearingWall
                 {
                     dat.AddBearingWall.BearingWallList_2F.Add(output.LeftWallInfo);
                 }
+                output.LeftWallSurfaceMaterialLock = 1;
             }
             var rightMat = outputList.FindAll(output => output.RightWallSurfaceMaterialFlg == 1 && output.RightWallSurfaceMaterialLock == 0);
             foreach (var output in rightMat)
@@ -299,6 +300,7 @@ namespace WallamountCalc.MakeBearingWall
                 {
                     dat.AddBearingWall.BearingWallList_2F.Add(output.RightWallInfo);
                 }
+                output.RightWallSurfaceMaterialLock = 1;
             }
             var alpNZXMat = outputList.FindAll(output => output.alpNZXFlg == 1 && output.alpNZXLock == 0);
             foreach (var output in alpNZXMat)
@@ -311,6 +313,7 @@ namespace WallamountCalc.MakeBearingWall
                 {
                     dat.AddBearingWall.BearingWallList_2F.Add(output.alpNZXWallInfo);
                 }
+                output.alpNZXLock = 1;
             }
         }
     }
