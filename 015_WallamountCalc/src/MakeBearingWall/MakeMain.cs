@@ -66,6 +66,7 @@ namespace WallamountCalc.MakeBearingWall
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -1626,10 +1627,12 @@ namespace WallamountCalc.MakeBearingWall
                             if (alpNZXType == 1)
                             {
                                 wall.alpNZXType = 2;
+                                wall.alpNZXWallInfo.alpNZX = new ValueTuple<int, int>(wall.alpNZXWallInfo.alpNZX.Item2, wall.alpNZXWallInfo.alpNZX.Item1);
                             }
                             else if (alpNZXType == 2)
                             {
                                 wall.alpNZXType = 1;
+                                wall.alpNZXWallInfo.alpNZX = new ValueTuple<int, int>(wall.alpNZXWallInfo.alpNZX.Item2, wall.alpNZXWallInfo.alpNZX.Item1);
                             }
                         }
                         // Whichever end matched the queued point, the opposite end is queued next,
@@ -1722,10 +1725,12 @@ namespace WallamountCalc.MakeBearingWall
                             if (alpNZXType == 1)
                             {
                                 wall.alpNZXType = 2;
+                                wall.alpNZXWallInfo.alpNZX = new ValueTuple<int, int>(wall.alpNZXWallInfo.alpNZX.Item2, wall.alpNZXWallInfo.alpNZX.Item1);
                             }
                             else if (alpNZXType == 2)
                             {
                                 wall.alpNZXType = 1;
+                                wall.alpNZXWallInfo.alpNZX = new ValueTuple<int, int>(wall.alpNZXWallInfo.alpNZX.Item2, wall.alpNZXWallInfo.alpNZX.Item1);
                             }
                         }
                         if (position == ((ZPV)wall.LineCoordinate).p1)
