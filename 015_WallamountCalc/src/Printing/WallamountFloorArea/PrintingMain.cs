@@ -86,8 +86,8 @@ namespace WallamountCalc.Printing.WallamountFloorArea
                             // The formula text and the value in the next line must use the same
                             // rounding of each term. If one changes, the printed expression no
                             // longer reproduces the figure.
-                            areaString = string.Format("({0:0.000#}+{1:0.000#})x{2:0.000#}÷2", Math.Round(X1Length * 10000, MidpointRounding.AwayFromZero) * 0.0001, Math.Truncate(topX1Length * 10000) * 0.0001, Math.Round(X2Length * 10000, MidpointRounding.AwayFromZero) * 0.0001);
-                            areaValue = (Math.Round(X1Length * 10000, MidpointRounding.AwayFromZero) * 0.0001 + Math.Truncate(topX1Length * 10000) * 0.0001) * Math.Round(X2Length * 10000, MidpointRounding.AwayFromZero) * 0.0001 / 2;
+                            areaString = string.Format("({0:0.000#}+{1:0.000#})x{2:0.000#}÷2", Math.Round(X1Length * 10000, MidpointRounding.AwayFromZero) * 0.0001, Math.Round(topX1Length * 10000, MidpointRounding.AwayFromZero) * 0.0001, Math.Round(X2Length * 10000, MidpointRounding.AwayFromZero) * 0.0001);
+                            areaValue = (Math.Round(X1Length * 10000, MidpointRounding.AwayFromZero) * 0.0001 + Math.Round(topX1Length * 10000, MidpointRounding.AwayFromZero) * 0.0001) * Math.Round(X2Length * 10000, MidpointRounding.AwayFromZero) * 0.0001 / 2;
                         }
                         else
                         {
