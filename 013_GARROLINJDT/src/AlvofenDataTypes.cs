@@ -106,7 +106,7 @@ namespace GARROLIN.JDT
             public new static Item Read(JDTFile jdtFile, string line1)
             {
                 Item it = new Item(jdtFile);
-                it.Deserialize(line1);
+                if (!it.Deserialize(line1)) return null;
                 return it;
             }
             public bool Deserialize(string line1)
@@ -123,8 +123,7 @@ namespace GARROLIN.JDT
                 int x1 = Common.FieldsIntValue(lflds[0], 4, 0);
                 int y1 = Common.FieldsIntValue(lflds[0], 5, 0);
                 // An index outside 1..grid count makes this return false before any later field is
-                // read, so Pos keeps the two blank positions from the constructor; Read ignores
-                // the result and still returns the item, which the section then adds.
+                // read, and Read then returns null.
                 if (x0 < 1 || x0 > jdtFile.GridX.Count || x1 < 1 || x1 > jdtFile.GridX.Count) return false;
                 if (y0 < 1 || y0 > jdtFile.GridY.Count || y1 < 1 || y1 > jdtFile.GridY.Count) return false;
                 this.スパン中間部切り欠きの種別 = Common.FieldsIntValue(lflds[0], 8, 0);

@@ -87,9 +87,7 @@ namespace GARROLIN.JDT
             public static Item Read(JDTFile jdtFile, string line1)
             {
                 var item = new Item(jdtFile);
-                // A failed range check is not reported here; Pos keeps its default points, or the
-                // first point if only the second was out of range.
-                item.Deserialize(line1);
+                if (!item.Deserialize(line1)) return null;
                 return item;
             }
             public bool Deserialize(string line1)

@@ -100,9 +100,7 @@ public class SecKABE : JDTFile._SecBase
         {
             Item item = new(jdtFile);
 
-            // The result of Deserialize is not used here, so an item is returned for every record
-            // pair.
-            item.Deserialize(line1, line2);
+            if (!item.Deserialize(line1, line2)) return null;
 
             return item;
         }

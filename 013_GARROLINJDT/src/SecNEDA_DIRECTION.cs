@@ -22,8 +22,6 @@ namespace GARROLIN.JDT
             for (int i = 1; (count > 0) && ((i + 1) < lines.Count); i = (i + 2))
             {
                 Item? item = Item.Read(jdtFile, lines[i], lines[(i + 1)]);
-                // Read never returns null, so items whose point failed the range check are still
-                // added with default values.
                 if (item != null) this.Items.Add(item);
             }
             return true;
@@ -120,7 +118,7 @@ namespace GARROLIN.JDT
             public static Item? Read(JDTFile jdtFile, string line1, string line2)
             {
                 var ret = new Item(jdtFile);
-                ret.Deserialize(line1, line2);
+                if (!ret.Deserialize(line1, line2)) return null;
                 return ret;
             }
 

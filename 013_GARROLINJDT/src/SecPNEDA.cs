@@ -146,7 +146,7 @@ namespace GARROLIN.JDT
             public static Item? Read(JDTFile jdtFile, string line1)
             {
                 var ret = new Item(jdtFile);
-                ret.Deserialize(line1);
+                if (!ret.Deserialize(line1)) return null;
 
                 return ret;
             }
