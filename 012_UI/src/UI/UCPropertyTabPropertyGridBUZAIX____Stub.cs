@@ -34,8 +34,8 @@ namespace UI
                 // LengthXReal is divided by 1000 before the adjustment is added, so a LengthXReal
                 // of 6000 with 調整値1 of 0.5 gives x = 6.5. This assumes 調整値1 and 調整値2 are already
                 // built, since ValueDB is read through them.
-                double x = obj.LengthXReal / 1000d + this.調整値1.ValueDB.Value;
-                double y = obj.LengthYReal / 1000d + this.調整値2.ValueDB.Value;
+                double x = obj.LengthXReal / 1000d + (this.調整値1.ValueDB ?? obj.調整値1);
+                double y = obj.LengthYReal / 1000d + (this.調整値2.ValueDB ?? obj.調整値2);
                 // The larger of the two sums always becomes 長辺, even if that swaps the X and Y
                 // roles. When they are equal, y is stored as 長辺 and x as 短辺.
                 if (x > y)
