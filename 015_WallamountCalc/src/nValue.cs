@@ -329,14 +329,15 @@ namespace WallamountCalc
                 {
                     int? cnt = 0;
                     int? idx = 0;
-                    // Location 2 needs all three conditions: two storeys, a non-empty 1F cut
-                    // single-storey area, and relAP not returning 2 for this pillar. Any other
+                    // Location 2 needs all three conditions: two storeys, a non-empty piece of the
+                    // 1F cut single-storey area, and relAP not returning 2 for this pillar on that
+                    // piece. Any other
                     // case gives Location 1. Location 2 is the only value that adds the
                     // upper-storey term below.
                     if (
                         wallamount.FloorTotal > 1 &&
-                        wallamount.Floorarea.FloorAreaInfo_1F_CutSingleStory.Count > 0 &&
-                        jalronix.G2.relAP(wallamount.Floorarea.FloorAreaInfo_1F_CutSingleStory, pillarInfo.Position, ref cnt, ref idx) != 2
+                        wallamount.Floorarea.FloorAreaInfo_1F_CutSingleStory.Exists(piece => piece.Count > 0 &&
+                        jalronix.G2.relAP(piece, pillarInfo.Position, ref cnt, ref idx) != 2)
                     )
                     {
                         // Location 2 switches the 1F formulas to the two-storey form. Those
