@@ -154,6 +154,30 @@ namespace Tests
         }
 
         [Fact]
+        public void RecordsOutsideTheGridAreDropped()
+        {
+            // A beam and a wall whose x index 9 lies beyond the 3x3 grid, next to valid ones.
+            var lines = Sample.ToList();
+            lines.InsertRange(lines.IndexOf("B1") + 1, new[] { Hari(9, 1, 3, 1, 120, 240), "BAD" });
+            lines.InsertRange(lines.IndexOf(":KISO_GENERAL1"), new[] { ":KABE1", " 2", " 1 1 3 1 1 0 0 0", "W1", " 9 1 3 1 1 0 0 0", "W2" });
+            var jdt = JDTFile.Read(WriteText("in.jdt", lines));
+
+            Assert.Equal("B1", Assert.Single(jdt.HARIs(1)).CadBOT);
+            Assert.Equal("W1", Assert.Single(jdt.KABEs(1)).CadBOT);
+        }
+
+        [Fact]
+        public void KizrunWithTheBraceBlockOfOneFloorReads()
+        {
+            // Only floor 1 has a %HIUCHIn block; the other floors are absent.
+            var jdt = JDTFile.Read(WriteText("in.jdt", Sample.Concat(new[] { ":KIZRUN", "%HIUCHI1", " 1", " 2  2  1" })));
+
+            var h = Assert.Single(jdt.火打ちs(1));
+            Assert.Equal((2, 2, 1), (h.Pos[0].x.idx, h.Pos[0].y.idx, h.象限));
+            Assert.Single(jdt.arKIZRUN.火打ちs);
+        }
+
+        [Fact]
         public void GridChangeFromHostMovesPositionsAndLengths()
         {
             var jdt = JDTFile.Read(WriteText("in.jdt", Sample));
