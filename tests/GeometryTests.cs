@@ -118,6 +118,20 @@ namespace Tests
         }
 
         [Fact]
+        public void SwitchingToLog2AndBackKeepsTheNormalLog()
+        {
+            var db = new Db();
+            db.BeginUndoLog("add");
+            db.Add(new Item { Value = 1 });
+            db.EndUndoLog();
+            Assert.Equal(1, db.GetUndoCount());
+
+            db.UseUndoRedoLog2(true);      // clears log 2 only
+            db.UseUndoRedoLog2(false);
+            Assert.Equal(1, db.GetUndoCount());
+        }
+
+        [Fact]
         public void CancelledLogLeavesNothing()
         {
             var db = new Db();
