@@ -5,8 +5,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The property panel's string item (UI.PropertyItemString): how a value reaches the element in
-    /// input mode and in change mode.
+    /// The property panel's items: how a string item (UI.PropertyItemString) reaches the element in
+    /// input mode and in change mode, and how numbers convert between the stored and shown value.
     /// </summary>
     public class PropertyTests
     {
@@ -40,6 +40,22 @@ namespace Tests
             input = true;
             item.TextBoxValue = "壁C";
             Assert.Equal("壁C", stored);
+        }
+
+        [Fact]
+        public void Real_item_stores_the_entered_value_times_Multiple()
+        {
+            // 1.005 x 1000 is 1004.9999999999999 in double; it is stored as 1005
+            var item = new PropertyItemIntReal("長さ") { Multiple = 1000, GetObjectValue = () => 0 };
+            item.ValueUI = 1.005;
+            Assert.Equal(1005, item.ValueDB);
+        }
+
+        [Fact]
+        public void Copy_for_action_reads_its_value()
+        {
+            var copy = (PropertyItem<int, int>)new PropertyItemInt("本数") { GetObjectValue = () => 7 }.CopyForAction();
+            Assert.Equal(7, copy.ValueUI);
         }
     }
 }
