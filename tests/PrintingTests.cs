@@ -217,6 +217,25 @@ namespace Tests
             Assert.Contains((40, "6.0"), entities[3].pairs);
         }
 
+        class Turn : Elements
+        {
+            public override Line[] Lines => new Line[0];
+            public override Arc[] Arcs => new[] { new Arc { pc = new CG.V2D(0, 0), r = 5, sdo = 270, edo = 0 } };
+            public override Circle[] Circles => new Circle[0];
+            public override Text[] Texts => new[] { new Text(new CG.V2D(0, 0), "X", 3, 6) };
+            public override PictureWriter.Interface.Point[] Points => new PictureWriter.Interface.Point[0];
+        }
+
+        [Fact]
+        public void JwwArcSweepAndTextEnd()
+        {
+            var data = new PictureWriter.JwwWriter.Data.CJwwData().MakeWriteData(new Turn()).SelectMany(l => l).ToList();
+            // an arc from 270 to 0 sweeps a quarter turn (float angles, so 6 places); the text ends its width along the baseline
+            Assert.Equal(Math.PI / 2, data.OfType<PictureWriter.JwwWriter.JwwClasses.CDataEnko>().Single().m_radEnkoKaku, 6);
+            var text = data.OfType<PictureWriter.JwwWriter.JwwClasses.CDataMoji>().Single();
+            Assert.Equal((3.0, 0.0), (Math.Round(text.m_endX, 9), Math.Round(text.m_endY, 9)));
+        }
+
         [Fact]
         public void CalcTable()
         {
@@ -224,6 +243,8 @@ namespace Tests
             var wallamount = new JDTImplementPrinting(jdt, mode);
             var data = new WallamountCalc.Printing.WallamountCalcTable.PrintingMain<JDTFile>(wallamount).PrintingCalculation(wallamount.Calculation(mode));
             WriteAll("壁量計算表", bmp => new PictureWriter.WallamountCalcTable.Grid(data, mode, wallamount.WallamountBaseInput.GroundType, wallamount.WallamountBaseInput.SeismicForceRegionFactor, bmp));
+            // the bitmap-sized table keeps the bitmap scale (4) for its title too
+            Assert.Equal(40.0, new PictureWriter.WallamountCalcTable.Grid(data, mode, wallamount.WallamountBaseInput.GroundType, wallamount.WallamountBaseInput.SeismicForceRegionFactor, true).Title.Height);
         }
 
         [Fact]
@@ -248,6 +269,8 @@ namespace Tests
                 var data = new WallamountCalc.Printing.WallamountNValTable.PrintingMain<JDTFile>(wallamount).PrintingCalculation(wallamount.Calculation(mode), floor);
                 WriteAll($"N値計算表({floor}F)", bmp => new PictureWriter.WallamountNValTable.Grid(data, (mode & WALLAMOUNT_CALCULATION_MODE.LEGACY_MODE) > 0, bmp));
             }
+            // the bitmap-sized table keeps the bitmap scale (4) for its title too
+            Assert.Equal(40.0, new PictureWriter.WallamountNValTable.Grid(new List<WallamountCalc.Printing.WallamountNValTable.PrintingData>(), false, true).Title.Height);
         }
 
         [Fact]
