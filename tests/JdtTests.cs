@@ -222,7 +222,7 @@ namespace Tests
             Assert.Equal(2.9, jdt.General3._１階階高, 6);
             Assert.Empty(jdt.HARIs(1));
             Assert.Empty(jdt.HASHIRAs(1));
-            // the 1F and 2F pillar sections closing the wall-amount panel clears (UC___) are there
+            // the 1F and 2F pillar sections closing the wall-amount panel clears (UC階選択) are there
             Assert.All(new[] { 1, 2 }, f => Assert.Empty(jdt.arHASHIRA.Find(h => h.Floor == f).Items));
         }
 

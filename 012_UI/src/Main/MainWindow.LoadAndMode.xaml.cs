@@ -515,7 +515,7 @@ namespace Main
 			// its constructor may have drawn some.
 			cadEnv.DrawTempSegment.RemoveAlllItem();
 			cadEnv.ResumeDraw();
-			// An input mode goes through the floor rule of MainWindow.5 as on a floor change: a mode
+			// An input mode goes through the floor rule of MainWindow.CadEnvChanged as on a floor change: a mode
 			// whose element this floor does not allow gives way to one it does.
 			if (newOperate != EOpeMode._None && newOperate != EOpeMode.Select)
 			{

@@ -1,7 +1,7 @@
 namespace UI
 {
     /// <summary>
-    /// UCPropertyTabTAIRYOKU_KABE.xaml の相互作用ロジック
+    /// UCPropertyTabPropertyGridTAIRYOKU_KABE.xaml の相互作用ロジック
     /// </summary>
     public partial class UCPropertyTabPropertyGridTAIRYOKU_KABE : UCPropertyTabPropertyGridTAIRYOKU_KABEStub
     {

@@ -1,7 +1,7 @@
 namespace UI
 {
     /// <summary>
-    /// UCPropertyTabTSUKA.xaml の相互作用ロジック
+    /// UCPropertyTabPropertyGridTSUKA.xaml の相互作用ロジック
     /// </summary>
     public partial class UCPropertyTabPropertyGridTSUKA : UCPropertyTabPropertyGridTSUKAStub
     {
