@@ -70,13 +70,13 @@ namespace WallamountCalc
         {
             get
             {
-                List<XV2D> hoge = new List<XV2D>();
-                foreach (var hoge1 in GetOverHang(FloorAreaInfo_1F, FloorAreaInfo_2F, 0))
+                List<XV2D> pieces = new List<XV2D>();
+                foreach (var overhang in GetOverHang(FloorAreaInfo_1F, FloorAreaInfo_2F, 0))
                 {
-                    hoge.Add(hoge1.floorCoordinate);
+                    pieces.Add(overhang.floorCoordinate);
 
                 }
-                return hoge;
+                return pieces;
             }
 
         }
@@ -102,14 +102,14 @@ namespace WallamountCalc
                     momentX += piece.floorArea * piece.floorCoordinate.Value.X;
                     momentY += piece.floorArea * piece.floorCoordinate.Value.Y;
                 }
-                (double floorArea, V2D? floorCoordinate) hoge = (areaSum, new V2D(WCMath.NaN2Zero(momentX / areaSum), WCMath.NaN2Zero(momentY / areaSum)));
+                (double floorArea, V2D? floorCoordinate) area = (areaSum, new V2D(WCMath.NaN2Zero(momentX / areaSum), WCMath.NaN2Zero(momentY / areaSum)));
                 // If the cut leaves nearly no area (under 0.1), the full 1F area and centroid are
                 // used in its place.
-                if (hoge.floorArea < 0.1)
+                if (area.floorArea < 0.1)
                 {
-                    hoge = GetFloorArea(FloorAreaInfo_1F);
+                    area = GetFloorArea(FloorAreaInfo_1F);
                 }
-                return hoge;
+                return area;
             }
         }
 
@@ -127,8 +127,8 @@ namespace WallamountCalc
             {
                 foreach (var item in LoftInfoList_1F)
                 {
-                    var hoge = GetFloorArea(item);
-                    yield return (hoge.floorArea, item.LoftHeight, hoge.floorCoordinate);
+                    var area = GetFloorArea(item);
+                    yield return (area.floorArea, item.LoftHeight, area.floorCoordinate);
                 }
             }
         }
@@ -186,46 +186,46 @@ namespace WallamountCalc
 
                 // Each 1F quarter piece is cut by the 2F outline so that only the part with no 2F
                 // above it is left.
-                var hoge = QuarterFloorCoordinate_1F;
+                var quarters = QuarterFloorCoordinate_1F;
 
-                var floorAreaQuarter1_temp = hoge.floorAreaQuarter1;
-                var floorAreaQuarter2_temp = hoge.floorAreaQuarter2;
-                var floorAreaQuarter3_temp = hoge.floorAreaQuarter3;
-                var floorAreaQuarter4_temp = hoge.floorAreaQuarter4;
-                foreach (var fugafuga in floorAreaQuarter1_temp)
+                var floorAreaQuarter1_temp = quarters.floorAreaQuarter1;
+                var floorAreaQuarter2_temp = quarters.floorAreaQuarter2;
+                var floorAreaQuarter3_temp = quarters.floorAreaQuarter3;
+                var floorAreaQuarter4_temp = quarters.floorAreaQuarter4;
+                foreach (var quarterPiece in floorAreaQuarter1_temp)
                 {
                     // A quarter piece that is wholly under 2F gives no pieces; when there is no
                     // 2F, GetOverHang gives nothing, so every single-storey quarter is empty.
-                    foreach (var hoge1 in GetOverHang(new FloorAreaInfo(1, 0, 0, fugafuga), FloorAreaInfo_2F, 0))
+                    foreach (var overhang in GetOverHang(new FloorAreaInfo(1, 0, 0, quarterPiece), FloorAreaInfo_2F, 0))
                     {
-                        floorAreaQuarter1.Add(hoge1.floorCoordinate);
+                        floorAreaQuarter1.Add(overhang.floorCoordinate);
 
                     }
                 }
 
-                foreach (var fugafuga in floorAreaQuarter2_temp)
+                foreach (var quarterPiece in floorAreaQuarter2_temp)
                 {
-                    foreach (var hoge1 in GetOverHang(new FloorAreaInfo(1, 0, 0, fugafuga), FloorAreaInfo_2F, 0))
+                    foreach (var overhang in GetOverHang(new FloorAreaInfo(1, 0, 0, quarterPiece), FloorAreaInfo_2F, 0))
                     {
-                        floorAreaQuarter2.Add(hoge1.floorCoordinate);
+                        floorAreaQuarter2.Add(overhang.floorCoordinate);
 
                     }
                 }
 
-                foreach (var fugafuga in floorAreaQuarter3_temp)
+                foreach (var quarterPiece in floorAreaQuarter3_temp)
                 {
-                    foreach (var hoge1 in GetOverHang(new FloorAreaInfo(1, 0, 0, fugafuga), FloorAreaInfo_2F, 0))
+                    foreach (var overhang in GetOverHang(new FloorAreaInfo(1, 0, 0, quarterPiece), FloorAreaInfo_2F, 0))
                     {
-                        floorAreaQuarter3.Add(hoge1.floorCoordinate);
+                        floorAreaQuarter3.Add(overhang.floorCoordinate);
 
                     }
                 }
 
-                foreach (var fugafuga in floorAreaQuarter4_temp)
+                foreach (var quarterPiece in floorAreaQuarter4_temp)
                 {
-                    foreach (var hoge1 in GetOverHang(new FloorAreaInfo(1, 0, 0, fugafuga), FloorAreaInfo_2F, 0))
+                    foreach (var overhang in GetOverHang(new FloorAreaInfo(1, 0, 0, quarterPiece), FloorAreaInfo_2F, 0))
                     {
-                        floorAreaQuarter4.Add(hoge1.floorCoordinate);
+                        floorAreaQuarter4.Add(overhang.floorCoordinate);
 
                     }
                 }
@@ -249,35 +249,35 @@ namespace WallamountCalc
                 List<(XV2D floorAreaQuarter, double loftHeight)> floorAreaQuarter3 = new List<(XV2D floorAreaQuarter, double loftHeight)>();
                 List<(XV2D floorAreaQuarter, double loftHeight)> floorAreaQuarter4 = new List<(XV2D floorAreaQuarter, double loftHeight)>();
 
-                var hoge = QuarterFloorCoordinate_1F;
+                var quarters = QuarterFloorCoordinate_1F;
 
-                var floorAreaQuarter1_temp = hoge.floorAreaQuarter1;
-                var floorAreaQuarter2_temp = hoge.floorAreaQuarter2;
-                var floorAreaQuarter3_temp = hoge.floorAreaQuarter3;
-                var floorAreaQuarter4_temp = hoge.floorAreaQuarter4;
+                var floorAreaQuarter1_temp = quarters.floorAreaQuarter1;
+                var floorAreaQuarter2_temp = quarters.floorAreaQuarter2;
+                var floorAreaQuarter3_temp = quarters.floorAreaQuarter3;
+                var floorAreaQuarter4_temp = quarters.floorAreaQuarter4;
 
                 // 2F lofts are cut against the 1F quarters too, so their premiums land in 1F
                 // quarter totals.
                 foreach (var item in LoftInfoList_1F.Concat(LoftInfoList_2F))
                 {
-                    foreach (var fugafuga in floorAreaQuarter1_temp)
+                    foreach (var quarterPiece in floorAreaQuarter1_temp)
                     {
-                        floorAreaQuarter1.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(1, 0, 0, fugafuga), 0));
+                        floorAreaQuarter1.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(1, 0, 0, quarterPiece), 0));
                     }
 
-                    foreach (var fugafuga in floorAreaQuarter2_temp)
+                    foreach (var quarterPiece in floorAreaQuarter2_temp)
                     {
-                        floorAreaQuarter2.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(1, 0, 0, fugafuga), 1));
+                        floorAreaQuarter2.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(1, 0, 0, quarterPiece), 1));
                     }
 
-                    foreach (var fugafuga in floorAreaQuarter3_temp)
+                    foreach (var quarterPiece in floorAreaQuarter3_temp)
                     {
-                        floorAreaQuarter3.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(1, 0, 0, fugafuga), 2));
+                        floorAreaQuarter3.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(1, 0, 0, quarterPiece), 2));
                     }
 
-                    foreach (var fugafuga in floorAreaQuarter4_temp)
+                    foreach (var quarterPiece in floorAreaQuarter4_temp)
                     {
-                        floorAreaQuarter4.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(1, 0, 0, fugafuga), 3));
+                        floorAreaQuarter4.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(1, 0, 0, quarterPiece), 3));
                     }
                 }
 
@@ -300,31 +300,31 @@ namespace WallamountCalc
                 List<(XV2D floorAreaQuarter, double loftHeight)> floorAreaQuarter3 = new List<(XV2D floorAreaQuarter, double loftHeight)>();
                 List<(XV2D floorAreaQuarter, double loftHeight)> floorAreaQuarter4 = new List<(XV2D floorAreaQuarter, double loftHeight)>();
 
-                var hoge = QuarterFloorCoordinate_1F_Loft;
+                var quarters = QuarterFloorCoordinate_1F_Loft;
 
-                var floorAreaQuarter1_temp = hoge.floorAreaQuarter1;
-                var floorAreaQuarter2_temp = hoge.floorAreaQuarter2;
-                var floorAreaQuarter3_temp = hoge.floorAreaQuarter3;
-                var floorAreaQuarter4_temp = hoge.floorAreaQuarter4;
+                var floorAreaQuarter1_temp = quarters.floorAreaQuarter1;
+                var floorAreaQuarter2_temp = quarters.floorAreaQuarter2;
+                var floorAreaQuarter3_temp = quarters.floorAreaQuarter3;
+                var floorAreaQuarter4_temp = quarters.floorAreaQuarter4;
 
-                foreach (var fugafuga in floorAreaQuarter1_temp)
+                foreach (var quarterPiece in floorAreaQuarter1_temp)
                 {
-                    floorAreaQuarter1.AddRange(GetOverHang(new FloorAreaInfo(1, 0, 0, fugafuga.floorAreaQuarter), FloorAreaInfo_2F, fugafuga.loftHeight));
+                    floorAreaQuarter1.AddRange(GetOverHang(new FloorAreaInfo(1, 0, 0, quarterPiece.floorAreaQuarter), FloorAreaInfo_2F, quarterPiece.loftHeight));
                 }
 
-                foreach (var fugafuga in floorAreaQuarter2_temp)
+                foreach (var quarterPiece in floorAreaQuarter2_temp)
                 {
-                    floorAreaQuarter2.AddRange(GetOverHang(new FloorAreaInfo(1, 0, 0, fugafuga.floorAreaQuarter), FloorAreaInfo_2F, fugafuga.loftHeight));
+                    floorAreaQuarter2.AddRange(GetOverHang(new FloorAreaInfo(1, 0, 0, quarterPiece.floorAreaQuarter), FloorAreaInfo_2F, quarterPiece.loftHeight));
                 }
 
-                foreach (var fugafuga in floorAreaQuarter3_temp)
+                foreach (var quarterPiece in floorAreaQuarter3_temp)
                 {
-                    floorAreaQuarter3.AddRange(GetOverHang(new FloorAreaInfo(1, 0, 0, fugafuga.floorAreaQuarter), FloorAreaInfo_2F, fugafuga.loftHeight));
+                    floorAreaQuarter3.AddRange(GetOverHang(new FloorAreaInfo(1, 0, 0, quarterPiece.floorAreaQuarter), FloorAreaInfo_2F, quarterPiece.loftHeight));
                 }
 
-                foreach (var fugafuga in floorAreaQuarter4_temp)
+                foreach (var quarterPiece in floorAreaQuarter4_temp)
                 {
-                    floorAreaQuarter4.AddRange(GetOverHang(new FloorAreaInfo(1, 0, 0, fugafuga.floorAreaQuarter), FloorAreaInfo_2F, fugafuga.loftHeight));
+                    floorAreaQuarter4.AddRange(GetOverHang(new FloorAreaInfo(1, 0, 0, quarterPiece.floorAreaQuarter), FloorAreaInfo_2F, quarterPiece.loftHeight));
                 }
 
                 return (floorAreaQuarter1, floorAreaQuarter2, floorAreaQuarter3, floorAreaQuarter4);
@@ -338,12 +338,12 @@ namespace WallamountCalc
         {
             get
             {
-                var hoge = QuarterFloorCoordinate_1F_Loft;
+                var quarters = QuarterFloorCoordinate_1F_Loft;
 
-                double floorAreaQuarter1 = hoge.floorAreaQuarter1 == null ? 0 : hoge.floorAreaQuarter1.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter2 = hoge.floorAreaQuarter2 == null ? 0 : hoge.floorAreaQuarter2.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter3 = hoge.floorAreaQuarter3 == null ? 0 : hoge.floorAreaQuarter3.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter4 = hoge.floorAreaQuarter4 == null ? 0 : hoge.floorAreaQuarter4.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter1 = quarters.floorAreaQuarter1 == null ? 0 : quarters.floorAreaQuarter1.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter2 = quarters.floorAreaQuarter2 == null ? 0 : quarters.floorAreaQuarter2.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter3 = quarters.floorAreaQuarter3 == null ? 0 : quarters.floorAreaQuarter3.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter4 = quarters.floorAreaQuarter4 == null ? 0 : quarters.floorAreaQuarter4.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
                 return (floorAreaQuarter1, floorAreaQuarter2, floorAreaQuarter3, floorAreaQuarter4);
             }
         }
@@ -355,14 +355,14 @@ namespace WallamountCalc
         {
             get
             {
-                var hoge = QuarterFloorCoordinate_1F_Loft;
+                var quarters = QuarterFloorCoordinate_1F_Loft;
 
                 // This takes the 2F loft total as the threshold area while the floor area and
                 // average height stay those of 1F.
-                double floorAreaQuarter1 = hoge.floorAreaQuarter1 == null ? 0 : hoge.floorAreaQuarter1.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_2F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter2 = hoge.floorAreaQuarter2 == null ? 0 : hoge.floorAreaQuarter2.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_2F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter3 = hoge.floorAreaQuarter3 == null ? 0 : hoge.floorAreaQuarter3.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_2F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter4 = hoge.floorAreaQuarter4 == null ? 0 : hoge.floorAreaQuarter4.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_2F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter1 = quarters.floorAreaQuarter1 == null ? 0 : quarters.floorAreaQuarter1.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_2F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter2 = quarters.floorAreaQuarter2 == null ? 0 : quarters.floorAreaQuarter2.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_2F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter3 = quarters.floorAreaQuarter3 == null ? 0 : quarters.floorAreaQuarter3.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_2F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter4 = quarters.floorAreaQuarter4 == null ? 0 : quarters.floorAreaQuarter4.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_2F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
                 return (floorAreaQuarter1, floorAreaQuarter2, floorAreaQuarter3, floorAreaQuarter4);
             }
         }
@@ -374,19 +374,19 @@ namespace WallamountCalc
         {
             get
             {
-                var hoge = QuarterFloorCoordinate_1F;
-                var hoge2 = QuarterFloorArea_1F_SingleStory;
-                var hoge3 = QuarterLoftArea_1F;
-                var hoge4 = QuarterLoftArea_1F_SingleStory;
-                var hoge5 = QuarterLoftArea_1FAdd2F;
-                var hoge6 = QuarterOverHangArea_2F;
+                var quarters = QuarterFloorCoordinate_1F;
+                var singleStoryArea = QuarterFloorArea_1F_SingleStory;
+                var loftArea = QuarterLoftArea_1F;
+                var singleStoryLoftArea = QuarterLoftArea_1F_SingleStory;
+                var loftAreaAdd2F = QuarterLoftArea_1FAdd2F;
+                var overhangArea2F = QuarterOverHangArea_2F;
                 // The quarter total is the 1F area, minus the part with no 2F above, plus the 2F
                 // overhang, plus both loft premiums, minus the loft premium on the part with no 2F
                 // above.
-                double floorAreaQuarter1 = (hoge.floorAreaQuarter1 == null ? 0 : hoge.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea)) - hoge2.floorAreaQuarter1 + hoge6.floorAreaQuarter1 + hoge3.floorAreaQuarter1 + hoge5.floorAreaQuarter1 - hoge4.floorAreaQuarter1;
-                double floorAreaQuarter2 = (hoge.floorAreaQuarter2 == null ? 0 : hoge.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea)) - hoge2.floorAreaQuarter2 + hoge6.floorAreaQuarter2 + hoge3.floorAreaQuarter2 + hoge5.floorAreaQuarter2 - hoge4.floorAreaQuarter2;
-                double floorAreaQuarter3 = (hoge.floorAreaQuarter3 == null ? 0 : hoge.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea)) - hoge2.floorAreaQuarter3 + hoge6.floorAreaQuarter3 + hoge3.floorAreaQuarter3 + hoge5.floorAreaQuarter3 - hoge4.floorAreaQuarter3;
-                double floorAreaQuarter4 = (hoge.floorAreaQuarter4 == null ? 0 : hoge.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea)) - hoge2.floorAreaQuarter4 + hoge6.floorAreaQuarter4 + hoge3.floorAreaQuarter4 + hoge5.floorAreaQuarter4 - hoge4.floorAreaQuarter4;
+                double floorAreaQuarter1 = (quarters.floorAreaQuarter1 == null ? 0 : quarters.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea)) - singleStoryArea.floorAreaQuarter1 + overhangArea2F.floorAreaQuarter1 + loftArea.floorAreaQuarter1 + loftAreaAdd2F.floorAreaQuarter1 - singleStoryLoftArea.floorAreaQuarter1;
+                double floorAreaQuarter2 = (quarters.floorAreaQuarter2 == null ? 0 : quarters.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea)) - singleStoryArea.floorAreaQuarter2 + overhangArea2F.floorAreaQuarter2 + loftArea.floorAreaQuarter2 + loftAreaAdd2F.floorAreaQuarter2 - singleStoryLoftArea.floorAreaQuarter2;
+                double floorAreaQuarter3 = (quarters.floorAreaQuarter3 == null ? 0 : quarters.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea)) - singleStoryArea.floorAreaQuarter3 + overhangArea2F.floorAreaQuarter3 + loftArea.floorAreaQuarter3 + loftAreaAdd2F.floorAreaQuarter3 - singleStoryLoftArea.floorAreaQuarter3;
+                double floorAreaQuarter4 = (quarters.floorAreaQuarter4 == null ? 0 : quarters.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea)) - singleStoryArea.floorAreaQuarter4 + overhangArea2F.floorAreaQuarter4 + loftArea.floorAreaQuarter4 + loftAreaAdd2F.floorAreaQuarter4 - singleStoryLoftArea.floorAreaQuarter4;
                 return (floorAreaQuarter1, floorAreaQuarter2, floorAreaQuarter3, floorAreaQuarter4);
             }
         }
@@ -397,11 +397,11 @@ namespace WallamountCalc
         {
             get
             {
-                var hoge = QuarterFloorCoordinate_1F_SingleStory;
-                double floorAreaQuarter1 = hoge.floorAreaQuarter1 == null ? 0 : hoge.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea);
-                double floorAreaQuarter2 = hoge.floorAreaQuarter2 == null ? 0 : hoge.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea);
-                double floorAreaQuarter3 = hoge.floorAreaQuarter3 == null ? 0 : hoge.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea);
-                double floorAreaQuarter4 = hoge.floorAreaQuarter4 == null ? 0 : hoge.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea);
+                var quarters = QuarterFloorCoordinate_1F_SingleStory;
+                double floorAreaQuarter1 = quarters.floorAreaQuarter1 == null ? 0 : quarters.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea);
+                double floorAreaQuarter2 = quarters.floorAreaQuarter2 == null ? 0 : quarters.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea);
+                double floorAreaQuarter3 = quarters.floorAreaQuarter3 == null ? 0 : quarters.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea);
+                double floorAreaQuarter4 = quarters.floorAreaQuarter4 == null ? 0 : quarters.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val)).floorArea);
                 return (floorAreaQuarter1, floorAreaQuarter2, floorAreaQuarter3, floorAreaQuarter4);
 
 
@@ -415,11 +415,11 @@ namespace WallamountCalc
         {
             get
             {
-                var hoge = QuarterFloorCoordinate_1F_Loft_SingleStory;
-                double floorAreaQuarter1 = hoge.floorAreaQuarter1 == null ? 0 : hoge.floorAreaQuarter1.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter2 = hoge.floorAreaQuarter2 == null ? 0 : hoge.floorAreaQuarter2.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter3 = hoge.floorAreaQuarter3 == null ? 0 : hoge.floorAreaQuarter3.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter4 = hoge.floorAreaQuarter4 == null ? 0 : hoge.floorAreaQuarter4.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                var quarters = QuarterFloorCoordinate_1F_Loft_SingleStory;
+                double floorAreaQuarter1 = quarters.floorAreaQuarter1 == null ? 0 : quarters.floorAreaQuarter1.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter2 = quarters.floorAreaQuarter2 == null ? 0 : quarters.floorAreaQuarter2.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter3 = quarters.floorAreaQuarter3 == null ? 0 : quarters.floorAreaQuarter3.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter4 = quarters.floorAreaQuarter4 == null ? 0 : quarters.floorAreaQuarter4.Sum(val => CalcLoftAddArea(FloorArea_1F, LoftArea_1F, LoftHeightAverage_1F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
                 return (floorAreaQuarter1, floorAreaQuarter2, floorAreaQuarter3, floorAreaQuarter4);
             }
         }
@@ -445,15 +445,15 @@ namespace WallamountCalc
         {
             get
             {
-                var hoge = QuarterFloorCoordinate_2F;
-                var hoge2 = QuarterLoftArea_2F;
-                var hoge3 = QuarterAtriumArea_2F;
+                var quarters = QuarterFloorCoordinate_2F;
+                var loftArea = QuarterLoftArea_2F;
+                var atriumArea = QuarterAtriumArea_2F;
                 // The 2F quarter total is the 2F area plus the loft premium, minus the atrium
                 // area.
-                double floorAreaQuarter1 = (hoge.floorAreaQuarter1 == null ? 0 : hoge.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)) + hoge2.floorAreaQuarter1 - hoge3.floorAreaQuarter1;
-                double floorAreaQuarter2 = (hoge.floorAreaQuarter2 == null ? 0 : hoge.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)) + hoge2.floorAreaQuarter2 - hoge3.floorAreaQuarter2;
-                double floorAreaQuarter3 = (hoge.floorAreaQuarter3 == null ? 0 : hoge.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)) + hoge2.floorAreaQuarter3 - hoge3.floorAreaQuarter3;
-                double floorAreaQuarter4 = (hoge.floorAreaQuarter4 == null ? 0 : hoge.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)) + hoge2.floorAreaQuarter4 - hoge3.floorAreaQuarter4;
+                double floorAreaQuarter1 = (quarters.floorAreaQuarter1 == null ? 0 : quarters.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)) + loftArea.floorAreaQuarter1 - atriumArea.floorAreaQuarter1;
+                double floorAreaQuarter2 = (quarters.floorAreaQuarter2 == null ? 0 : quarters.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)) + loftArea.floorAreaQuarter2 - atriumArea.floorAreaQuarter2;
+                double floorAreaQuarter3 = (quarters.floorAreaQuarter3 == null ? 0 : quarters.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)) + loftArea.floorAreaQuarter3 - atriumArea.floorAreaQuarter3;
+                double floorAreaQuarter4 = (quarters.floorAreaQuarter4 == null ? 0 : quarters.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)) + loftArea.floorAreaQuarter4 - atriumArea.floorAreaQuarter4;
                 return (floorAreaQuarter1, floorAreaQuarter2, floorAreaQuarter3, floorAreaQuarter4);
             }
         }
@@ -486,11 +486,11 @@ namespace WallamountCalc
         {
             get
             {
-                var hoge = QuarterBalconyList_2F;
-                return (hoge.Sum(lst => lst.floorAreaQuarter1 == null ? 0 : lst.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
-                    hoge.Sum(lst => lst.floorAreaQuarter2 == null ? 0 : lst.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
-                    hoge.Sum(lst => lst.floorAreaQuarter3 == null ? 0 : lst.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
-                    hoge.Sum(lst => lst.floorAreaQuarter4 == null ? 0 : lst.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)));
+                var quarters = QuarterBalconyList_2F;
+                return (quarters.Sum(lst => lst.floorAreaQuarter1 == null ? 0 : lst.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
+                    quarters.Sum(lst => lst.floorAreaQuarter2 == null ? 0 : lst.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
+                    quarters.Sum(lst => lst.floorAreaQuarter3 == null ? 0 : lst.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
+                    quarters.Sum(lst => lst.floorAreaQuarter4 == null ? 0 : lst.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)));
             }
         }
 
@@ -504,8 +504,8 @@ namespace WallamountCalc
             {
                 foreach (var item in LoftInfoList_2F)
                 {
-                    var hoge = GetFloorArea(item);
-                    yield return (hoge.floorArea, item.LoftHeight, hoge.floorCoordinate);
+                    var area = GetFloorArea(item);
+                    yield return (area.floorArea, item.LoftHeight, area.floorCoordinate);
                 }
             }
         }
@@ -541,12 +541,12 @@ namespace WallamountCalc
                 List<(XV2D floorAreaQuarter, double loftHeight)> floorAreaQuarter3 = new List<(XV2D floorAreaQuarter, double loftHeight)>();
                 List<(XV2D floorAreaQuarter, double loftHeight)> floorAreaQuarter4 = new List<(XV2D floorAreaQuarter, double loftHeight)>();
 
-                var hoge = QuarterFloorCoordinate_2F;
+                var quarters = QuarterFloorCoordinate_2F;
 
-                var floorAreaQuarter1_temp = hoge.floorAreaQuarter1;
-                var floorAreaQuarter2_temp = hoge.floorAreaQuarter2;
-                var floorAreaQuarter3_temp = hoge.floorAreaQuarter3;
-                var floorAreaQuarter4_temp = hoge.floorAreaQuarter4;
+                var floorAreaQuarter1_temp = quarters.floorAreaQuarter1;
+                var floorAreaQuarter2_temp = quarters.floorAreaQuarter2;
+                var floorAreaQuarter3_temp = quarters.floorAreaQuarter3;
+                var floorAreaQuarter4_temp = quarters.floorAreaQuarter4;
 
                 // Null quarters mean there is no 2F; every list is then empty. The null test is
                 // made on the first quarter only.
@@ -556,24 +556,24 @@ namespace WallamountCalc
                 }
                 foreach (var item in LoftInfoList_2F)
                 {
-                    foreach (var fugafuga in floorAreaQuarter1_temp)
+                    foreach (var quarterPiece in floorAreaQuarter1_temp)
                     {
-                        floorAreaQuarter1.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, fugafuga), 0));
+                        floorAreaQuarter1.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, quarterPiece), 0));
                     }
 
-                    foreach (var fugafuga in floorAreaQuarter2_temp)
+                    foreach (var quarterPiece in floorAreaQuarter2_temp)
                     {
-                        floorAreaQuarter2.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, fugafuga), 1));
+                        floorAreaQuarter2.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, quarterPiece), 1));
                     }
 
-                    foreach (var fugafuga in floorAreaQuarter3_temp)
+                    foreach (var quarterPiece in floorAreaQuarter3_temp)
                     {
-                        floorAreaQuarter3.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, fugafuga), 2));
+                        floorAreaQuarter3.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, quarterPiece), 2));
                     }
 
-                    foreach (var fugafuga in floorAreaQuarter4_temp)
+                    foreach (var quarterPiece in floorAreaQuarter4_temp)
                     {
-                        floorAreaQuarter4.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, fugafuga), 3));
+                        floorAreaQuarter4.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, quarterPiece), 3));
                     }
                 }
 
@@ -588,12 +588,12 @@ namespace WallamountCalc
         {
             get
             {
-                var hoge = QuarterFloorCoordinate_2F_Loft;
+                var quarters = QuarterFloorCoordinate_2F_Loft;
 
-                double floorAreaQuarter1 = hoge.floorAreaQuarter1 == null ? 0 : hoge.floorAreaQuarter1.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_2F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(2, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter2 = hoge.floorAreaQuarter2 == null ? 0 : hoge.floorAreaQuarter2.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_2F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(2, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter3 = hoge.floorAreaQuarter3 == null ? 0 : hoge.floorAreaQuarter3.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_2F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(2, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter4 = hoge.floorAreaQuarter4 == null ? 0 : hoge.floorAreaQuarter4.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_2F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(2, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter1 = quarters.floorAreaQuarter1 == null ? 0 : quarters.floorAreaQuarter1.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_2F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(2, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter2 = quarters.floorAreaQuarter2 == null ? 0 : quarters.floorAreaQuarter2.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_2F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(2, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter3 = quarters.floorAreaQuarter3 == null ? 0 : quarters.floorAreaQuarter3.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_2F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(2, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter4 = quarters.floorAreaQuarter4 == null ? 0 : quarters.floorAreaQuarter4.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_2F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(2, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
                 return (floorAreaQuarter1, floorAreaQuarter2, floorAreaQuarter3, floorAreaQuarter4);
             }
         }
@@ -606,14 +606,14 @@ namespace WallamountCalc
         {
             get
             {
-                var hoge = QuarterFloorCoordinate_2F_Loft;
+                var quarters = QuarterFloorCoordinate_2F_Loft;
 
                 // This takes the 1F loft total as the threshold area while the floor area and
                 // average height stay those of 2F, and areas are built with floor number 1.
-                double floorAreaQuarter1 = hoge.floorAreaQuarter1 == null ? 0 : hoge.floorAreaQuarter1.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_1F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter2 = hoge.floorAreaQuarter2 == null ? 0 : hoge.floorAreaQuarter2.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_1F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter3 = hoge.floorAreaQuarter3 == null ? 0 : hoge.floorAreaQuarter3.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_1F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
-                double floorAreaQuarter4 = hoge.floorAreaQuarter4 == null ? 0 : hoge.floorAreaQuarter4.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_1F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter1 = quarters.floorAreaQuarter1 == null ? 0 : quarters.floorAreaQuarter1.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_1F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter2 = quarters.floorAreaQuarter2 == null ? 0 : quarters.floorAreaQuarter2.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_1F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter3 = quarters.floorAreaQuarter3 == null ? 0 : quarters.floorAreaQuarter3.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_1F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
+                double floorAreaQuarter4 = quarters.floorAreaQuarter4 == null ? 0 : quarters.floorAreaQuarter4.Sum(val => CalcLoftAddArea(FloorArea_2F, LoftArea_1F, LoftHeightAverage_2F, GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea, val.loftHeight));
                 return (floorAreaQuarter1, floorAreaQuarter2, floorAreaQuarter3, floorAreaQuarter4);
             }
         }
@@ -632,8 +632,8 @@ namespace WallamountCalc
             {
                 foreach (var item in AtriumInfoList_2F)
                 {
-                    var hoge = GetFloorArea(item);
-                    yield return (hoge.floorArea, item.LoftHeight, hoge.floorCoordinate);
+                    var area = GetFloorArea(item);
+                    yield return (area.floorArea, item.LoftHeight, area.floorCoordinate);
                 }
             }
         }
@@ -658,12 +658,12 @@ namespace WallamountCalc
                 List<(XV2D floorAreaQuarter, double loftHeight)> floorAreaQuarter3 = new List<(XV2D floorAreaQuarter, double loftHeight)>();
                 List<(XV2D floorAreaQuarter, double loftHeight)> floorAreaQuarter4 = new List<(XV2D floorAreaQuarter, double loftHeight)>();
 
-                var hoge = QuarterFloorCoordinate_2F;
+                var quarters = QuarterFloorCoordinate_2F;
 
-                var floorAreaQuarter1_temp = hoge.floorAreaQuarter1;
-                var floorAreaQuarter2_temp = hoge.floorAreaQuarter2;
-                var floorAreaQuarter3_temp = hoge.floorAreaQuarter3;
-                var floorAreaQuarter4_temp = hoge.floorAreaQuarter4;
+                var floorAreaQuarter1_temp = quarters.floorAreaQuarter1;
+                var floorAreaQuarter2_temp = quarters.floorAreaQuarter2;
+                var floorAreaQuarter3_temp = quarters.floorAreaQuarter3;
+                var floorAreaQuarter4_temp = quarters.floorAreaQuarter4;
 
                 if (floorAreaQuarter1_temp == null)
                 {
@@ -671,24 +671,24 @@ namespace WallamountCalc
                 }
                 foreach (var item in AtriumInfoList_2F)
                 {
-                    foreach (var fugafuga in floorAreaQuarter1_temp)
+                    foreach (var quarterPiece in floorAreaQuarter1_temp)
                     {
-                        floorAreaQuarter1.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, fugafuga), 0));
+                        floorAreaQuarter1.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, quarterPiece), 0));
                     }
 
-                    foreach (var fugafuga in floorAreaQuarter2_temp)
+                    foreach (var quarterPiece in floorAreaQuarter2_temp)
                     {
-                        floorAreaQuarter2.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, fugafuga), 1));
+                        floorAreaQuarter2.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, quarterPiece), 1));
                     }
 
-                    foreach (var fugafuga in floorAreaQuarter3_temp)
+                    foreach (var quarterPiece in floorAreaQuarter3_temp)
                     {
-                        floorAreaQuarter3.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, fugafuga), 2));
+                        floorAreaQuarter3.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, quarterPiece), 2));
                     }
 
-                    foreach (var fugafuga in floorAreaQuarter4_temp)
+                    foreach (var quarterPiece in floorAreaQuarter4_temp)
                     {
-                        floorAreaQuarter4.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, fugafuga), 3));
+                        floorAreaQuarter4.AddRange(GetQuarterInLoft(item, new FloorAreaInfo(2, 0, 0, quarterPiece), 3));
                     }
                 }
 
@@ -703,11 +703,11 @@ namespace WallamountCalc
         {
             get
             {
-                var hoge = QuarterFloorCoordinate_2F_Atrium;
-                double floorAreaQuarter1 = hoge.floorAreaQuarter1 == null ? 0 : hoge.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea);
-                double floorAreaQuarter2 = hoge.floorAreaQuarter2 == null ? 0 : hoge.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea);
-                double floorAreaQuarter3 = hoge.floorAreaQuarter3 == null ? 0 : hoge.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea);
-                double floorAreaQuarter4 = hoge.floorAreaQuarter4 == null ? 0 : hoge.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea);
+                var quarters = QuarterFloorCoordinate_2F_Atrium;
+                double floorAreaQuarter1 = quarters.floorAreaQuarter1 == null ? 0 : quarters.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea);
+                double floorAreaQuarter2 = quarters.floorAreaQuarter2 == null ? 0 : quarters.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea);
+                double floorAreaQuarter3 = quarters.floorAreaQuarter3 == null ? 0 : quarters.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea);
+                double floorAreaQuarter4 = quarters.floorAreaQuarter4 == null ? 0 : quarters.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(1, 0, 0, val.floorAreaQuarter)).floorArea);
                 return (floorAreaQuarter1, floorAreaQuarter2, floorAreaQuarter3, floorAreaQuarter4);
             }
         }
@@ -725,14 +725,14 @@ namespace WallamountCalc
                     return new List<XV2D>();
                 }
 
-                List<XV2D> hoge = new List<XV2D>();
+                List<XV2D> pieces = new List<XV2D>();
                 // This is the part of 2F that sticks out past 1F, the opposite of the
                 // single-storey cut.
-                foreach (var hoge1 in GetOverHang(FloorAreaInfo_2F, FloorAreaInfo_1F, 0))
+                foreach (var overhang in GetOverHang(FloorAreaInfo_2F, FloorAreaInfo_1F, 0))
                 {
-                    hoge.Add(hoge1.floorCoordinate);
+                    pieces.Add(overhang.floorCoordinate);
                 }
-                return hoge;
+                return pieces;
             }
         }
         /// <summary>
@@ -762,11 +762,11 @@ namespace WallamountCalc
         {
             get
             {
-                var hoge = QuarterOverHangList_2F;
-                return (hoge.Sum(lst => lst.floorAreaQuarter1 == null ? 0 : lst.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
-                    hoge.Sum(lst => lst.floorAreaQuarter2 == null ? 0 : lst.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
-                    hoge.Sum(lst => lst.floorAreaQuarter3 == null ? 0 : lst.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
-                    hoge.Sum(lst => lst.floorAreaQuarter4 == null ? 0 : lst.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)));
+                var quarters = QuarterOverHangList_2F;
+                return (quarters.Sum(lst => lst.floorAreaQuarter1 == null ? 0 : lst.floorAreaQuarter1.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
+                    quarters.Sum(lst => lst.floorAreaQuarter2 == null ? 0 : lst.floorAreaQuarter2.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
+                    quarters.Sum(lst => lst.floorAreaQuarter3 == null ? 0 : lst.floorAreaQuarter3.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)),
+                    quarters.Sum(lst => lst.floorAreaQuarter4 == null ? 0 : lst.floorAreaQuarter4.Sum(val => GetFloorArea(new FloorAreaInfo(2, 0, 0, val)).floorArea)));
             }
         }
 
@@ -953,9 +953,9 @@ namespace WallamountCalc
                 }
             }
 
-            var hoge = G2.cutAL(targetAreaFloorCoordinate, cutAreaFloorCoordinate, v2Ds);
+            var cutLines = G2.cutAL(targetAreaFloorCoordinate, cutAreaFloorCoordinate, v2Ds);
             var ret = new XAL2D();
-            G2.cutAA(targetAreaFloorCoordinate, hoge, ret);
+            G2.cutAA(targetAreaFloorCoordinate, cutLines, ret);
 
             for (int i = 0; i < ret.Num; i++)
             {
@@ -1111,8 +1111,8 @@ namespace WallamountCalc
                 areaPoint = new CG.V2D[0];
             }
 
-            XV2D hoge = new XV2D(areaPoint, floorregion == null ? 0 : floorregion.FloorCoordinate.Count());
-            return GetQuarterFloorArea(hoge, floorArea);
+            XV2D outline = new XV2D(areaPoint, floorregion == null ? 0 : floorregion.FloorCoordinate.Count());
+            return GetQuarterFloorArea(outline, floorArea);
         }
 
         /// <summary>
@@ -1130,35 +1130,35 @@ namespace WallamountCalc
             // Each quarter is cut from its own point with its own direction vector; the four
             // vectors go round in turn (0,-1), (1,0), (0,1), (-1,0), so changing one moves that
             // quarter's boundary.
-            var hoge = G2.cutAL(new XAR2D(area2Ds), floorArea.floorAreaQuarter1, new V2D(0, -1));
-            List<XV2D> fugaQuarter1 = new List<XV2D>();
-            for (int i = 0; i < hoge.Num; i++)
+            var cut1 = G2.cutAL(new XAR2D(area2Ds), floorArea.floorAreaQuarter1, new V2D(0, -1));
+            List<XV2D> quarter1 = new List<XV2D>();
+            for (int i = 0; i < cut1.Num; i++)
             {
-                fugaQuarter1.Add(hoge[i].Ap);
+                quarter1.Add(cut1[i].Ap);
             }
 
-            var hoge2 = G2.cutAL(new XAR2D(area2Ds), floorArea.floorAreaQuarter2, new V2D(1, 0));
-            List<XV2D> fugaQuarter2 = new List<XV2D>();
-            for (int i = 0; i < hoge2.Num; i++)
+            var cut2 = G2.cutAL(new XAR2D(area2Ds), floorArea.floorAreaQuarter2, new V2D(1, 0));
+            List<XV2D> quarter2 = new List<XV2D>();
+            for (int i = 0; i < cut2.Num; i++)
             {
-                fugaQuarter2.Add(hoge2[i].Ap);
+                quarter2.Add(cut2[i].Ap);
             }
 
-            var hoge3 = G2.cutAL(new XAR2D(area2Ds), floorArea.floorAreaQuarter3, new V2D(0, 1));
-            List<XV2D> fugaQuarter3 = new List<XV2D>();
-            for (int i = 0; i < hoge3.Num; i++)
+            var cut3 = G2.cutAL(new XAR2D(area2Ds), floorArea.floorAreaQuarter3, new V2D(0, 1));
+            List<XV2D> quarter3 = new List<XV2D>();
+            for (int i = 0; i < cut3.Num; i++)
             {
-                fugaQuarter3.Add(hoge3[i].Ap);
+                quarter3.Add(cut3[i].Ap);
             }
 
-            var hoge4 = G2.cutAL(new XAR2D(area2Ds), floorArea.floorAreaQuarter4, new V2D(-1, 0));
-            List<XV2D> fugaQuarter4 = new List<XV2D>();
-            for (int i = 0; i < hoge4.Num; i++)
+            var cut4 = G2.cutAL(new XAR2D(area2Ds), floorArea.floorAreaQuarter4, new V2D(-1, 0));
+            List<XV2D> quarter4 = new List<XV2D>();
+            for (int i = 0; i < cut4.Num; i++)
             {
-                fugaQuarter4.Add(hoge4[i].Ap);
+                quarter4.Add(cut4[i].Ap);
             }
 
-            return (fugaQuarter1, fugaQuarter2, fugaQuarter3, fugaQuarter4);
+            return (quarter1, quarter2, quarter3, quarter4);
 
         }
 
