@@ -403,31 +403,31 @@ namespace CadDrawControl
             // バウンディングボックスの画面範囲算定
             SharpDX.Vector3 sMin=new SharpDX.Vector3(float.MaxValue,float.MaxValue,0);
             SharpDX.Vector3 sMax=new SharpDX.Vector3(float.MinValue,float.MinValue,0);
-            SharpDX.Vector3 tmp = SharpDX.Vector3.Project(new SharpDX.Vector3(bmin.X,bmin.Y,bmin.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
-            sMin = SharpDX.Vector3.Min(sMin, tmp);
-            sMax = SharpDX.Vector3.Max(sMax, tmp);
-            tmp = SharpDX.Vector3.Project(new SharpDX.Vector3(bmax.X, bmin.Y, bmin.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
-            sMin = SharpDX.Vector3.Min(sMin, tmp);
-            sMax = SharpDX.Vector3.Max(sMax, tmp);
-            tmp = SharpDX.Vector3.Project(new SharpDX.Vector3(bmax.X, bmax.Y, bmin.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
-            sMin = SharpDX.Vector3.Min(sMin, tmp);
-            sMax = SharpDX.Vector3.Max(sMax, tmp);
-            tmp = SharpDX.Vector3.Project(new SharpDX.Vector3(bmin.X, bmax.Y, bmin.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
-            sMin = SharpDX.Vector3.Min(sMin, tmp);
-            sMax = SharpDX.Vector3.Max(sMax, tmp);
+            SharpDX.Vector3 projected = SharpDX.Vector3.Project(new SharpDX.Vector3(bmin.X,bmin.Y,bmin.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
+            sMin = SharpDX.Vector3.Min(sMin, projected);
+            sMax = SharpDX.Vector3.Max(sMax, projected);
+            projected = SharpDX.Vector3.Project(new SharpDX.Vector3(bmax.X, bmin.Y, bmin.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
+            sMin = SharpDX.Vector3.Min(sMin, projected);
+            sMax = SharpDX.Vector3.Max(sMax, projected);
+            projected = SharpDX.Vector3.Project(new SharpDX.Vector3(bmax.X, bmax.Y, bmin.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
+            sMin = SharpDX.Vector3.Min(sMin, projected);
+            sMax = SharpDX.Vector3.Max(sMax, projected);
+            projected = SharpDX.Vector3.Project(new SharpDX.Vector3(bmin.X, bmax.Y, bmin.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
+            sMin = SharpDX.Vector3.Min(sMin, projected);
+            sMax = SharpDX.Vector3.Max(sMax, projected);
 
-            tmp = SharpDX.Vector3.Project(new SharpDX.Vector3(bmin.X, bmin.Y, bmax.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
-            sMin = SharpDX.Vector3.Min(sMin, tmp);
-            sMax = SharpDX.Vector3.Max(sMax, tmp);
-            tmp = SharpDX.Vector3.Project(new SharpDX.Vector3(bmax.X, bmin.Y, bmax.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
-            sMin = SharpDX.Vector3.Min(sMin, tmp);
-            sMax = SharpDX.Vector3.Max(sMax, tmp);
-            tmp = SharpDX.Vector3.Project(new SharpDX.Vector3(bmax.X, bmax.Y, bmax.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
-            sMin = SharpDX.Vector3.Min(sMin, tmp);
-            sMax = SharpDX.Vector3.Max(sMax, tmp);
-            tmp = SharpDX.Vector3.Project(new SharpDX.Vector3(bmin.X, bmax.Y, bmax.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
-            sMin = SharpDX.Vector3.Min(sMin, tmp);
-            sMax = SharpDX.Vector3.Max(sMax, tmp);
+            projected = SharpDX.Vector3.Project(new SharpDX.Vector3(bmin.X, bmin.Y, bmax.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
+            sMin = SharpDX.Vector3.Min(sMin, projected);
+            sMax = SharpDX.Vector3.Max(sMax, projected);
+            projected = SharpDX.Vector3.Project(new SharpDX.Vector3(bmax.X, bmin.Y, bmax.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
+            sMin = SharpDX.Vector3.Min(sMin, projected);
+            sMax = SharpDX.Vector3.Max(sMax, projected);
+            projected = SharpDX.Vector3.Project(new SharpDX.Vector3(bmax.X, bmax.Y, bmax.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
+            sMin = SharpDX.Vector3.Min(sMin, projected);
+            sMax = SharpDX.Vector3.Max(sMax, projected);
+            projected = SharpDX.Vector3.Project(new SharpDX.Vector3(bmin.X, bmax.Y, bmax.Z), 0, 0, rWidth, rHeight, 0f, 1f, wvpMatrix);
+            sMin = SharpDX.Vector3.Min(sMin, projected);
+            sMax = SharpDX.Vector3.Max(sMax, projected);
 
             // スクリーンサイズからスケール算出
             float sWidth = sMax.X - sMin.X;

@@ -427,7 +427,7 @@ namespace CadDrawControl
         {
             // With no qualifying member the result stays double.MaxValue, which never passes a tol
             // test.
-            double wk = double.MaxValue;
+            double minDist = double.MaxValue;
             LockUtility.Read(() => {
                 foreach (var item in lstFigures.Cast<DrawItem>().Concat(lstChildren))
                 {
@@ -436,13 +436,13 @@ namespace CadDrawControl
                     if ((item.DrawBitMask & uiDrawMask) == 0) continue;
 
                     double dist = item.Distance(uiSelectMask, uiDrawMask, ptHit);
-                    if (dist < wk)
+                    if (dist < minDist)
                     {
-                        wk = dist;
+                        minDist = dist;
                     }
                 }
             }, _locker);
-            return wk;
+            return minDist;
         }
 
         /// <summary>

@@ -593,21 +593,21 @@ namespace CadDrawControl
                                     {
                                         // brushBackground is shared; its colour is restored after
                                         // the fill.
-                                        SolidColorBrush abcd = param.brushBackground;
-                                        var colorBackground = abcd.Color;
+                                        SolidColorBrush backgroundBrush = param.brushBackground;
+                                        var colorBackground = backgroundBrush.Color;
 
                                         // 透過するか
                                         if (IsTransparency_)
                                         {
                                             // 背景不要
-                                            abcd.Color = new SharpDX.Mathematics.Interop.RawColor4(abcd.Color.R, abcd.Color.G, abcd.Color.B, 0);
+                                            backgroundBrush.Color = new SharpDX.Mathematics.Interop.RawColor4(backgroundBrush.Color.R, backgroundBrush.Color.G, backgroundBrush.Color.B, 0);
                                         }
 
                                         // The background rectangle is 2 px wider on the left and 1
                                         // px on the right and top.
                                         param.rt.FillRectangle(
-                                            new RawRectangleF((float)pLeft - 2, (float)pTop - 1, (float)pLeft + (float)maxWidth + 1, (float)pTop + (float)maxHeight), abcd);
-                                        abcd.Color = colorBackground;
+                                            new RawRectangleF((float)pLeft - 2, (float)pTop - 1, (float)pLeft + (float)maxWidth + 1, (float)pTop + (float)maxHeight), backgroundBrush);
+                                        backgroundBrush.Color = colorBackground;
 
                                         param.rt.DrawText(drawText, TextFont, new RawRectangleF((float)pLeft, (float)pTop, (float)pLeft + (float)maxWidth, (float)pTop + (float)maxHeight), brush);
                                     }

@@ -246,8 +246,8 @@ namespace CadDrawControl3D
 					RenderTargetWriteMask = ColorWriteMaskFlags.All
 				};
 				desc.RenderTarget[0] = rt0;
-				using var zz = new BlendState(paramDX.Device, desc);
-				paramDX.context.OutputMerger.SetBlendState(zz);
+				using var blendState = new BlendState(paramDX.Device, desc);
+				paramDX.context.OutputMerger.SetBlendState(blendState);
 				passCube0.Apply(context);
 				context.Draw(36, 0);
 				passCube1.Apply(context);
