@@ -425,14 +425,14 @@ namespace UI
             {
                 return;
             }
-            CadYousoBUZAIXDanmen.CSLAB tmp = new CadYousoBUZAIXDanmen.CSLAB()
+            CadYousoBUZAIXDanmen.CSLAB slab = new CadYousoBUZAIXDanmen.CSLAB()
             {
                 t1_スラブ厚 = this.スラブ厚.ValueForComp,
                 t2_仕上げ厚 = this.仕上げ厚.ValueForComp
             };
             // This match uses the == operator on CSLAB, so whether it compares reference or value
             // depends on that type's operator definition.
-            CadYousoBUZAIXDanmen.CSLAB found = cadYousoDB.cadEnv.danmenMaster.SLABs.FirstOrDefault(a => a == tmp);
+            CadYousoBUZAIXDanmen.CSLAB found = cadYousoDB.cadEnv.danmenMaster.SLABs.FirstOrDefault(a => a == slab);
             this.スラブタイプ.ValueUI = found == null ? -1 : found.No;
         }
     }

@@ -575,7 +575,7 @@ namespace UI
                     parameter =>
                     {
                         // The instance is not kept; only its construction happens here.
-                        var aaaa = new CadOperatePositionJWW(cadEnv, cadYousoDB, eventSvr);
+                        var positionJww = new CadOperatePositionJWW(cadEnv, cadYousoDB, eventSvr);
                     })
                 );
             }

@@ -902,7 +902,7 @@ namespace UI
                             {
                                 cadYousoDB.DeleteYouso(del.Item2, del.Item1.floorID);
                             }
-                            int wkCount = 0;
+                            int deletedCount = 0;
                             foreach (bool isX in new bool[] {true, false})
                             {
                                 var lstGrids = isX ? cadYousoDB.GridX : cadYousoDB.GridY;
@@ -913,7 +913,7 @@ namespace UI
                                                         cadYousoDB.GridY.TakeWhile(a => a.idx <= idxGridMaxY).Where(a => !cadYousoDB.UsedGridIndexY[a.idx]).ToList())
                                 {
                                     var result = cadYousoDB.DelGrid(isX, grid);
-                                    ++wkCount;
+                                    ++deletedCount;
                                     var ysDel = new CadYousoGrid.DelGrid(cadYousoDB, isX, grid, result.Item2, result.Item3, result.Item4);
                                     cadYousoDB.AddYouso(ysDel);
                                 }
@@ -938,7 +938,7 @@ namespace UI
                             }
                             // This message box appears while property notifications are still
                             // suspended and the transaction is still open.
-                            MessageBox.Show($"削除されたグリッドの数 = {wkCount}", "グリッド削除完了");
+                            MessageBox.Show($"削除されたグリッドの数 = {deletedCount}", "グリッド削除完了");
                             // 大本のＤＢのプロパティ通知を復帰させたので最後に一個だけ通知する
                             cadYousoDB.ResumePropertyChanged();    // ＤＢのプロパティ変更通知
 
