@@ -7,10 +7,9 @@ namespace CadOperate
         //エラーメッセージを設定する処理
         public static bool ErrorInfo(CadEnv cadEnv, string message = null)
         {
-            var dummy = 1;
             if (message is null) message = "その位置には入力できません";
             cadEnv.ErrorInfo = message;
-            return (dummy == 1); // 常にtrue、未使用の変数回避のため無駄な判定を入れている
+            return true;
         }
 
         public static bool IsAltKeyPress()
