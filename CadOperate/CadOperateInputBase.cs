@@ -181,8 +181,8 @@ namespace CadOperate
             // the last one reported.
             if (selElement.Any())
             {
-                var zzz = selElement.First().Item2;
-                selElement = selElement.Where(a => Math.Abs(a.Item2 - zzz) < 0.001);
+                var nearestDist = selElement.First().Item2;
+                selElement = selElement.Where(a => Math.Abs(a.Item2 - nearestDist) < 0.001);
             }
             var pickdObject = selElement.Select(a => a.Item1).OfType<CadDrawControl.IDrawItemSegment>().Select(a => a.UserObject).OfType<DrawItemBase>().LastOrDefault();
             if (fDoSelection)
@@ -372,8 +372,8 @@ namespace CadOperate
             selElement = selElement.Where(a => (a.Item1 is CadDrawControl.IDrawItemSegment) && !(a.Item1.UserObject == cadEnv.LastAddYouso));
             if (selElement.Any())
             {
-                var zzz = selElement.First().Item2;
-                selElement = selElement.Where(a => Math.Abs(a.Item2 - zzz) < 0.001);
+                var nearestDist = selElement.First().Item2;
+                selElement = selElement.Where(a => Math.Abs(a.Item2 - nearestDist) < 0.001);
 
                 var newSelecetedItem = selElement.Select(a => a.Item1).OfType<CadDrawControl.IDrawItemSegment>().Select(a => a.UserObject).OfType<DrawItemBase>().LastOrDefault();
                 cadEnv.SelectingItemsSet(newSelecetedItem, 0);

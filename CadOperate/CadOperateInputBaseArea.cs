@@ -335,14 +335,14 @@ namespace CadOperate
 			// 交差チェック
 			for (int i = 1; i < Pos.Count; i++)
 			{
-				JDTFile.ItemBase.Position[] tmp = new JDTFile.ItemBase.Position[2];
-				tmp[0] = Pos[i - 1];
-				tmp[1] = Pos[i];
+				JDTFile.ItemBase.Position[] edge = new JDTFile.ItemBase.Position[2];
+				edge[0] = Pos[i - 1];
+				edge[1] = Pos[i];
 
-				Common.EInterferenceType crossType = Common.GetInterference(cadYousoDB, newPos, tmp[0], tmp[1]);
+				Common.EInterferenceType crossType = Common.GetInterference(cadYousoDB, newPos, edge[0], edge[1]);
 
-				if (Common.IsGeomSimpleCrossing(tmp[0], tmp[1], Pos.Last(), newPos) ||
-					Common.IsGeomSimpleOverlap(tmp[0], tmp[1], Pos.Last(), newPos) ||
+				if (Common.IsGeomSimpleCrossing(edge[0], edge[1], Pos.Last(), newPos) ||
+					Common.IsGeomSimpleOverlap(edge[0], edge[1], Pos.Last(), newPos) ||
 
 					((startPointOK || endPointChk) && crossType != Common.EInterferenceType.SP && crossType != Common.EInterferenceType.NONE) ||
 					(!startPointOK && !endPointChk && crossType != Common.EInterferenceType.NONE)

@@ -244,10 +244,10 @@ namespace CadOperate
                         Item oldItem = CadYousoHARI.newItemBase.jdtItem.Clone() as Item;
                         (CadYousoHARI.newItemBase.jdtItem as Item).梁種別 = hariList[0].item.梁種別;
 
-                        var tmpTmp = CheckAdd(result);
-                        if (tmpTmp.IsValid)
+                        var checkResult = CheckAdd(result);
+                        if (checkResult.IsValid)
                         {
-                            var youso = CreateNewYouso(tmpTmp);
+                            var youso = CreateNewYouso(checkResult);
                             // CreateNewYouso is an iterator, so each enumeration builds fresh
                             // copies from the template. The objects seen by Any() are not the ones
                             // added in the loop below.
@@ -263,8 +263,8 @@ namespace CadOperate
                                     // the template's. The positions are then restored from the
                                     // check result.
                                     a.jdtItem = hariList[0].jdtItem.Clone() as ItemBase;
-                                    a.jdtItem.Pos[0] = tmpTmp.Pos[0];
-                                    a.jdtItem.Pos[1] = tmpTmp.Pos[1];
+                                    a.jdtItem.Pos[0] = checkResult.Pos[0];
+                                    a.jdtItem.Pos[1] = checkResult.Pos[1];
                                     doneList.Add(cadYousoDB.AddYouso(a, null, false));
                                 }
 
@@ -326,7 +326,7 @@ namespace CadOperate
                                     foreach (var a in Check壁)
                                     {
                                         // Walls for which relLP of the joint returns 0 are split
-                                        // in two at tmpTmp.Pos[0].
+                                        // in two at checkResult.Pos[0].
                                         if (G2.relLP(new V2D((double)a.Positions[0].x.posWorld, (double)a.Positions[0].y.posWorld),
                                                     new V2D((double)a.Positions[1].x.posWorld, (double)a.Positions[1].y.posWorld),
                                                     new V2D((double)mouse.x.posWorld, (double)mouse.y.posWorld)) == 0)
@@ -337,11 +337,11 @@ namespace CadOperate
                                             var clone = a.Clone() as DrawItemBase;
                                             cadYousoDB.DeleteYouso(a, null, false);
                                             var kabeOut = new Position(clone.Positions[1]);
-                                            clone.jdtItem.Pos[1] = tmpTmp.Pos[0];
+                                            clone.jdtItem.Pos[1] = checkResult.Pos[0];
                                             doneList.Add(cadYousoDB.AddYouso(clone, null, false));
 
                                             var kabe2 = clone.Clone() as DrawItemBase;
-                                            kabe2.Positions[0] = tmpTmp.Pos[0];
+                                            kabe2.Positions[0] = checkResult.Pos[0];
                                             kabe2.Positions[1] = kabeOut;
                                             doneList.Add(cadYousoDB.AddYouso(kabe2, null, false));
                                         }
@@ -471,46 +471,46 @@ namespace CadOperate
         {
             // The type-specific checks run only when the base check passes. A later matching check
             // replaces the result of an earlier one.
-            ValidCheckResult tmp = base.CheckAdd(Pos);
-            if (tmp.IsValid)
+            ValidCheckResult result = base.CheckAdd(Pos);
+            if (result.IsValid)
             {
                 if ((CadYousoHARI.newItemBase.jdtItem as Item).梁種別 == 1)
                 {
-                    tmp = HARI一般.IsValidPoint(cadYousoDB, Floor, Pos, false);
+                    result = HARI一般.IsValidPoint(cadYousoDB, Floor, Pos, false);
                 }
 
                 if ((CadYousoHARI.newItemBase.jdtItem as Item).梁種別 == (int)item梁種別.小梁)
                 {
-                    tmp = HARI小梁.IsValidPoint(cadYousoDB, Floor, Pos, false);
+                    result = HARI小梁.IsValidPoint(cadYousoDB, Floor, Pos, false);
                 }
 
                 if ((CadYousoHARI.newItemBase.jdtItem as Item).梁種別 == (int)item梁種別.丸太梁)
                 {
-                    tmp = HARI丸太.IsValidPoint(cadYousoDB, Floor, Pos, false);
+                    result = HARI丸太.IsValidPoint(cadYousoDB, Floor, Pos, false);
                 }
 
                 if (CadYousoHARI.newItemBase.Is土台)
-                    tmp = HARI土台.IsValidPoint(cadYousoDB, Floor, Pos, false);
+                    result = HARI土台.IsValidPoint(cadYousoDB, Floor, Pos, false);
 
                 if (CadYousoHARI.newItemBase.Is小屋梁)
-                    tmp = HARI小屋梁.IsValidPoint(cadYousoDB, Floor, Pos, false);
+                    result = HARI小屋梁.IsValidPoint(cadYousoDB, Floor, Pos, false);
 
                 // These validators depend on the point order, so they receive the swap flag
                 // recorded by AdjustPoint.
                 if (CadYousoHARI.newItemBase.Isはね出し)
-                    tmp = HARIはね出し.IsValidPoint(cadYousoDB, Floor, Pos, isSwapP1P2);
+                    result = HARIはね出し.IsValidPoint(cadYousoDB, Floor, Pos, isSwapP1P2);
 
                 if (CadYousoHARI.newItemBase.Is片持ち)
-                    tmp = HARI片持ち.IsValidPoint(cadYousoDB, Floor, Pos, isSwapP1P2);
+                    result = HARI片持ち.IsValidPoint(cadYousoDB, Floor, Pos, isSwapP1P2);
 
                 // An error is shown only when a type-specific check fails. A base-check failure
                 // returns without a message.
-                if (tmp.IsValid == false)
+                if (result.IsValid == false)
                 {
                     Common.ErrorInfo(cadEnv, null);
                 }
             }
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -536,8 +536,8 @@ namespace CadOperate
                         return cadEnv.SelectedItems.Where(a => (a.drawSegment.SelectBitMask & (1ul << 58)) != 0).Any();
                     }, (object parameter) =>
                     {
-                        List<DrawItemBase> tmpList = cadEnv.SelectedItems.Where(a => (a.drawSegment.SelectBitMask & (1ul << 58)) != 0).ToList();
-                        cadEnv.SelectItems(tmpList, 0);
+                        List<DrawItemBase> selected = cadEnv.SelectedItems.Where(a => (a.drawSegment.SelectBitMask & (1ul << 58)) != 0).ToList();
+                        cadEnv.SelectItems(selected, 0);
                     })
                 };
 
@@ -550,8 +550,8 @@ namespace CadOperate
                         return cadEnv.SelectedItems.Where(a => (a.drawSegment.SelectBitMask & (1ul << 57)) != 0).Any();
                     }, (object parameter) =>
                     {
-                        List<DrawItemBase> tmpList = cadEnv.SelectedItems.Where(a => (a.drawSegment.SelectBitMask & (1ul << 57)) != 0).ToList();
-                        cadEnv.SelectItems(tmpList, 0);
+                        List<DrawItemBase> selected = cadEnv.SelectedItems.Where(a => (a.drawSegment.SelectBitMask & (1ul << 57)) != 0).ToList();
+                        cadEnv.SelectItems(selected, 0);
                     })
                 };
 
@@ -564,8 +564,8 @@ namespace CadOperate
                         return cadEnv.SelectedItems.Where(a => (a.drawSegment.SelectBitMask & (1ul << 56)) != 0).Any();
                     }, (object parameter) =>
                     {
-                        List<DrawItemBase> tmpList = cadEnv.SelectedItems.Where(a => (a.drawSegment.SelectBitMask & (1ul << 56)) != 0).ToList();
-                        cadEnv.SelectItems(tmpList, 0);
+                        List<DrawItemBase> selected = cadEnv.SelectedItems.Where(a => (a.drawSegment.SelectBitMask & (1ul << 56)) != 0).ToList();
+                        cadEnv.SelectItems(selected, 0);
                     })
                 };
 

@@ -524,8 +524,8 @@ namespace CadOperate
                             }
                             foreach (var _k in kabe)
                             {
-                                var tmp = CadYousoTAIRYOKU_KABE.ConvertFrom(_k);
-                                cadYousoDB.AddYouso(tmp, _k.floorDef);
+                                var converted = CadYousoTAIRYOKU_KABE.ConvertFrom(_k);
+                                cadYousoDB.AddYouso(converted, _k.floorDef);
                             }
                             cadYousoDB.EndTransaction();
 
@@ -542,8 +542,8 @@ namespace CadOperate
                             }
                             foreach (var _t in tairyoku)
                             {
-                                var tmp = CadYousoKABE.ConvertFrom(_t);
-                                cadYousoDB.AddYouso(tmp, _t.floorDef);
+                                var converted = CadYousoKABE.ConvertFrom(_t);
+                                cadYousoDB.AddYouso(converted, _t.floorDef);
                             }
                             cadYousoDB.EndTransaction();
                         }
