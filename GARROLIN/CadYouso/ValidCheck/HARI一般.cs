@@ -60,10 +60,10 @@ namespace GARROLIN.CadYouso.ValidCheck
           // Only existing beams are used for overlap splitting. Walls overlapping a beam leave it
           // whole.
           var 他 = cadYousoDB.EnumYouso(floor, new List<Type>() { typeof(CadYousoHARI) }).Select(a => a.Positions);
-          var tmp = Common.LineSplitByOverlappingLines(対象, 他);
-          if (tmp.Item1)
+          var split = Common.LineSplitByOverlappingLines(対象, 他);
+          if (split.Item1)
           {
-            result.Pos = tmp.Item2.ToList();
+            result.Pos = split.Item2.ToList();
             flag = true;
             break;//新規登録した起終点が有る場合、for文を抜けて最初から再チェック
           }

@@ -109,14 +109,14 @@ namespace GARROLIN.CadYouso.ValidCheck
 						}
 					}
 
-					var ret2 = Common.LineSplitByOverlappingLines(ret.Pos,
+					var split = Common.LineSplitByOverlappingLines(ret.Pos,
 						cadYousoDB.EnumYouso(floor,
 						new List<Type> { typeof(CadYousoTAIRYOKU_KABE), typeof(CadYousoKABE), typeof(CadYousoHARI) }).Select(a => a.Positions));
 
 					// A split replaces the list, so the loop restarts.
-					if (ret2.Item1)
+					if (split.Item1)
 					{
-						ret.Pos = ret2.Item2.ToList();
+						ret.Pos = split.Item2.ToList();
 						wasChanged = true;
 						break;
 					}

@@ -129,15 +129,15 @@ namespace GARROLIN.CadYouso.ValidCheck
 					}
 
 					//小梁が通過してでも梁に重なれるので、線上に分割できる点があるなら考慮する
-					var ret2 = Common.LineSplitByOverlappingLines(ret.Pos,
+					var split = Common.LineSplitByOverlappingLines(ret.Pos,
 						cadYousoDB.EnumYouso(floor,
 						new List<Type> { typeof(CadYousoTAIRYOKU_KABE), typeof(CadYousoKABE), typeof(CadYousoHARI) }).Select(a => a.Positions));
 
 					// Replacing the whole list invalidates the indices, so the for loop is left
 					// and the scan starts over.
-					if(ret2.Item1)
+					if(split.Item1)
 					{
-						ret.Pos = ret2.Item2.ToList();
+						ret.Pos = split.Item2.ToList();
 						wasChanged = true;
 						break;
 					}

@@ -81,10 +81,10 @@ namespace GARROLIN.CadYouso.ValidCheck
           // General beams and projecting beams are excluded from overlap splitting. Projecting
           // beams are handled by the point split below.
           var 他 = cadYousoDB.EnumYouso(floor, new List<Type>() { typeof(CadYousoTAIRYOKU_KABE), typeof(CadYousoKABE) }).Concat(cadYousoDB.EnumYouso(floor, typeof(CadYousoHARI)).Where(a => !Common.Is一般梁(a) && !Common.Isはね出し(a))).Select(a => a.Positions);
-          var tmp = Common.LineSplitByOverlappingLines(対象, 他);
+          var split = Common.LineSplitByOverlappingLines(対象, 他);
           {
-            var isTaisho = tmp.Item1;
-            var rs = tmp.Item1 ? tmp.Item2.ToList() : result.Pos.ToList();
+            var isTaisho = split.Item1;
+            var rs = split.Item1 ? split.Item2.ToList() : result.Pos.ToList();
 
             {
               bool flag2 = true;
@@ -115,11 +115,11 @@ namespace GARROLIN.CadYouso.ValidCheck
               }
             }
 
-            tmp = (isTaisho, rs);
+            split = (isTaisho, rs);
 
-            if (tmp.Item1)
+            if (split.Item1)
             {
-              result.Pos = tmp.Item2.ToList();
+              result.Pos = split.Item2.ToList();
               flag = true;
               // Leaving the for loop with flag set restarts the outer while loop on the updated
               // list.
