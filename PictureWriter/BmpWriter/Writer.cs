@@ -76,41 +76,41 @@ namespace PictureWriter.BmpWriter
                     {
                         if (item[0] is BmpLine)
                         {
-                            foreach (BmpLine wk in item)
+                            foreach (BmpLine line in item)
                             {
-                                using (Pen penLine = new Pen(wk.color, wk.w))
+                                using (Pen penLine = new Pen(line.color, line.w))
                                 {
                                     // 破線スタイルの設定
-                                    if (wk.dashStyle != 0 && wk.dashStyle != 1) // 0と1は実線扱い
+                                    if (line.dashStyle != 0 && line.dashStyle != 1) // 0と1は実線扱い
                                     {
                                         penLine.DashStyle = DashStyle.Custom;
-                                        penLine.DashPattern = ConvertDashPattern(wk.dashStyle);
+                                        penLine.DashPattern = ConvertDashPattern(line.dashStyle);
                                     }
 
-                                    gr.DrawLine(penLine, (float)wk.p1.X, (float)wk.p1.Y, (float)wk.p2.X, (float)wk.p2.Y);
+                                    gr.DrawLine(penLine, (float)line.p1.X, (float)line.p1.Y, (float)line.p2.X, (float)line.p2.Y);
                                 }
                             }
                         }
 
                         if (item[0] is BmpArc)
                         {
-                            foreach (BmpArc wk in item)
+                            foreach (BmpArc arc in item)
                             {
-                                using (Pen penLine = new Pen(wk.color, wk.w))
+                                using (Pen penLine = new Pen(arc.color, arc.w))
                                 {
                                     // Top-left corner of the bounding square, offset by the radius
                                     // from the centre; with the flipped Y axis it ends up at the
                                     // bottom-left in plan terms.
-                                    V2D p1 = G2.pvtd(wk.pc, G2.xy(1, 0), -wk.r, -wk.r);
-                                    V2D p2 = G2.pvtd(wk.pc, G2.xy(1, 0), wk.r, wk.r);
+                                    V2D p1 = G2.pvtd(arc.pc, G2.xy(1, 0), -arc.r, -arc.r);
+                                    V2D p2 = G2.pvtd(arc.pc, G2.xy(1, 0), arc.r, arc.r);
                                     gr.DrawArc(
                                             penLine,
                                             (float)p1.X,
                                             (float)p1.Y,
-                                            wk.r * 2,
-                                            wk.r * 2,
-                                            wk.sdo,
-                                            wk.edo - wk.sdo + (wk.edo < wk.sdo ? 360 : 0)
+                                            arc.r * 2,
+                                            arc.r * 2,
+                                            arc.sdo,
+                                            arc.edo - arc.sdo + (arc.edo < arc.sdo ? 360 : 0)
                                             );
                                 }
                             }
@@ -118,7 +118,7 @@ namespace PictureWriter.BmpWriter
 
                         if (item[0] is BmpString)
                         {
-                            foreach (BmpString wk in item)
+                            foreach (BmpString text in item)
                             {
                                 // The text is built as a path so it can be rotated and placed
                                 // freely, then drawn with the Y flip undone so the glyphs are not
@@ -127,22 +127,22 @@ namespace PictureWriter.BmpWriter
                                 {
                                     using (Matrix matrix = new Matrix())
                                     {
-                                        using (var font = new Font(wk.fontname, wk.fontsize))
+                                        using (var font = new Font(text.fontname, text.fontsize))
                                         {
-                                            using (SolidBrush brush = new SolidBrush(wk.color))
+                                            using (SolidBrush brush = new SolidBrush(text.color))
                                             {
                                                 // The string is laid out one font size above the
                                                 // local origin, so its baseline area sits on the
                                                 // anchor point before rotating.
-                                                graphicsPath.AddString(wk.str, font.FontFamily, (int)font.Style, font.SizeInPoints, new PointF(0, -wk.fontsize), StringFormat.GenericDefault);
+                                                graphicsPath.AddString(text.str, font.FontFamily, (int)font.Style, font.SizeInPoints, new PointF(0, -text.fontsize), StringFormat.GenericDefault);
 
                                                 // Rotate first, then translate; in the other order
                                                 // the text would spin around the page origin instead
                                                 // of its own anchor.
-                                                matrix.Rotate(-wk.deg, MatrixOrder.Append);
+                                                matrix.Rotate(-text.deg, MatrixOrder.Append);
                                                 // Y is negated because the extra ScaleTransform
                                                 // below flips it back again.
-                                                matrix.Translate((float)wk.pc.X, (float)-wk.pc.Y, MatrixOrder.Append);
+                                                matrix.Translate((float)text.pc.X, (float)-text.pc.Y, MatrixOrder.Append);
                                                 graphicsPath.Transform(matrix);
                                                 GraphicsState state = gr.Save();
                                                 gr.ScaleTransform(1f, -1f);

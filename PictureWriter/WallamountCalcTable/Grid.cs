@@ -43,7 +43,7 @@ namespace PictureWriter.WallamountCalcTable
             WallamountCalcTable.Footer.mode = mode;
             WallamountCalcTable.Footer.GroundType = groundType;
             // Keep the caller's scale so the finally block can restore it even if MakeData throws.
-            var tmp = PrintingScale;
+            var savedScale = PrintingScale;
             if(bitmapsize)
             {
                 PrintingScale = 4;
@@ -59,7 +59,7 @@ namespace PictureWriter.WallamountCalcTable
             }
             finally
             {
-                PrintingScale = tmp;
+                PrintingScale = savedScale;
             }
             // Collect each angle once across all directions, floors and zones. Angle 180 is left
             // out of the footer list.
