@@ -71,13 +71,13 @@ namespace JwwControl {
         /// </summary>
         private object BaseCopy(object val) {
             Type baseType = typeof(JwdBaseControl<>);
-            System.Type tmp = val.GetType().BaseType;
+            System.Type baseTypeOfVal = val.GetType().BaseType;
             // The name check alone would also match unrelated generics with a similar name, so the
             // exact constructed type is compared afterwards.
-            if (tmp.IsGenericType && tmp.Name.StartsWith(baseType.Name)) {
-                var args = tmp.GetGenericArguments();
+            if (baseTypeOfVal.IsGenericType && baseTypeOfVal.Name.StartsWith(baseType.Name)) {
+                var args = baseTypeOfVal.GetGenericArguments();
                 var paramType = typeof(JwdBaseControl<>).MakeGenericType(args);
-                if (tmp == paramType) {
+                if (baseTypeOfVal == paramType) {
                     val = paramType.GetMethod("Copy").Invoke(val, null);
                 }
             }
