@@ -301,29 +301,29 @@ namespace jalronix {
             }
         }
         static public void AseparateKousaArea(XAL2D SepList, int iSeq, V2D p, int i1, int i2, int i3, int i4, XAL2D NewList) {
-            var TmpArea = new XAR2D(10);
+            var piece = new XAR2D(10);
             XAR2D area = SepList[iSeq];
-            TmpArea.Add(p);
+            piece.Add(p);
             int k = i2;
             // The first piece runs from the crossing point p through vertices i2 up to just before
             // i4, and the second from i4 up to just before i2, so both wrap around the end of the
             // vertex list when needed.
             do {
-                TmpArea.Add(area[k]);
+                piece.Add(area[k]);
                 k++;
                 if (k >= area.Num) k = 0;
             } while (k != i4);
-            NewList.Add(TmpArea);
-            // TmpArea is reused after it was added to NewList; the second piece relies on InitAdd
+            NewList.Add(piece);
+            // piece is reused after it was added to NewList; the second piece relies on InitAdd
             // producing a separate outline from the one already stored.
-            TmpArea.InitAdd(p);
+            piece.InitAdd(p);
             k = i4;
             do {
-                TmpArea.Add(area[k]);
+                piece.Add(area[k]);
                 k++;
                 if (k >= area.Num) k = 0;
             } while (k != i2);
-            NewList.Add(TmpArea);
+            NewList.Add(piece);
         }
         static public void AtzInfo(ZPP zPV, XAR2D tzArea, ref V2D pp1, ref V2D pp2, ref double zL, ref double zU) {
             //トリム時の情報
@@ -340,11 +340,11 @@ namespace jalronix {
                 int i1 = ap.Next(i, 1);
                 int i2 = ap.Prev(i, 1);
                 int i3 = 1;  //凸
-                double zz = crs(ppv(ap[i1], ap[i]), ppv(ap[i2], ap[i]));
+                double cross = crs(ppv(ap[i1], ap[i]), ppv(ap[i2], ap[i]));
                 // The outline must be counter-clockwise: a negative cross product marks a reflex
                 // vertex, while turns with magnitude near zero count as convex so that almost
                 // straight vertices are not flagged.
-                if (Math.Abs(zz) > 0.000999999500000375 && zz < 0) {
+                if (Math.Abs(cross) > 0.000999999500000375 && cross < 0) {
                     i3 = -1;    //凹
                     tanknaka++;
                 }

@@ -153,11 +153,11 @@ namespace jalronix
             List<ZPP> xInLine,  //内側分割線リスト
             List<ZPP> xOutLine) //外側分割線リスト
         {
-            ZPP wk = new ZPP();
-            wk.p1 = p1;
-            wk.p2 = p2;
-            LinArea(wk, cutArea.Ap, xInLine);
-            LoutArea(wk, cutArea.Ap, xOutLine);
+            ZPP divLine = new ZPP();
+            divLine.p1 = p1;
+            divLine.p2 = p2;
+            LinArea(divLine, cutArea.Ap, xInLine);
+            LoutArea(divLine, cutArea.Ap, xOutLine);
             // 0: no part of the line lies outside the area; 1: no part lies inside; 2: the line
             // crosses the boundary.
             int retCode = 0;

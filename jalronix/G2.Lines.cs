@@ -236,14 +236,14 @@ public static void join_tzListSurfOnlyH(IAL_t tzList, List<ZPP> xPV,
   for(int i = 0; i < tzList.Num; ++i) {
     if( iFlag[i] == 1) continue;
     // Outlines with rotation -1 are never used as seeds. They can still be taken in as partners
-    // below and go into work2 as holes.
+    // below and go into reversed as holes.
     if( tzList.GetiRot(i) == -1 ) continue;
 
     Vec2D_t p11 = xPV[i].p1, p12 = xPV[i].p2;
 
-    IAL_t work = new IAL_t(4);
-    IAL_t work2 = new IAL_t(4);
-    tzList.AddX(i, work);
+    IAL_t sameTurn = new IAL_t(4);
+    IAL_t reversed = new IAL_t(4);
+    tzList.AddX(i, sameTurn);
     iFlag[i] = 1;
     // sarch align TZ Line
     for( int j = 0; j < tzList.Num; ++j) {
@@ -259,41 +259,41 @@ public static void join_tzListSurfOnlyH(IAL_t tzList, List<ZPP> xPV,
       for( int k = 0; k < ar.Num; ++k) {
         ar2.Add(xy(d1 + ar[k].x, ar[k].y));
       }
-      if( ar2.GetiRot() == 1 ) work.Add(ar2);
+      if( ar2.GetiRot() == 1 ) sameTurn.Add(ar2);
       else {
         // Outlines with the other orientation are reversed and joined separately. Their union is
         // then cut out of the outer union.
         ar2.Ccw();
-        work2.Add(ar2);
+        reversed.Add(ar2);
       }
       iFlag[j] = 1;
     }
 
     IAL_t outList = new IAL_t();
-    joinAA(work, outList);
+    joinAA(sameTurn, outList);
     for( int k = 0; k < outList.Num; ++k) {
       // Pieces of the outer join that come out with a rotation other than 1 are also reversed and
       // added to the cutters.
       if( outList.GetiRot(k) != 1) {
         var item = outList.Get(k);
         item.Ccw();
-        work2.Add(item);
+        reversed.Add(item);
       }
     }
 
     // int cut
     IAL_t inL = new IAL_t();
-    joinAA(work2, inL);
+    joinAA(reversed, inL);
 
     // Pieces reversed above were not removed from outList. The rotation test here is run on
     // outList after that reversal.
     for( int k = 0; k < outList.Num; ++k) {
       if( outList.GetiRot(k) != -1 ) {
         var ar = outList.Get(k);
-        IAL_t work3 = new IAL_t();
-        cutAA(ar, inL, work3);
-        for( int j = 0; j < work3.Num; ++j) {
-          work3.AddX(j,NewList);
+        IAL_t cutPieces = new IAL_t();
+        cutAA(ar, inL, cutPieces);
+        for( int j = 0; j < cutPieces.Num; ++j) {
+          cutPieces.AddX(j,NewList);
           NewPV.Add(xPV[i]);
         }
       }

@@ -301,10 +301,10 @@ namespace jalronix
         public static void Pgen(XV2D ap, double rTol, XV2D xpp)
         {
             int im;
-            XV2D xv, wk;
+            XV2D xv, pointVecs;
 
             xv = new XV2D(100);
-            wk = new XV2D(100);
+            pointVecs = new XV2D(100);
             xpp.Clear();
 
             // With fewer than three points no curvature can be estimated, so the points are copied
@@ -329,15 +329,15 @@ namespace jalronix
             do
             {
                 xpp.Clear();
-                Pgen_GetPointVec(xv, wk);
+                Pgen_GetPointVec(xv, pointVecs);
                 im = 0;
                 for (int i = 0; i < xv.Count; i++)
                 {
                     xpp.Add(xv[i]);
                     if (i == xv.Count - 1) break;
                     CG.V2D po;
-                    if (Pgen_CalcInnerP(xv[i], xv[i + 1], wk[i],
-                                        wk[i + 1], rTol, out po) == 0)
+                    if (Pgen_CalcInnerP(xv[i], xv[i + 1], pointVecs[i],
+                                        pointVecs[i + 1], rTol, out po) == 0)
                     {
                         xpp.Add(po);
                         im = 1;

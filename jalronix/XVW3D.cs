@@ -229,13 +229,13 @@ namespace jalronix
                     return p;
 
                 //パースの場合
-                double zz = Dist - p.z;
+                double depth = Dist - p.z;
 
                 double k = 0;
                 // When the point lies within 0.001 of the eye plane, k stays 0 and the point
                 // collapses to the origin instead of dividing by near zero.
-                if (Math.Abs(zz) > 0.001)
-                    k = Dist / zz;
+                if (Math.Abs(depth) > 0.001)
+                    k = Dist / depth;
 
                 if (Parse == ParseType.パース３点)
                 {
