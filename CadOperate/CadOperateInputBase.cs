@@ -176,9 +176,9 @@ namespace CadOperate
             // only replaces bits 24-35, in DoModeInput.
             cadEnv.uiSelectMask = (cadEnv.uiSelectMask & ~0xFFFFFFFFFul) | (ulong)YousoUI.Common.GetBitFloor(cadEnv.CurFloor) | YousoMask;
             var selElement = eventSvr.cadDrawControl1.SelectedByPoint(cadEnv.uiSelectMask, cadEnv.DisplayMask, cadEnv.dTolPick, e.WorldPosition);
-            // Only candidates at the same depth as the first hit are kept, within 0.001. The last
-            // of those is then taken as the pick, so overlapping elements at one level resolve to
-            // the last one reported.
+            // Only candidates at the same distance as the first (nearest) hit are kept, within
+            // 0.001. The last of those is then taken as the pick, so overlapping elements at one
+            // distance resolve to the last one reported.
             if (selElement.Any())
             {
                 var nearestDist = selElement.First().Item2;

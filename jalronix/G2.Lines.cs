@@ -236,7 +236,7 @@ public static void join_tzListSurfOnlyH(IAL_t tzList, List<ZPP> xPV,
   for(int i = 0; i < tzList.Num; ++i) {
     if( iFlag[i] == 1) continue;
     // Outlines with rotation -1 are never used as seeds. They can still be taken in as partners
-    // below and go into reversed as holes.
+    // below and go into the reversed list as holes.
     if( tzList.GetiRot(i) == -1 ) continue;
 
     Vec2D_t p11 = xPV[i].p1, p12 = xPV[i].p2;
