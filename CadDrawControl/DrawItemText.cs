@@ -566,8 +566,6 @@ namespace CadDrawControl
 
                             if (TextFont != null && validRect)
                             {
-                                if (!validGeo) FlushGeo();
-
                                 if (ARGB != 0)
                                 {
                                     if (this.brush == null || fInvalidBrush) DoFixBrush(param, false);
