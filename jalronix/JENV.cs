@@ -1450,10 +1450,8 @@ public class JENV
 					}
 				G2.Ljoin(xz, 0);
 
-				var vl = new JLIN();
-				vl.iAtr = ix;
 				for(int L2=0; L2<xz.Count; ++L2)
-					{vl = new JLIN();
+					{var vl = new JLIN();
 					vl.iAtr = ix;
 					vl.p1 = xz[L2].p1;
 					vl.p2 = xz[L2].p2;
