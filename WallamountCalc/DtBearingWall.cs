@@ -699,12 +699,12 @@ namespace WallamountCalc
             {
               // Structural plywood gives 0.5 × material height / member height. Other boards give
               // surface factor × 0.6 × the same ratio. A zero member height yields 0 through
-              // NaN2Zero.
-              s = 0.5 * WCMath.Infinity2Zero(WCMath.NaN2Zero(SemiBearingMaterialHeight / SemiBearingHorizontalMemberHeight));
+              // Infinity2Zero, which also maps NaN to 0.
+              s = 0.5 * WCMath.Infinity2Zero(SemiBearingMaterialHeight / SemiBearingHorizontalMemberHeight);
             }
             else
             {
-              s = SurfaceMaterialMagnification * 0.6 * WCMath.Infinity2Zero(WCMath.NaN2Zero(SemiBearingMaterialHeight / SemiBearingHorizontalMemberHeight));
+              s = SurfaceMaterialMagnification * 0.6 * WCMath.Infinity2Zero(SemiBearingMaterialHeight / SemiBearingHorizontalMemberHeight);
             }
           }
 
