@@ -118,7 +118,6 @@ namespace CadOperate
             {
                 if (fTrue)
                 {
-                    contrl3D.Pick -= Contrl3D_Pick;
                     contrl3D.Pick += Contrl3D_Pick;
                 }
                 else
