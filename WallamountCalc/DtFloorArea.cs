@@ -1010,25 +1010,6 @@ namespace WallamountCalc
         }
 
         /// <summary>
-        /// 片側下げ部分をカットした境界座標の面積と重心を返す
-        /// </summary>
-        /// <param name="singleStoryArea"></param>
-        private (double floorArea, V2D? floorCoordinate) GetCutSingleStoryArea(XV2D singleStoryArea)
-        {
-            V2D? matsu = null;
-            matsu = new V2D();
-
-            int? cnt = 0;
-            double? area = 0;
-            G2.Aarea(singleStoryArea.ToArray(),
-                ref area, ref matsu, ref cnt);
-
-            // Unlike GetFloorArea, there is no empty check here, and Aarea's results are passed on
-            // as they are.
-            return ((double)area, matsu);
-        }
-
-        /// <summary>
         /// 複数の床面積の座標及び面積
         /// </summary>
         /// <param name="singleStoryAreaList"></param>
