@@ -33,7 +33,7 @@ namespace Main.Ribbon
         /// IsCheckBackDrawプロパティ
         /// </summary>
         /// <value></value>
-        public bool? IsCheckBackDraw { get; set; }
+        public bool? IsCheckBackDraw { get => (bool?)GetValue(IsCheckBackDrawProperty); set => SetValue(IsCheckBackDrawProperty, value); }
 
         /// <summary>
         /// チェック可能Property
@@ -46,7 +46,7 @@ namespace Main.Ribbon
         /// チェック可能
         /// </summary>
         /// <value></value>
-        public bool IsChekable { get; set; }
+        public bool IsChekable { get => (bool)GetValue(IsChekableProperty); set => SetValue(IsChekableProperty, value); }
 
         /// <summary>
         /// 説明Property
@@ -59,7 +59,7 @@ namespace Main.Ribbon
         /// ToolTipIsDisplayプロパティ
         /// </summary>
         /// <value></value>
-        public string ToolTipIsDisplay { get; set; }
+        public string ToolTipIsDisplay { get => (string)GetValue(ToolTipIsDisplayProperty); set => SetValue(ToolTipIsDisplayProperty, value); }
 
     }
 
@@ -91,7 +91,7 @@ namespace Main.Ribbon
         /// IsCheckBackDrawプロパティ
         /// </summary>
         /// <value></value>
-        public bool? IsCheckBackDraw { get; set; }
+        public bool? IsCheckBackDraw { get => (bool?)GetValue(IsCheckBackDrawProperty); set => SetValue(IsCheckBackDrawProperty, value); }
 
         /// <summary>
         /// 説明Property
@@ -104,7 +104,7 @@ namespace Main.Ribbon
         /// ToolTipIsDisplayプロパティ
         /// </summary>
         /// <value></value>
-        public string ToolTipIsDisplay { get; set; }
+        public string ToolTipIsDisplay { get => (string)GetValue(ToolTipIsDisplayProperty); set => SetValue(ToolTipIsDisplayProperty, value); }
 
         /// <summary>
         /// Image
@@ -117,7 +117,7 @@ namespace Main.Ribbon
         /// Imageプロパティ
         /// </summary>
         /// <value></value>
-        public ImageSource Image { get; set; }
+        public ImageSource Image { get => (ImageSource)GetValue(ImageProperty); set => SetValue(ImageProperty, value); }
     }
 
     /// <summary>
@@ -147,21 +147,21 @@ namespace Main.Ribbon
         /// IsDisplayプロパティ
         /// </summary>
         /// <value></value>
-        public bool? IsDisplay { get; set; }
+        public bool? IsDisplay { get => (bool?)GetValue(IsDisplayProperty); set => SetValue(IsDisplayProperty, value); }
 
         /// <summary>
         /// 選択可能Property
         /// </summary>
         private static readonly DependencyProperty IsSelectableProperty =
              DependencyProperty.Register("IsSelectable", typeof(bool?),
-             typeof(ccSelKind), new FrameworkPropertyMetadata(false,
+             typeof(ccSelKind), new FrameworkPropertyMetadata(true,
              FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         /// <summary>
         /// IsSelectableプロパティ
         /// </summary>
         /// <value></value>
-        public bool? IsSelectable { get; set; } = true;
+        public bool? IsSelectable { get => (bool?)GetValue(IsSelectableProperty); set => SetValue(IsSelectableProperty, value); }
 
         /// <summary>
         /// 表示説明Property
@@ -174,7 +174,7 @@ namespace Main.Ribbon
         /// ToolTipIsDisplayプロパティ
         /// </summary>
         /// <value></value>
-        public string ToolTipIsDisplay { get; set; }
+        public string ToolTipIsDisplay { get => (string)GetValue(ToolTipIsDisplayProperty); set => SetValue(ToolTipIsDisplayProperty, value); }
 
         /// <summary>
         /// 選択可能説明Property
@@ -187,7 +187,7 @@ namespace Main.Ribbon
         /// ToolTipIsSelectableプロパティ
         /// </summary>
         /// <value></value>
-        public string ToolTipIsSelectable { get; set; }
+        public string ToolTipIsSelectable { get => (string)GetValue(ToolTipIsSelectableProperty); set => SetValue(ToolTipIsSelectableProperty, value); }
 
         /// <summary>
         /// Image
@@ -200,6 +200,6 @@ namespace Main.Ribbon
         /// Imageプロパティ
         /// </summary>
         /// <value></value>
-        public ImageSource Image { get; set; }
+        public ImageSource Image { get => (ImageSource)GetValue(ImageProperty); set => SetValue(ImageProperty, value); }
     }
 }
