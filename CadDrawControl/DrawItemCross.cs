@@ -354,12 +354,12 @@ namespace CadDrawControl
 
         public override bool IsTouch(ulong uiSelectMask, ulong uiDrawMask, (float x, float y) boxLeftBottom, (float x, float y) boxRightTop)
         {
-            // Both visible lines must touch the box, not just one.
+            // Touching either visible line is enough, whereas IsInside needs both inside.
             if (VisibleHorizontal && VisibleVertical)
             {
                 bool fr1 = GCommon.IsTouch(left, (bottom + top) * 0.5f, 1, 0, right - left, boxLeftBottom, boxRightTop);
                 bool fr2 = GCommon.IsTouch((left + right) * 0.5f, bottom , 0 , 1, top - bottom, boxLeftBottom, boxRightTop);
-                return fr1 && fr2;
+                return fr1 || fr2;
             }
             else if (VisibleHorizontal)
             {
