@@ -36,9 +36,9 @@ namespace UI
                 }
 
             }
-            // UnsetValue leaves the source unchanged, so blank or unparsable text never clears the
-            // property.
-            return DependencyProperty.UnsetValue;
+            // Blank text clears the property to null; UnsetValue leaves the source unchanged, so
+            // unparsable text never clears it.
+            return string.IsNullOrWhiteSpace(str) ? null : DependencyProperty.UnsetValue;
         }
     }
 }
