@@ -90,8 +90,8 @@ namespace JwwControl {
                     line2.p1.y = JLine[j].y0;
                     line2.v.x = JLine[j].x1 - JLine[j].x0;
                     line2.v.y = JLine[j].y1 - JLine[j].y0;
-                    // intLL returns -1 for parallel lines and 0 otherwise, so this branch adds a
-                    // point only for non-parallel pairs.
+                    // intLL returns 0 only where the two segments cross, so this branch adds
+                    // only such points.
                     if (intLL(ref line1, ref line2, out a) == 0) {
                         // 線が交差しているので、情報に登録する
                         FindJwPointMakePointAddPoint((float)a.X, (float)a.Y);
@@ -106,7 +106,7 @@ namespace JwwControl {
         /// <param name="line1">線情報１</param>
         /// <param name="line2">線情報２</param>
         /// <param name="pos">交差する点</param>
-        /// <returns>0以外.交差する場合</returns>
+        /// <returns>0.交差する場合 -1.交差しない場合</returns>
         private static int intLL(ref jalronix.ZPV line1, ref jalronix.ZPV line2, out V2D pos) {
             V2D jigu;
             V2D w;
@@ -129,9 +129,14 @@ namespace JwwControl {
             }
 
             w = line2.p1 - line1.p1;
-            // Parameter along line1 where it meets line2's infinite line; no range check is made,
-            // so the point may lie beyond either segment's ends.
+            // Parameters along line1 and line2 where the two lines meet; a point beyond either
+            // segment's ends is no crossing.
             var_a = V2D.Dot(w, jigu) / dvb;
+            double var_b = (line1.v.X * w.Y - line1.v.Y * w.X) / dvb;
+            if (var_a < 0 || 1 < var_a || var_b < 0 || 1 < var_b) {
+                pos = initV2D;
+                return -1;
+            }
 
             pos = line1.PVT(var_a);
             return 0;
