@@ -1014,7 +1014,7 @@ namespace JwwControl
         {
             int lngMax = jwdDataSet.jwdDataBlock.Count - 1;
 
-            if (iDataNumber == 0 || lngMax < iDataNumber)
+            if (iDataNumber < 0 || lngMax < iDataNumber)
             {
                 return false;
             }
