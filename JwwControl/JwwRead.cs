@@ -1186,6 +1186,56 @@ namespace JwwControl
             {
                 newDataSet.jwdDataSen[i] = ModifyLine(newDataSet.jwdDataSen[i], dblOriginX, dblOriginY, dblOffsetX, dblOffsetY, dblScaleX, dblScaleY, dblAngle);
             }
+            //線分以外の要素も同じく移動する
+            void Move(ref double dblX, ref double dblY)
+            {
+                var a = MovePoint(dblX, dblY, dblOriginX, dblOriginY, dblOffsetX, dblOffsetY, dblScaleX, dblScaleY, dblAngle);
+                dblX = a.DblX;
+                dblY = a.DblY;
+            }
+            void MoveText(CDataMoji udtText)
+            {
+                Move(ref udtText.m_startX, ref udtText.m_startY);
+                Move(ref udtText.m_endX, ref udtText.m_endY);
+                udtText.m_dSizeX *= dblScaleX;
+                udtText.m_dSizeY *= dblScaleY;
+                udtText.m_dKankaku *= dblScaleX;
+                udtText.m_degKakudo += dblAngle * 180.0 / Math.PI;
+            }
+            void MoveDot(CDataTen udtDot)
+            {
+                if (udtDot == null) return;
+                Move(ref udtDot.m_startX, ref udtDot.m_startY);
+                udtDot.m_radKaitenKaku += dblAngle;
+            }
+            foreach (var udtArc in newDataSet.jwdDataEnko)
+            {
+                Move(ref udtArc.m_startX, ref udtArc.m_startY);
+                udtArc.m_dHankei *= dblScaleX;
+                udtArc.m_dHenpeiRitsu *= dblScaleY / dblScaleX;
+                udtArc.m_radKatamukiKaku += dblAngle;
+            }
+            newDataSet.jwdDataTen.ForEach(MoveDot);
+            newDataSet.jwdDataMoji.ForEach(MoveText);
+            foreach (var udtSolid in newDataSet.jwdDataSolid)
+            {
+                Move(ref udtSolid.m_startX, ref udtSolid.m_startY);
+                Move(ref udtSolid.m_endX, ref udtSolid.m_endY);
+                Move(ref udtSolid.m_DPoint2X, ref udtSolid.m_DPoint2Y);
+                Move(ref udtSolid.m_DPoint3X, ref udtSolid.m_DPoint3Y);
+            }
+            foreach (var udtMeasure in newDataSet.jwdDataSunpou)
+            {
+                udtMeasure.SenData = ModifyLine(udtMeasure.SenData, dblOriginX, dblOriginY, dblOffsetX, dblOffsetY, dblScaleX, dblScaleY, dblAngle);
+                MoveText(udtMeasure.MojiData);
+                //補助線と点はVer.4.2以降のみ
+                if (udtMeasure.m_SenHo1 != null) udtMeasure.m_SenHo1 = ModifyLine(udtMeasure.m_SenHo1, dblOriginX, dblOriginY, dblOffsetX, dblOffsetY, dblScaleX, dblScaleY, dblAngle);
+                if (udtMeasure.m_SenHo2 != null) udtMeasure.m_SenHo2 = ModifyLine(udtMeasure.m_SenHo2, dblOriginX, dblOriginY, dblOffsetX, dblOffsetY, dblScaleX, dblScaleY, dblAngle);
+                MoveDot(udtMeasure.m_Ten1);
+                MoveDot(udtMeasure.m_Ten2);
+                MoveDot(udtMeasure.m_TenHo1);
+                MoveDot(udtMeasure.m_TenHo2);
+            }
             return newDataSet;
         }
 
