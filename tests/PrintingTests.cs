@@ -245,6 +245,9 @@ namespace Tests
             WriteAll("壁量計算表", bmp => new PictureWriter.WallamountCalcTable.Grid(data, mode, wallamount.WallamountBaseInput.GroundType, wallamount.WallamountBaseInput.SeismicForceRegionFactor, bmp));
             // the bitmap-sized table keeps the bitmap scale (4) for its title too
             Assert.Equal(40.0, new PictureWriter.WallamountCalcTable.Grid(data, mode, wallamount.WallamountBaseInput.GroundType, wallamount.WallamountBaseInput.SeismicForceRegionFactor, true).Title.Height);
+            // a table with factor 1.0 made after one with 1.5 prints no factor
+            new PictureWriter.WallamountCalcTable.Grid(data, mode, wallamount.WallamountBaseInput.GroundType, 1.5);
+            Assert.DoesNotContain(new PictureWriter.WallamountCalcTable.Grid(data, mode, wallamount.WallamountBaseInput.GroundType, 1.0).Header.Rows.SelectMany(r => r), c => c.Text?.Contains("1.50") == true);
         }
 
         [Fact]

@@ -32,11 +32,15 @@ namespace PictureWriter.WallamountCalcTable
         public Grid(List<WallamountCalc.Printing.WallamountCalcTable.PrintingData> printingDatas, WallamountCalc.WALLAMOUNT_CALCULATION_MODE mode, int groundType, double seismicForceRegionFactor,bool bitmapsize = false)
         {
             // The region factor is written only when it differs from 1.0 by more than 0.0001. It
-            // goes into a static on Header, so a value set by one instance stays for later
-            // instances that pass 1.0.
+            // goes into a static on Header, so it is cleared for a factor of 1.0, lest an earlier
+            // instance's value be printed.
             if(Math.Abs(seismicForceRegionFactor - 1.0) > .0001) 
             {
                 WallamountCalcTable.Header.SeismicForceRegionFactor = $"{seismicForceRegionFactor:0.00}";
+            }
+            else
+            {
+                WallamountCalcTable.Header.SeismicForceRegionFactor = "";
             }
             // Mode and ground type are also statics, so they apply to every Footer created after
             // this point.
