@@ -206,6 +206,11 @@ namespace Tests
             Assert.Empty(jdt.材種s());
             Assert.Equal(1, jdt.arTGAISYUU.計算モード);          // defaults when the section is absent
             Assert.Equal(60, jdt.arTGAISYUU.柱直下率閾値);
+
+            // a material text written into the absent GENERAL6 is its last row, and reads back
+            jdt.General6.使用材料 = "ABC";
+            jdt.Write(Path.Combine(dir, "g6.jdt"));
+            Assert.Equal("ABC", JDTFile.Read(Path.Combine(dir, "g6.jdt")).General6.使用材料);
         }
 
         [Fact]

@@ -37,9 +37,10 @@ namespace GARROLIN.JDT
         {
             var str = string.Join(Environment.NewLine, strLines);
             // Drops the first line, then takes iLength characters of what remains, line breaks
-            // included; iLineIdx is not used.
-            str = str.Remove(0, str.IndexOf(Environment.NewLine) + Environment.NewLine.Length)
-                .Substring(0, iLength);
+            // included, or all of it when shorter (the length counts a line break after the last
+            // line, which the join leaves out); iLineIdx is not used.
+            str = str.Remove(0, str.IndexOf(Environment.NewLine) + Environment.NewLine.Length);
+            str = str.Substring(0, Math.Min(iLength, str.Length));
             return str;
         }
         public static int SetFieldNewLineValues(List<string> strLines, int iStartIdx, int iOldCount, string value)
