@@ -335,6 +335,7 @@ namespace WallamountCalc.MakeBearingWall
             WALLAMOUNT_CALCULATION_MODE type = WALLAMOUNT_CALCULATION_MODE.WAL;
             CallWallamount wallamount = new CallWallamount(BaseInput, type);
             wallamount.SetRightWallCheckData(output);
+            wallamount.SetAlpNZXCheckData(output);
             DtCalcWallamount result = wallamount.Calculation(type);
             if (result.WallamountCalculation.X_1F.Judgment && result.WallamountCalculation.Y_1F.Judgment)
             {
@@ -391,6 +392,7 @@ namespace WallamountCalc.MakeBearingWall
                 endMake2F = 1;
             }
             CallWallamount.AddBearingWallFromRightWallCheckData(BaseInput, output, 0, 0);
+            // The braces stay unlocked: MakeOuterInWall, which may replace them, loads and adds them.
 
             return false;
         }
@@ -911,7 +913,7 @@ namespace WallamountCalc.MakeBearingWall
                 int check1 = 0;
                 int check2 = 0;
                 // delType gives the kind of side each step may remove. 1 means corner right faces,
-                // 2 means outer right faces, 3 means left faces and braces at positions 1–3, 4
+                // 2 means outer right faces and braces, 3 means left faces and braces at positions 1–3, 4
                 // means inner left and right faces, and 5 means inner braces. Walls at other
                 // positions are skipped.
                 switch (delType)
@@ -930,7 +932,9 @@ namespace WallamountCalc.MakeBearingWall
                             continue;
                         }
                         check1 = 2;
+                        check2 = 3;
                         delRightSurface = 2;
+                        delTopSurface = 3;
                         break;
                     case 3:
                         if (wall.WallPosition != 1 && wall.WallPosition != 2 && wall.WallPosition != 3)
