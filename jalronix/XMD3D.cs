@@ -22,18 +22,18 @@ namespace jalronix
         private int m_jPenAtr;                              // ペン属性
 
         public List<ZTAT> m_xZTat;                          // 下部構造リスト
-		public XAL2D m_xZTList;                             // 下部構造領域リスト
+		public XAL2D m_xZTList = new XAL2D();               // 下部構造領域リスト
 
 		private List<int> m_xSkipElem;                      // スキップエレメントリスト
 		private List<int> m_xSkipPart;                      // スキップパートリスト
 
 		private XAR2D m_ana2D;                              // 作業領域
-		private XAL2D m_CutList;
-		private XAL2D m_PolList;
+		private XAL2D m_CutList = new XAL2D();
+		private XAL2D m_PolList = new XAL2D();
 		private XAR3D m_area3D;
 		private XAR3D m_aqArea;
 		private XAR3D m_bqArea;
-		private XAL3D m_HList;
+		private XAL3D m_HList = new XAL3D();
 
 
 		private int m_nidCheck;                             // 曲面のチェック基準
@@ -41,11 +41,11 @@ namespace jalronix
 		private int m_iElev = 0;                            // 平面検査 0.実施する 1.しない
 		private int m_maxP;                                 // 標準ポリゴン数/曲面
 
-		public List<ZPG> m_ixS;                             // スライシングデータ
-		public List<ZLI> m_qqL;                             // 線群記憶
+		public List<ZPG> m_ixS = new List<ZPG>();           // スライシングデータ
+		public List<ZLI> m_qqL = new List<ZLI>();           // 線群記憶
 
-		public List<ZID> m_xzid;                            // ID占有データ
-		public List<ZBU> m_xzbu;                            // 部材データ
+		public List<ZID> m_xzid = new List<ZID>();          // ID占有データ
+		public List<ZBU> m_xzbu = new List<ZBU>();          // 部材データ
 
 		// ---- 仮想3Dに登録された線分、面の配置範囲確認用
 		private V3D m_qmin;
