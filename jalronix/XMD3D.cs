@@ -327,9 +327,8 @@ namespace jalronix
 				// Gridにパックして登録
 				ZPG ixS = new ZPG();
 				ixS.iadr = iadr;
-				// Polygons use Count - 1, but the ZID added below gets index Count, so ixS.id is
-				// one less than the ID returned.
-				ixS.id = m_xzid.Count - 1;                      // 面IDを取得
+				// The ZID added below gets index Count, which is the ID returned.
+				ixS.id = m_xzid.Count;                          // 面IDを取得
 				ixS.iShas = 0;
 				m_ixS.Add(ixS);
 			}
@@ -529,7 +528,7 @@ namespace jalronix
 				// Gridにパックして登録
 				ZPG ixS = new ZPG();
 				ixS.iadr = iadr;
-				ixS.id = m_xzid.Count - 1;          // 面IDを取得
+				ixS.id = m_xzid.Count;              // 面IDを取得
 				ixS.iShas = 0;
 				m_ixS.Add(ixS);
 			}

@@ -73,6 +73,25 @@ namespace Tests
             Assert.Equal(50.0, Enumerable.Range(0, outList.Num).Sum(i => Area(outList[i])), 6);
         }
 
+        static XV3D Flat(params double[] xy)
+        {
+            var q = new XV3D();
+            for (int i = 0; i < xy.Length; i += 2) q.Add(new V3D(xy[i], xy[i + 1], 0));
+            return q;
+        }
+
+        [Fact]
+        public void SurfacesAreStoredAsPolygonsOfTheirFace()
+        {
+            var md = new XMD3D();
+            int id = md.AddSurf(Flat(0, 0, 1000, 0, 1000, 1000, 0, 1000), 0);
+            var holes = new XAL3D();
+            holes.Add(Flat(2400, 400, 2600, 400, 2600, 600, 2400, 600));
+            int idH = md.AddSurfHole(Flat(2000, 0, 3000, 0, 3000, 1000, 2000, 1000), holes, 0);
+            Assert.Equal(id, md.m_ixS[0].id);
+            Assert.All(md.m_ixS.Skip(1), s => Assert.Equal(idH, s.id));
+        }
+
         class Item : XObject
         {
             public int Value;
