@@ -281,7 +281,7 @@ namespace jalronix
 			// 凸四角形以下か→z_poly分割なし
 			bool bPoly = false;
 				              
-			// Triangles and convex quads go through G2.pol; other shapes are added as one polygon.
+			// Triangles and convex quads are added as one polygon; other shapes go through G2.pol.
 			if ( area.Num <= 4 )
 			{
 				// 三角形は 反応なし
@@ -297,12 +297,12 @@ namespace jalronix
 			// 標準分割しきい値以下、又は、凸四角形 領域→着目領域
 			if ( bPoly )
 			{
-				m_CutList.Init();
-				G2.pol(area, m_CutList, m_maxP, m_PolList);
+				m_PolList.InitAdd(area);
 			}
 			else
 			{
-				m_PolList.InitAdd(area);
+				m_CutList.Init();
+				G2.pol(area, m_CutList, m_maxP, m_PolList);
 			}
 
 			// 初期化

@@ -90,6 +90,11 @@ namespace Tests
             int idH = md.AddSurfHole(Flat(2000, 0, 3000, 0, 3000, 1000, 2000, 1000), holes, 0);
             Assert.Equal(id, md.m_ixS[0].id);
             Assert.All(md.m_ixS.Skip(1), s => Assert.Equal(idH, s.id));
+
+            md = new XMD3D();
+            md.AddSurf(Flat(0, 0, 2000, 0, 2000, 1000, 1000, 1000, 1000, 2000, 0, 2000), 0);
+            Assert.True(md.NumS > 1);
+            Assert.All(md.m_ixS, s => Assert.True(s.iadr.Num <= 4));
         }
 
         class Item : XObject
