@@ -351,14 +351,14 @@ namespace jalronix
 		// Area2D --> 3D(Area)に変換して、仮想3D登録 水平面用
 		public int AddSurf2DZ(XV2D ap, double z, int iRev)
 		{
-			m_area3D.Make(ap, z);
+			m_area3D = new XAR3D(ap, z);
             return AddSurf(m_area3D.aq, iRev);
         }
 
         // Area2D --> 3D(Area)に変換して、仮想3D登録 水平面用
         public int AddSurf2DZ(XAR2D area2D, double z, int iRev)
 		{
-			m_area3D.Make(area2D.Ap, z);
+			m_area3D = new XAR3D(area2D.Ap, z);
             return AddSurf(m_area3D.aq, iRev);
         }
 
@@ -419,8 +419,8 @@ namespace jalronix
 	    // 2Dから3D（２側台形ペア）変換登録
 	    public int AddSurf2DSide(XV2D ap, double zL, double zU, int iSide, int iRev)
 		{
-			m_aqArea.Make(ap, zL);
-			m_bqArea.Make(ap, zU);
+			m_aqArea = new XAR3D(ap, zL);
+			m_bqArea = new XAR3D(ap, zU);
 			return AddSurfSide(m_aqArea.aq, m_bqArea.aq, iSide, iRev);
         }
 
@@ -555,14 +555,13 @@ namespace jalronix
 			for (int i = 0; i < HList.Num; i++)
 			{
 				XAR2D hole2D = HList[i];
-				// m_area3D is reused for each hole; m_HList.Add must keep its own data, or all
-				// holes end up as the last one.
-				m_area3D.Make(hole2D.Ap, z);
+				// m_HList.Add keeps its own copy of each hole.
+				m_area3D = new XAR3D(hole2D.Ap, z);
 				m_HList.Add(m_area3D);
 			}
 
             // 2D → 3D領域に変換
-            m_area3D.Make(ap, z);
+            m_area3D = new XAR3D(ap, z);
 
 			return AddSurfHole(m_area3D.aq, m_HList, iRev);
         }

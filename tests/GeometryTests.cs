@@ -95,6 +95,11 @@ namespace Tests
             md.AddSurf(Flat(0, 0, 2000, 0, 2000, 1000, 1000, 1000, 1000, 2000, 0, 2000), 0);
             Assert.True(md.NumS > 1);
             Assert.All(md.m_ixS, s => Assert.True(s.iadr.Num <= 4));
+
+            md = new XMD3D();
+            md.AddSurf2DZ(Square(0, 0, 1000).Ap, 0, 0);
+            md.AddSurf2DZ(Square(2000, 0, 1000).Ap, 0, 0);
+            Assert.Equal(8, md.GetTotalVerts());
         }
 
         class Item : XObject
