@@ -575,7 +575,7 @@ namespace jalronix {
 					// The cut is accepted only if the kept side is one region.
 					if (AL1.Num == 1 && AL2.Num != 0) {
 						iDo = 1;
-						area2D = AL1.Get(0);
+						area2D.Init(AL1.Get(0));
 						//切り離す形の面積が400以上である事
 						for (j = 0; j < AL2.Num; j++) {
 							var av = AL2[j];
@@ -683,7 +683,7 @@ namespace jalronix {
 						XAL2D XList2 = cutAL(area2D, v1, v2);
 						if (XList1.Num == 1 && XList2.Num != 0) {
 							XList2.CopyX(SepList);
-							area2D = XList1.Get(0);
+							area2D.Init(XList1.Get(0));
 						}
 					}
 				}
@@ -783,7 +783,7 @@ namespace jalronix {
 					// restarts on the new outline.
 					if (SepArea1.Num == 1) {
 						SepList.Add(arl);
-						area2D = SepArea1.Get(0);
+						area2D.Init(SepArea1.Get(0));
 						iDo = 1;
 						break;
 					}
@@ -910,7 +910,7 @@ namespace jalronix {
 					XAL2D SepArea1 = new XAL2D();
 					cutAA(area2D, SepList1, SepArea1, false);
 					if (SepArea1.Num == 1) {
-						area2D = SepArea1.Get(0);
+						area2D.Init(SepArea1.Get(0));
 						cnt++;
 						iConti = 1;
 						break;

@@ -102,6 +102,16 @@ namespace Tests
             Assert.Equal(8, md.GetTotalVerts());
         }
 
+        [Fact]
+        public void CeilingOutlineLosesItsShortSlopedNotch()
+        {
+            var draw = new XAL2D();
+            var outline = new XAR2D(new[] { new V2D(-1000, 0), new V2D(0, 0), new V2D(0, 1000), new V2D(50, 1050), new V2D(-1000, 2000) });
+            G2.Draw_DivideAreaX(outline, new List<double>(), 0, draw);
+            Assert.NotEqual(0, draw.Num);
+            Assert.All(Enumerable.Range(0, draw.Num), i => Assert.All(draw[i].Ap, p => Assert.True(p.x < 0.1)));
+        }
+
         class Item : XObject
         {
             public int Value;
