@@ -428,9 +428,9 @@ public class JENV
 						}
 					}
 
-				// siXTen stays 0 unless three things hold: both ends are coded 0, one or two
-				// crossings carry code 0, and every collected parameter lies more than 0.1 inside
-				// the segment.
+				// With an end not coded 0, siXTen is the number of crossings. With both ends coded 0
+				// it stays 0 unless one or two crossings carry code 0 and every collected parameter
+				// lies more than 0.1 inside the segment.
 				if(i1==0 && i2==0)
 					{//1: 第1条件
 					if(iKsu==1 || iKsu==2)
@@ -457,6 +457,9 @@ public class JENV
 							}//End 3: 第1条件 両 始終端が内部
 						}//End 2: 第1条件
 					}//End 1: 第1条件
+				else
+					{siXTen = xt.Count;
+					}
 				
 				var lLast = false;
 				if(siXTen>1)
